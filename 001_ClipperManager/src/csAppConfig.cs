@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+using Rhino.DocObjects;
+
+namespace ClipperManager
+{
+    internal class csAppConfig
+    {
+        public csAppConfig()
+        {
+        }
+    }
+}

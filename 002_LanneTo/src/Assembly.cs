@@ -1,0 +1,33 @@
+using LsqlBrepDataSuiteEf6;
+using System.Collections.Generic;
+
+namespace LanneTo
+{
+    public class Assembly
+    {
+        /// <summary>
+        /// Starts every navigation collection empty so callers can add items without a null check.
+        /// </summary>
+        public Assembly()
+        {
+            this.AssemblyPart = new HashSet<AssemblyPart>();
+            this.SubAssembly = new HashSet<SubAssembly>();
+            this.SubAssembly1 = new HashSet<SubAssembly>();
+        }
+
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public int ProjectID { get; set; }
+        public string BlockName { get; set; }
+        public string Description { get; set; }
+    
+        public virtual DraftingProject DraftingProject { get; set; }
+        public virtual ICollection<AssemblyPart> AssemblyPart { get; set; }
+        /// <summary>
+        /// SubAssembly and SubAssembly1 both hold SubAssembly rows and are told apart only by their
+        /// name suffix.
+        /// </summary>
+        public virtual ICollection<SubAssembly> SubAssembly { get; set; }
+        public virtual ICollection<SubAssembly> SubAssembly1 { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using LsqlBrepDataSuiteEf6;
+
+namespace LanneTo
+{
+    /// <summary>
+    /// Holds one reference per plug-in and company, identified by ReferenceID and ReferenceType.
+    /// </summary>
+    public class EntityCompanyCode
+    {
+        public int ID { get; set; }
+        public string ReferenceID { get; set; }
+        public string ReferenceName { get; set; }
+        public string PlugIn { get; set; }
+        public int CompanyID { get; set; }
+        public string ReferenceType { get; set; }
+    }
+}

@@ -1,0 +1,652 @@
+namespace LanneTo
+{
+    partial class FormCreateProject
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.btnCreate = new System.Windows.Forms.Button();
+            this.cbShipyard = new System.Windows.Forms.ComboBox();
+            this.label2 = new System.Windows.Forms.Label();
+            this.tbLength = new System.Windows.Forms.TextBox();
+            this.label3 = new System.Windows.Forms.Label();
+            this.tbBeam = new System.Windows.Forms.TextBox();
+            this.label4 = new System.Windows.Forms.Label();
+            this.tbDraught = new System.Windows.Forms.TextBox();
+            this.label5 = new System.Windows.Forms.Label();
+            this.tbMastori = new System.Windows.Forms.TextBox();
+            this.label6 = new System.Windows.Forms.Label();
+            this.tbName = new System.Windows.Forms.TextBox();
+            this.label14 = new System.Windows.Forms.Label();
+            this.tbZmin = new System.Windows.Forms.TextBox();
+            this.label9 = new System.Windows.Forms.Label();
+            this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.btnSelFromSteeler = new System.Windows.Forms.Button();
+            this.grFrameManagement = new System.Windows.Forms.GroupBox();
+            this.btnCleanLast = new System.Windows.Forms.Button();
+            this.tbFrameNumberStep = new System.Windows.Forms.TextBox();
+            this.label16 = new System.Windows.Forms.Label();
+            this.btnCleanSeqs = new System.Windows.Forms.Button();
+            this.label13 = new System.Windows.Forms.Label();
+            this.label12 = new System.Windows.Forms.Label();
+            this.lvFrame = new System.Windows.Forms.ListView();
+            this.columnHeader5 = new System.Windows.Forms.ColumnHeader();
+            this.columnHeader6 = new System.Windows.Forms.ColumnHeader();
+            this.lvSequence = new System.Windows.Forms.ListView();
+            this.columnHeader2 = new System.Windows.Forms.ColumnHeader();
+            this.columnHeader3 = new System.Windows.Forms.ColumnHeader();
+            this.columnHeader4 = new System.Windows.Forms.ColumnHeader();
+            this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
+            this.groupBox4 = new System.Windows.Forms.GroupBox();
+            this.tbFRSeqEnd = new System.Windows.Forms.TextBox();
+            this.label1 = new System.Windows.Forms.Label();
+            this.btnAddFRSeq = new System.Windows.Forms.Button();
+            this.tbFRSeqSpacing = new System.Windows.Forms.TextBox();
+            this.label8 = new System.Windows.Forms.Label();
+            this.tbFRSeqStart = new System.Windows.Forms.TextBox();
+            this.label11 = new System.Windows.Forms.Label();
+            this.tbFirstFRPosition = new System.Windows.Forms.TextBox();
+            this.label10 = new System.Windows.Forms.Label();
+            this.tbFirstFRNum = new System.Windows.Forms.TextBox();
+            this.label7 = new System.Windows.Forms.Label();
+            this.groupBox3 = new System.Windows.Forms.GroupBox();
+            this.rbFrPositionIncNeg = new System.Windows.Forms.RadioButton();
+            this.rbFrPositionIncPos = new System.Windows.Forms.RadioButton();
+            this.label15 = new System.Windows.Forms.Label();
+            this.groupBox2 = new System.Windows.Forms.GroupBox();
+            this.rbFrNumIncNeg = new System.Windows.Forms.RadioButton();
+            this.rbFrNumIncPos = new System.Windows.Forms.RadioButton();
+            this.label17 = new System.Windows.Forms.Label();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
+            this.grFrameManagement.SuspendLayout();
+            this.groupBox4.SuspendLayout();
+            this.groupBox3.SuspendLayout();
+            this.groupBox2.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // btnCreate
+            // 
+            this.btnCreate.Location = new System.Drawing.Point(187, 311);
+            this.btnCreate.Name = "btnCreate";
+            this.btnCreate.Size = new System.Drawing.Size(75, 23);
+            this.btnCreate.TabIndex = 16;
+            this.btnCreate.Text = "Create";
+            this.btnCreate.UseVisualStyleBackColor = true;
+            this.btnCreate.Click += new System.EventHandler(this.btnCreate_Click);
+            // 
+            // cbShipyard
+            // 
+            this.cbShipyard.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.SuggestAppend;
+            this.cbShipyard.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.ListItems;
+            this.cbShipyard.FormattingEnabled = true;
+            this.cbShipyard.Location = new System.Drawing.Point(141, 122);
+            this.cbShipyard.Name = "cbShipyard";
+            this.cbShipyard.Size = new System.Drawing.Size(121, 21);
+            this.cbShipyard.TabIndex = 0;
+            this.cbShipyard.Visible = false;
+            // 
+            // label2
+            // 
+            this.label2.AutoSize = true;
+            this.label2.Location = new System.Drawing.Point(78, 125);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(57, 13);
+            this.label2.TabIndex = 4;
+            this.label2.Text = "Shipyard : ";
+            this.label2.Visible = false;
+            // 
+            // tbLength
+            // 
+            this.tbLength.Location = new System.Drawing.Point(141, 176);
+            this.tbLength.Name = "tbLength";
+            this.tbLength.Size = new System.Drawing.Size(121, 20);
+            this.tbLength.TabIndex = 3;
+            // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(60, 179);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(74, 13);
+            this.label3.TabIndex = 5;
+            this.label3.Text = "Length (mm) : ";
+            // 
+            // tbBeam
+            // 
+            this.tbBeam.Location = new System.Drawing.Point(141, 202);
+            this.tbBeam.Name = "tbBeam";
+            this.tbBeam.Size = new System.Drawing.Size(121, 20);
+            this.tbBeam.TabIndex = 4;
+            // 
+            // label4
+            // 
+            this.label4.AutoSize = true;
+            this.label4.Location = new System.Drawing.Point(67, 205);
+            this.label4.Name = "label4";
+            this.label4.Size = new System.Drawing.Size(68, 13);
+            this.label4.TabIndex = 7;
+            this.label4.Text = "Beam (mm) : ";
+            // 
+            // tbDraught
+            // 
+            this.tbDraught.Location = new System.Drawing.Point(141, 228);
+            this.tbDraught.Name = "tbDraught";
+            this.tbDraught.Size = new System.Drawing.Size(121, 20);
+            this.tbDraught.TabIndex = 5;
+            // 
+            // label5
+            // 
+            this.label5.AutoSize = true;
+            this.label5.Location = new System.Drawing.Point(56, 231);
+            this.label5.Name = "label5";
+            this.label5.Size = new System.Drawing.Size(79, 13);
+            this.label5.TabIndex = 9;
+            this.label5.Text = "Draught (mm) : ";
+            // 
+            // tbMastori
+            // 
+            this.tbMastori.Location = new System.Drawing.Point(141, 254);
+            this.tbMastori.Name = "tbMastori";
+            this.tbMastori.Size = new System.Drawing.Size(121, 20);
+            this.tbMastori.TabIndex = 6;
+            // 
+            // label6
+            // 
+            this.label6.AutoSize = true;
+            this.label6.Location = new System.Drawing.Point(56, 257);
+            this.label6.Name = "label6";
+            this.label6.Size = new System.Drawing.Size(77, 13);
+            this.label6.TabIndex = 11;
+            this.label6.Text = "Midship (mm) : ";
+            // 
+            // tbName
+            // 
+            this.tbName.Location = new System.Drawing.Point(141, 150);
+            this.tbName.Name = "tbName";
+            this.tbName.Size = new System.Drawing.Size(121, 20);
+            this.tbName.TabIndex = 1;
+            // 
+            // label14
+            // 
+            this.label14.AutoSize = true;
+            this.label14.Location = new System.Drawing.Point(91, 153);
+            this.label14.Name = "label14";
+            this.label14.Size = new System.Drawing.Size(44, 13);
+            this.label14.TabIndex = 33;
+            this.label14.Text = "Name : ";
+            // 
+            // tbZmin
+            // 
+            this.tbZmin.Location = new System.Drawing.Point(141, 280);
+            this.tbZmin.Name = "tbZmin";
+            this.tbZmin.Size = new System.Drawing.Size(121, 20);
+            this.tbZmin.TabIndex = 9;
+            this.tbZmin.Text = "0";
+            // 
+            // label9
+            // 
+            this.label9.AutoSize = true;
+            this.label9.Location = new System.Drawing.Point(71, 283);
+            this.label9.Name = "label9";
+            this.label9.Size = new System.Drawing.Size(63, 13);
+            this.label9.TabIndex = 37;
+            this.label9.Text = "zMin (mm) : ";
+            // 
+            // pictureBox1
+            // 
+            this.pictureBox1.Image = global::LanneTo.Properties.Resources.Valvivel_Software_Logo_18;
+            this.pictureBox1.Location = new System.Drawing.Point(99, 7);
+            this.pictureBox1.Name = "pictureBox1";
+            this.pictureBox1.Size = new System.Drawing.Size(163, 74);
+            this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.pictureBox1.TabIndex = 61;
+            this.pictureBox1.TabStop = false;
+            // 
+            // btnSelFromSteeler
+            // 
+            this.btnSelFromSteeler.Location = new System.Drawing.Point(81, 93);
+            this.btnSelFromSteeler.Name = "btnSelFromSteeler";
+            this.btnSelFromSteeler.Size = new System.Drawing.Size(181, 23);
+            this.btnSelFromSteeler.TabIndex = 62;
+            this.btnSelFromSteeler.Text = "Select from ValvivelSteeler";
+            this.btnSelFromSteeler.UseVisualStyleBackColor = true;
+            this.btnSelFromSteeler.Click += new System.EventHandler(this.btnSelFromSteeler_Click);
+            // 
+            // grFrameManagement
+            // 
+            this.grFrameManagement.Controls.Add(this.btnCleanLast);
+            this.grFrameManagement.Controls.Add(this.tbFrameNumberStep);
+            this.grFrameManagement.Controls.Add(this.label16);
+            this.grFrameManagement.Controls.Add(this.btnCleanSeqs);
+            this.grFrameManagement.Controls.Add(this.label13);
+            this.grFrameManagement.Controls.Add(this.label12);
+            this.grFrameManagement.Controls.Add(this.lvFrame);
+            this.grFrameManagement.Controls.Add(this.lvSequence);
+            this.grFrameManagement.Controls.Add(this.groupBox4);
+            this.grFrameManagement.Controls.Add(this.tbFirstFRPosition);
+            this.grFrameManagement.Controls.Add(this.label10);
+            this.grFrameManagement.Controls.Add(this.tbFirstFRNum);
+            this.grFrameManagement.Controls.Add(this.label7);
+            this.grFrameManagement.Controls.Add(this.groupBox3);
+            this.grFrameManagement.Controls.Add(this.label15);
+            this.grFrameManagement.Controls.Add(this.groupBox2);
+            this.grFrameManagement.Controls.Add(this.label17);
+            this.grFrameManagement.Location = new System.Drawing.Point(268, 12);
+            this.grFrameManagement.Name = "grFrameManagement";
+            this.grFrameManagement.Size = new System.Drawing.Size(837, 324);
+            this.grFrameManagement.TabIndex = 63;
+            this.grFrameManagement.TabStop = false;
+            this.grFrameManagement.Text = "Frame Management";
+            // 
+            // btnCleanLast
+            // 
+            this.btnCleanLast.Location = new System.Drawing.Point(514, 9);
+            this.btnCleanLast.Name = "btnCleanLast";
+            this.btnCleanLast.Size = new System.Drawing.Size(72, 23);
+            this.btnCleanLast.TabIndex = 16;
+            this.btnCleanLast.Text = "Clean Last";
+            this.btnCleanLast.UseVisualStyleBackColor = true;
+            this.btnCleanLast.Click += new System.EventHandler(this.btnCleanLast_Click);
+            // 
+            // tbFrameNumberStep
+            // 
+            this.tbFrameNumberStep.Location = new System.Drawing.Point(171, 65);
+            this.tbFrameNumberStep.Name = "tbFrameNumberStep";
+            this.tbFrameNumberStep.Size = new System.Drawing.Size(144, 20);
+            this.tbFrameNumberStep.TabIndex = 15;
+            this.tbFrameNumberStep.Text = "1";
+            // 
+            // label16
+            // 
+            this.label16.AutoSize = true;
+            this.label16.Location = new System.Drawing.Point(8, 68);
+            this.label16.Name = "label16";
+            this.label16.Size = new System.Drawing.Size(110, 13);
+            this.label16.TabIndex = 14;
+            this.label16.Text = "Frame Number Step : ";
+            // 
+            // btnCleanSeqs
+            // 
+            this.btnCleanSeqs.Location = new System.Drawing.Point(436, 9);
+            this.btnCleanSeqs.Name = "btnCleanSeqs";
+            this.btnCleanSeqs.Size = new System.Drawing.Size(72, 23);
+            this.btnCleanSeqs.TabIndex = 13;
+            this.btnCleanSeqs.Text = "Clean All";
+            this.btnCleanSeqs.UseVisualStyleBackColor = true;
+            this.btnCleanSeqs.Click += new System.EventHandler(this.btnCleanSeqs_Click);
+            // 
+            // label13
+            // 
+            this.label13.AutoSize = true;
+            this.label13.Location = new System.Drawing.Point(611, 19);
+            this.label13.Name = "label13";
+            this.label13.Size = new System.Drawing.Size(41, 13);
+            this.label13.TabIndex = 12;
+            this.label13.Text = "Frames";
+            // 
+            // label12
+            // 
+            this.label12.AutoSize = true;
+            this.label12.Location = new System.Drawing.Point(331, 19);
+            this.label12.Name = "label12";
+            this.label12.Size = new System.Drawing.Size(61, 13);
+            this.label12.TabIndex = 11;
+            this.label12.Text = "Sequences";
+            // 
+            // lvFrame
+            // 
+            this.lvFrame.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+            this.columnHeader5,
+            this.columnHeader6});
+            this.lvFrame.FullRowSelect = true;
+            this.lvFrame.HideSelection = false;
+            this.lvFrame.Location = new System.Drawing.Point(602, 35);
+            this.lvFrame.Name = "lvFrame";
+            this.lvFrame.Size = new System.Drawing.Size(229, 279);
+            this.lvFrame.TabIndex = 10;
+            this.lvFrame.UseCompatibleStateImageBehavior = false;
+            this.lvFrame.View = System.Windows.Forms.View.Details;
+            // 
+            // columnHeader5
+            // 
+            this.columnHeader5.Text = "Number";
+            // 
+            // columnHeader6
+            // 
+            this.columnHeader6.Text = "Position";
+            // 
+            // lvSequence
+            // 
+            this.lvSequence.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+            this.columnHeader2,
+            this.columnHeader3,
+            this.columnHeader4,
+            this.columnHeader1});
+            this.lvSequence.FullRowSelect = true;
+            this.lvSequence.HideSelection = false;
+            this.lvSequence.Location = new System.Drawing.Point(321, 35);
+            this.lvSequence.Name = "lvSequence";
+            this.lvSequence.Size = new System.Drawing.Size(275, 279);
+            this.lvSequence.TabIndex = 9;
+            this.lvSequence.UseCompatibleStateImageBehavior = false;
+            this.lvSequence.View = System.Windows.Forms.View.Details;
+            // 
+            // columnHeader2
+            // 
+            this.columnHeader2.Text = "Start";
+            this.columnHeader2.Width = 67;
+            // 
+            // columnHeader3
+            // 
+            this.columnHeader3.Text = "End";
+            this.columnHeader3.Width = 66;
+            // 
+            // columnHeader4
+            // 
+            this.columnHeader4.Text = "Spacing (mm)";
+            this.columnHeader4.Width = 83;
+            // 
+            // columnHeader1
+            // 
+            this.columnHeader1.Text = "Step";
+            this.columnHeader1.Width = 50;
+            // 
+            // groupBox4
+            // 
+            this.groupBox4.Controls.Add(this.tbFRSeqEnd);
+            this.groupBox4.Controls.Add(this.label1);
+            this.groupBox4.Controls.Add(this.btnAddFRSeq);
+            this.groupBox4.Controls.Add(this.tbFRSeqSpacing);
+            this.groupBox4.Controls.Add(this.label8);
+            this.groupBox4.Controls.Add(this.tbFRSeqStart);
+            this.groupBox4.Controls.Add(this.label11);
+            this.groupBox4.Location = new System.Drawing.Point(11, 182);
+            this.groupBox4.Name = "groupBox4";
+            this.groupBox4.Size = new System.Drawing.Size(304, 132);
+            this.groupBox4.TabIndex = 8;
+            this.groupBox4.TabStop = false;
+            this.groupBox4.Text = "New Frame Sequence";
+            // 
+            // tbFRSeqEnd
+            // 
+            this.tbFRSeqEnd.Location = new System.Drawing.Point(132, 49);
+            this.tbFRSeqEnd.Name = "tbFRSeqEnd";
+            this.tbFRSeqEnd.Size = new System.Drawing.Size(143, 20);
+            this.tbFRSeqEnd.TabIndex = 15;
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(18, 52);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(67, 13);
+            this.label1.TabIndex = 14;
+            this.label1.Text = "Frame End : ";
+            // 
+            // btnAddFRSeq
+            // 
+            this.btnAddFRSeq.Location = new System.Drawing.Point(211, 101);
+            this.btnAddFRSeq.Name = "btnAddFRSeq";
+            this.btnAddFRSeq.Size = new System.Drawing.Size(64, 23);
+            this.btnAddFRSeq.TabIndex = 13;
+            this.btnAddFRSeq.Text = "Add";
+            this.btnAddFRSeq.UseVisualStyleBackColor = true;
+            this.btnAddFRSeq.Click += new System.EventHandler(this.btnAddFRSeq_Click);
+            // 
+            // tbFRSeqSpacing
+            // 
+            this.tbFRSeqSpacing.Location = new System.Drawing.Point(132, 75);
+            this.tbFRSeqSpacing.Name = "tbFRSeqSpacing";
+            this.tbFRSeqSpacing.Size = new System.Drawing.Size(143, 20);
+            this.tbFRSeqSpacing.TabIndex = 12;
+            // 
+            // label8
+            // 
+            this.label8.AutoSize = true;
+            this.label8.Location = new System.Drawing.Point(18, 78);
+            this.label8.Name = "label8";
+            this.label8.Size = new System.Drawing.Size(80, 13);
+            this.label8.TabIndex = 11;
+            this.label8.Text = "Spacing (mm) : ";
+            // 
+            // tbFRSeqStart
+            // 
+            this.tbFRSeqStart.Enabled = false;
+            this.tbFRSeqStart.Location = new System.Drawing.Point(132, 23);
+            this.tbFRSeqStart.Name = "tbFRSeqStart";
+            this.tbFRSeqStart.Size = new System.Drawing.Size(143, 20);
+            this.tbFRSeqStart.TabIndex = 10;
+            this.tbFRSeqStart.Text = "0";
+            // 
+            // label11
+            // 
+            this.label11.AutoSize = true;
+            this.label11.Location = new System.Drawing.Point(18, 26);
+            this.label11.Name = "label11";
+            this.label11.Size = new System.Drawing.Size(70, 13);
+            this.label11.TabIndex = 9;
+            this.label11.Text = "Frame Start : ";
+            // 
+            // tbFirstFRPosition
+            // 
+            this.tbFirstFRPosition.Location = new System.Drawing.Point(172, 156);
+            this.tbFirstFRPosition.Name = "tbFirstFRPosition";
+            this.tbFirstFRPosition.Size = new System.Drawing.Size(143, 20);
+            this.tbFirstFRPosition.TabIndex = 7;
+            this.tbFirstFRPosition.Text = "0";
+            // 
+            // label10
+            // 
+            this.label10.AutoSize = true;
+            this.label10.Location = new System.Drawing.Point(8, 159);
+            this.label10.Name = "label10";
+            this.label10.Size = new System.Drawing.Size(132, 13);
+            this.label10.TabIndex = 6;
+            this.label10.Text = "First Frame Position (mm) : ";
+            // 
+            // tbFirstFRNum
+            // 
+            this.tbFirstFRNum.Location = new System.Drawing.Point(172, 130);
+            this.tbFirstFRNum.Name = "tbFirstFRNum";
+            this.tbFirstFRNum.Size = new System.Drawing.Size(143, 20);
+            this.tbFirstFRNum.TabIndex = 5;
+            this.tbFirstFRNum.Text = "0";
+            // 
+            // label7
+            // 
+            this.label7.AutoSize = true;
+            this.label7.Location = new System.Drawing.Point(8, 133);
+            this.label7.Name = "label7";
+            this.label7.Size = new System.Drawing.Size(107, 13);
+            this.label7.TabIndex = 4;
+            this.label7.Text = "First Frame Number : ";
+            // 
+            // groupBox3
+            // 
+            this.groupBox3.Controls.Add(this.rbFrPositionIncNeg);
+            this.groupBox3.Controls.Add(this.rbFrPositionIncPos);
+            this.groupBox3.Location = new System.Drawing.Point(172, 84);
+            this.groupBox3.Name = "groupBox3";
+            this.groupBox3.Size = new System.Drawing.Size(144, 40);
+            this.groupBox3.TabIndex = 3;
+            this.groupBox3.TabStop = false;
+            // 
+            // rbFrPositionIncNeg
+            // 
+            this.rbFrPositionIncNeg.AutoSize = true;
+            this.rbFrPositionIncNeg.Location = new System.Drawing.Point(75, 13);
+            this.rbFrPositionIncNeg.Name = "rbFrPositionIncNeg";
+            this.rbFrPositionIncNeg.Size = new System.Drawing.Size(68, 17);
+            this.rbFrPositionIncNeg.TabIndex = 1;
+            this.rbFrPositionIncNeg.Text = "Negative";
+            this.rbFrPositionIncNeg.UseVisualStyleBackColor = true;
+            // 
+            // rbFrPositionIncPos
+            // 
+            this.rbFrPositionIncPos.AutoSize = true;
+            this.rbFrPositionIncPos.Checked = true;
+            this.rbFrPositionIncPos.Location = new System.Drawing.Point(7, 13);
+            this.rbFrPositionIncPos.Name = "rbFrPositionIncPos";
+            this.rbFrPositionIncPos.Size = new System.Drawing.Size(62, 17);
+            this.rbFrPositionIncPos.TabIndex = 0;
+            this.rbFrPositionIncPos.TabStop = true;
+            this.rbFrPositionIncPos.Text = "Positive";
+            this.rbFrPositionIncPos.UseVisualStyleBackColor = true;
+            // 
+            // label15
+            // 
+            this.label15.AutoSize = true;
+            this.label15.Location = new System.Drawing.Point(8, 101);
+            this.label15.Name = "label15";
+            this.label15.Size = new System.Drawing.Size(158, 13);
+            this.label15.TabIndex = 2;
+            this.label15.Text = "Frame Position Incrementation : ";
+            // 
+            // groupBox2
+            // 
+            this.groupBox2.Controls.Add(this.rbFrNumIncNeg);
+            this.groupBox2.Controls.Add(this.rbFrNumIncPos);
+            this.groupBox2.Location = new System.Drawing.Point(171, 19);
+            this.groupBox2.Name = "groupBox2";
+            this.groupBox2.Size = new System.Drawing.Size(144, 40);
+            this.groupBox2.TabIndex = 1;
+            this.groupBox2.TabStop = false;
+            // 
+            // rbFrNumIncNeg
+            // 
+            this.rbFrNumIncNeg.AutoSize = true;
+            this.rbFrNumIncNeg.Location = new System.Drawing.Point(75, 13);
+            this.rbFrNumIncNeg.Name = "rbFrNumIncNeg";
+            this.rbFrNumIncNeg.Size = new System.Drawing.Size(68, 17);
+            this.rbFrNumIncNeg.TabIndex = 1;
+            this.rbFrNumIncNeg.Text = "Negative";
+            this.rbFrNumIncNeg.UseVisualStyleBackColor = true;
+            // 
+            // rbFrNumIncPos
+            // 
+            this.rbFrNumIncPos.AutoSize = true;
+            this.rbFrNumIncPos.Checked = true;
+            this.rbFrNumIncPos.Location = new System.Drawing.Point(7, 13);
+            this.rbFrNumIncPos.Name = "rbFrNumIncPos";
+            this.rbFrNumIncPos.Size = new System.Drawing.Size(62, 17);
+            this.rbFrNumIncPos.TabIndex = 0;
+            this.rbFrNumIncPos.TabStop = true;
+            this.rbFrNumIncPos.Text = "Positive";
+            this.rbFrNumIncPos.UseVisualStyleBackColor = true;
+            // 
+            // label17
+            // 
+            this.label17.AutoSize = true;
+            this.label17.Location = new System.Drawing.Point(7, 36);
+            this.label17.Name = "label17";
+            this.label17.Size = new System.Drawing.Size(158, 13);
+            this.label17.TabIndex = 0;
+            this.label17.Text = "Frame Number Incrementation : ";
+            // 
+            // FormCreateProject
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(1113, 346);
+            this.Controls.Add(this.grFrameManagement);
+            this.Controls.Add(this.btnSelFromSteeler);
+            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.tbZmin);
+            this.Controls.Add(this.label9);
+            this.Controls.Add(this.tbName);
+            this.Controls.Add(this.label14);
+            this.Controls.Add(this.tbMastori);
+            this.Controls.Add(this.label6);
+            this.Controls.Add(this.tbDraught);
+            this.Controls.Add(this.label5);
+            this.Controls.Add(this.tbBeam);
+            this.Controls.Add(this.label4);
+            this.Controls.Add(this.tbLength);
+            this.Controls.Add(this.label3);
+            this.Controls.Add(this.label2);
+            this.Controls.Add(this.cbShipyard);
+            this.Controls.Add(this.btnCreate);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "FormCreateProject";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Text = "Create Project";
+            this.Load += new System.EventHandler(this.FormCreateProject_Load);
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
+            this.grFrameManagement.ResumeLayout(false);
+            this.grFrameManagement.PerformLayout();
+            this.groupBox4.ResumeLayout(false);
+            this.groupBox4.PerformLayout();
+            this.groupBox3.ResumeLayout(false);
+            this.groupBox3.PerformLayout();
+            this.groupBox2.ResumeLayout(false);
+            this.groupBox2.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        private System.Windows.Forms.Button btnCreate;
+        private System.Windows.Forms.ComboBox cbShipyard;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.TextBox tbLength;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.TextBox tbBeam;
+        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.TextBox tbDraught;
+        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.TextBox tbMastori;
+        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.TextBox tbName;
+        private System.Windows.Forms.Label label14;
+        private System.Windows.Forms.TextBox tbZmin;
+        private System.Windows.Forms.Label label9;
+        private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.Button btnSelFromSteeler;
+        private System.Windows.Forms.GroupBox grFrameManagement;
+        private System.Windows.Forms.TextBox tbFrameNumberStep;
+        private System.Windows.Forms.Label label16;
+        private System.Windows.Forms.Button btnCleanSeqs;
+        private System.Windows.Forms.Label label13;
+        private System.Windows.Forms.Label label12;
+        private System.Windows.Forms.ListView lvFrame;
+        private System.Windows.Forms.ColumnHeader columnHeader5;
+        private System.Windows.Forms.ColumnHeader columnHeader6;
+        private System.Windows.Forms.ListView lvSequence;
+        private System.Windows.Forms.ColumnHeader columnHeader2;
+        private System.Windows.Forms.ColumnHeader columnHeader3;
+        private System.Windows.Forms.ColumnHeader columnHeader4;
+        private System.Windows.Forms.ColumnHeader columnHeader1;
+        private System.Windows.Forms.GroupBox groupBox4;
+        private System.Windows.Forms.TextBox tbFRSeqEnd;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Button btnAddFRSeq;
+        private System.Windows.Forms.TextBox tbFRSeqSpacing;
+        private System.Windows.Forms.Label label8;
+        private System.Windows.Forms.TextBox tbFRSeqStart;
+        private System.Windows.Forms.Label label11;
+        private System.Windows.Forms.TextBox tbFirstFRPosition;
+        private System.Windows.Forms.Label label10;
+        private System.Windows.Forms.TextBox tbFirstFRNum;
+        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.GroupBox groupBox3;
+        private System.Windows.Forms.RadioButton rbFrPositionIncNeg;
+        private System.Windows.Forms.RadioButton rbFrPositionIncPos;
+        private System.Windows.Forms.Label label15;
+        private System.Windows.Forms.GroupBox groupBox2;
+        private System.Windows.Forms.RadioButton rbFrNumIncNeg;
+        private System.Windows.Forms.RadioButton rbFrNumIncPos;
+        private System.Windows.Forms.Label label17;
+        private System.Windows.Forms.Button btnCleanLast;
+    }
+}

@@ -1,0 +1,14 @@
+namespace LanneTo.Logic.Objects
+{
+    /// <summary>
+    /// A two-state result, Success or Failure.
+    /// </summary>
+    internal class csStatus
+    {
+        internal enum Status
+        {
+            Success,
+            Failure,
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using LsqlBrepDataSuiteEf6;
+using System;
+
+namespace LanneTo
+{
+    /// <summary>
+    /// Radius, Width and Height are stored for every cutout whatever its Type, so unused ones still
+    /// hold a value.
+    /// </summary>
+    public class StiffenerCustomCutout
+    {
+        public int ID { get; set; }
+        public int StiffenerID { get; set; }
+        public string Type { get; set; }
+        public double Radius { get; set; }
+        public double Width { get; set; }
+        public double Height { get; set; }
+        public string CenterLocation { get; set; }
+
+        public virtual SeparateStiffenerTable SeparateStiffenerTable { get; set; }
+    }
+}

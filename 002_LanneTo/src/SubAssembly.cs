@@ -1,0 +1,17 @@
+using LsqlBrepDataSuiteEf6;
+
+namespace LanneTo
+{
+    /// <summary>
+    /// A link row that nests ChildAssemblyID under MasterAssemblyID.
+    /// </summary>
+    public class SubAssembly
+    {
+        public int ID { get; set; }
+        public int MasterAssemblyID { get; set; }
+        public int ChildAssemblyID { get; set; }
+    
+        public virtual Assembly Assembly { get; set; }
+        public virtual Assembly Assembly1 { get; set; }
+    }
+}
