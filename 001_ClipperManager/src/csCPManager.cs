@@ -9,7 +9,6 @@ using Rhino.Input;
 using Rhino.DocObjects;
 using ClipperManager;
 using Rhino.Display;
-using ValvivelEventHandler;
 using System.Globalization;
 
 namespace ClipperManager

@@ -1,0 +1,27 @@
+using Rhino.PlugIns;
+
+namespace LanneTo
+{
+    /// <summary>
+    /// The plug-in that Rhino creates when it loads LanneTo. Holds the version and licence details
+    /// that the settings dialog shows.
+    /// </summary>
+    public class LanneToPlugIn : PlugIn
+    {
+        public LanneToPlugIn()
+        {
+            Instance = this;
+        }
+
+        public static LanneToPlugIn Instance { get; private set; }
+
+        /// <summary>
+        /// Newer version and its notes, written by csAppConfig.ControlVersion.
+        /// </summary>
+        public static string version = "";
+        public static string versionInfo = "";
+
+        public static string remainingDays = "";
+        public static string licenseType = "";
+    }
+}

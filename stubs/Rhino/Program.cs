@@ -1,0 +1,52 @@
+// Stand-in for the Rhino host program. Loads a plug-in assembly, creates its PlugIn subclass
+// (its OnLoad runs) and one instance of each public Command subclass, as Rhino does, opens the
+// model file if one is given, then runs the commands typed on standard input.
+// Usage: Rhino.exe <plug-in .dll> [model file]
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Rhino;
+using Rhino.Commands;
+using Rhino.PlugIns;
+using Rhino.Runtime;
+
+namespace RhinoHost
+{
+    public static class Program
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            if (args.Length < 1)
+            {
+                Console.Error.WriteLine("usage: Rhino.exe <plug-in .dll> [model file]");
+                return 2;
+            }
+            RhinoDoc.New();
+            LoadPlugIn(args[0]);
+            if (args.Length > 1)
+                ScriptEngine.RunScript("_-Open \"" + Path.GetFullPath(args[1]) + "\" _Enter", false);
+            ScriptEngine.Input = Console.In;
+            ScriptEngine.RunTyped();
+            return 0;
+        }
+
+        /// <summary>Creates the plug-in and its commands; returns the plug-in.</summary>
+        public static PlugIn LoadPlugIn(string path)
+        {
+            var assembly = Assembly.LoadFrom(Path.GetFullPath(path));
+            var types = assembly.GetTypes();
+            var plugInType = types.FirstOrDefault(t => typeof(PlugIn).IsAssignableFrom(t) && !t.IsAbstract);
+            if (plugInType == null) throw new InvalidOperationException("No PlugIn subclass in " + path);
+            var plugIn = (PlugIn)Activator.CreateInstance(plugInType);
+            var commands = types.Where(t => t.IsPublic && typeof(Command).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                                .Select(t => (Command)Activator.CreateInstance(t)).ToList();
+            string message = "";
+            var loaded = plugIn.Load(ref message);
+            if (!string.IsNullOrEmpty(message)) RhinoApp.WriteLine(message);
+            RhinoApp.WriteLine("Loaded " + plugIn.Name + " (" + loaded + "), commands: " + string.Join(", ", commands.Select(c => c.EnglishName).OrderBy(n => n)));
+            return plugIn;
+        }
+    }
+}

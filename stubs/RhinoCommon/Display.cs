@@ -1,0 +1,61 @@
+// Stand-in for the Rhino host API (RhinoCommon): views and viewports with camera and
+// construction plane, and display pieces that draw nothing. Only the members the plug-in calls.
+using System;
+using Rhino.Geometry;
+
+namespace Rhino.Display
+{
+    public class RhinoView
+    {
+        internal RhinoView(RhinoDoc doc, string name)
+        {
+            Document = doc;
+            MainViewport = new RhinoViewport(name);
+            ActiveViewport = MainViewport;
+        }
+        public RhinoDoc Document { get; }
+        public RhinoViewport MainViewport { get; }
+        public RhinoViewport ActiveViewport { get; set; }
+        public Guid ActiveViewportID => ActiveViewport.Id;
+        /// <summary>Draws nothing: the stand-in has no display.</summary>
+        public void Redraw() { }
+    }
+
+    public class RhinoViewport
+    {
+        private Plane constructionPlane = Plane.WorldXY;
+        internal RhinoViewport(string name)
+        {
+            Name = name;
+            switch (name)
+            {
+                case "Front": constructionPlane = Plane.WorldZX; constructionPlane = new Plane(Point3d.Origin, Vector3d.XAxis, Vector3d.ZAxis); break;
+                case "Right": constructionPlane = new Plane(Point3d.Origin, Vector3d.YAxis, Vector3d.ZAxis); break;
+            }
+            CameraTarget = Point3d.Origin;
+            CameraLocation = CameraTarget + constructionPlane.ZAxis * 1000;
+        }
+        public Guid Id { get; } = Guid.NewGuid();
+        public string Name { get; set; }
+        public Point3d CameraLocation { get; private set; }
+        public Point3d CameraTarget { get; private set; }
+        public Vector3d CameraDirection => CameraTarget - CameraLocation;
+        public Vector3d CameraUp { get; private set; } = Vector3d.YAxis;
+        public Vector3d CameraX { get { var x = Vector3d.CrossProduct(CameraDirection, CameraUp); x.Unitize(); return x; } }
+        public Vector3d CameraY { get { var y = Vector3d.CrossProduct(CameraX, CameraDirection); y.Unitize(); return y; } }
+        public Vector3d CameraZ { get { var z = -CameraDirection; z.Unitize(); return z; } }
+        public Plane ConstructionPlane() => constructionPlane;
+        public Plane GetConstructionPlane() => constructionPlane;
+        public void SetConstructionPlane(Plane plane) { constructionPlane = plane; }
+        public void SetCameraLocation(Point3d cameraLocation, bool updateTargetLocation) { CameraLocation = cameraLocation; }
+        public void SetCameraTarget(Point3d targetLocation, bool updateCameraLocation) { CameraTarget = targetLocation; }
+        public void SetCameraDirection(Vector3d cameraDirection, bool updateTargetLocation)
+        {
+            var d = cameraDirection; d.Unitize();
+            double dist = Math.Max(CameraLocation.DistanceTo(CameraTarget), 1);
+            CameraTarget = CameraLocation + d * dist;
+        }
+        public bool ZoomBoundingBox(BoundingBox box) => box.IsValid;
+        public bool ZoomExtents() => true;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Rhino host API (RhinoCommon): user-interface helpers as plain Windows Forms.
+using System.Windows.Forms;
+
+namespace Rhino.UI
+{
+    public static class Dialogs
+    {
+        public static DialogResult ShowMessage(string message, string title) => MessageBox.Show(message, title);
+    }
+}
