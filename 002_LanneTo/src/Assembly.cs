@@ -1,4 +1,3 @@
-using LsqlBrepDataSuiteEf6;
 using System.Collections.Generic;
 
 namespace LanneTo

@@ -1,4 +1,3 @@
-using ValvivelEventHandler;
 using Rhino;
 using Rhino.Commands;
 using Rhino.DocObjects.Tables;

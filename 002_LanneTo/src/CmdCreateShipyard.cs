@@ -1,11 +1,7 @@
 using Rhino;
 using Rhino.Commands;
 using Rhino.DocObjects;
-using Rhino.Collections;
 using Rhino.Geometry;
-using ValvivelEventHandler;
-using ValvivelEventHandler.Models;
-using ValvivelEventHandler.Logic;
 using Rhino.UI;
 using LanneTo.Logic;
 

@@ -1,7 +1,6 @@
 using Rhino;
 using Rhino.Commands;
 using Rhino.UI;
-using LanneTo.Events;
 using System.Windows.Forms;
 
 namespace LanneTo

@@ -1,5 +1,4 @@
 using LanneTo.Logic.Objects;
-using LanneTo.scriptlanguage;
 using Rhino;
 using Rhino.Commands;
 using Rhino.DocObjects;
@@ -17,8 +16,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using static LanneTo.sysSummaryPreparation;
-using LanneTo.Logic.Renderers;
 namespace LanneTo
 {
     public partial class CmdGetPartSections : Command

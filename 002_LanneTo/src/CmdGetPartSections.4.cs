@@ -6,19 +6,14 @@ using System.Linq.Expressions;
 using Rhino;
 using Rhino.Commands;
 using Rhino.DocObjects;
-using Rhino.Collections;
 using Rhino.Geometry;
 using Rhino.Input.Custom;
 using Rhino.Input;
 using LanneTo.Logic.Objects;
 using Rhino.UI;
-using Rhino.UI.Controls;
-using ValvivelEventHandler;
-using QLicense;
 using LanneTo.DataAccessLayer;
 using LanneTo.Logic.Handlers;
 using Rhino.DocObjects.Tables;
-using LanneTo.ExtensionMethods;
 
 
 namespace LanneTo

@@ -13,11 +13,8 @@ using Rhino.Geometry;
 using Rhino.DocObjects;
 using Rhino.Display;
 
-using RhinoMethodsLib;
-using LanneTo.Resources;
 using System.Windows.Forms;
 using LanneTo.Logic.Objects;
-using Rhino.Render.ChangeQueue;
 
 namespace LanneTo
 {

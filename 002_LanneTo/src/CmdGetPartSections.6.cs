@@ -1,10 +1,5 @@
-using LanneTo.Enums;
 using LanneTo.Logic.Handlers;
-using LanneTo.Logic.Interfaces;
 using LanneTo.Logic.Objects;
-using LanneTo.Logic.Services;
-using LanneTo.WPF_Windows;
-using ValvivelEventHandler.Logic;
 using Rhino;
 using Rhino.Commands;
 using Rhino.Geometry;

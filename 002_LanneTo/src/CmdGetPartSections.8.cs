@@ -1,9 +1,6 @@
 #region Namespaces
-using ClipperLib;
-using DraftingLicense;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using ValvivelEventHandler;
 using Rhino;
 using Rhino.Commands;
 using Rhino.DocObjects;
@@ -13,9 +10,7 @@ using Rhino.Geometry.Collections;
 using Rhino.Geometry.Intersect;
 using Rhino.Input;
 using Rhino.Input.Custom;
-using Rhino.NodeInCode;
 using Rhino.UI;
-using RhinoWindows.Controls;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -24,7 +19,6 @@ using System.Diagnostics.Eventing.Reader;
 using System.Dynamic;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Windows.Media.Media3D;
 using static System.Net.Mime.MediaTypeNames;
 #endregion
 

@@ -1,7 +1,6 @@
 using MoreLinq;
 using LanneTo.Logic.Extensions;
 using LanneTo.Logic.Objects;
-using LanneTo.Logic.Utils;
 using LanneTo.Properties;
 using Rhino;
 using Rhino.Commands;

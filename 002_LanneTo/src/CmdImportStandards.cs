@@ -1,4 +1,3 @@
-using LanneTo.Logic.Utils;
 using Rhino;
 using Rhino.Commands;
 

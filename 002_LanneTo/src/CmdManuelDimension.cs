@@ -1,8 +1,6 @@
 using MoreLinq;
 using LanneTo.Logic.Extensions;
-using LanneTo.Logic.Gui.Nailing.NailingForms;
 using LanneTo.Logic.Objects;
-using LanneTo.Logic.Utils;
 using LanneTo.Properties;
 using Rhino;
 using Rhino.Commands;
@@ -11,7 +9,6 @@ using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 using Rhino.Input;
 using Rhino.Input.Custom;
-using Rhino.Runtime.InteropWrappers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

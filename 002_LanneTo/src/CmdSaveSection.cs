@@ -7,9 +7,7 @@ using Rhino.Commands;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 using Rhino.DocObjects;
-using QLicense;
 using LanneTo.Logic.Handlers;
-using LanneTo.Logic.Views;
 using LanneTo.Logic.Objects;
 using Rhino.Input;
 

@@ -2,7 +2,6 @@ using Rhino;
 using Rhino.Commands;
 using System.Windows.Forms;
 using System.Linq.Expressions;
-using QLicense;
 
 namespace LanneTo
 {

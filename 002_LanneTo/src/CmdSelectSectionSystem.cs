@@ -2,7 +2,6 @@ using System.Linq;
 using Rhino;
 using Rhino.Commands;
 using System.Windows.Forms;
-using QLicense;
 
 namespace LanneTo
 {

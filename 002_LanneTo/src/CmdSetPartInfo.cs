@@ -15,9 +15,6 @@ using Rhino.DocObjects;
 using System.Collections.Generic;
 
 using Rhino.Geometry;
-using LanneTo.Logic.PodComponent;
-using LanneTo.Logic.Handlers.PodComponent;
-using Rhino.Input.Gumball;
 using LanneTo.DataAccessLayer;
 
 namespace LanneTo

@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using LanneTo.DataAccessLayer;
 using LanneTo.Logic;
 using LanneTo.Logic.Extensions;
-using LanneTo.Logic.Globals;
 using LanneTo.Logic.Handlers;
 using LanneTo.Logic.Objects;
 using LanneTo.Properties;
@@ -15,7 +14,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using static LanneTo.Logic.Globals.Globals;
 namespace LanneTo
 {
     public partial class FormCreateProject : Form

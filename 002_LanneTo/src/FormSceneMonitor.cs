@@ -10,11 +10,9 @@ using System.Data;
 using Rhino.Input.Custom;
 using Rhino.Geometry;
 using System.Drawing;
-using Rhino.Collections;
 using Rhino.Display;
 using ClipperManager;
 using LanneTo;
-using ValvivelEventHandler;
 
 namespace LanneTo
 {

@@ -6,18 +6,15 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using System.Windows.Media.Media3D;
 using Rhino;
 using Rhino.Commands;
 using Rhino.Geometry;
 using Rhino.Input;
 using Rhino.Input.Custom;
 using Rhino.DocObjects;
-using Rhino.Collections;
 using Rhino.Display;
 using Rhino.Geometry.Intersect;
 using Rhino.UI;
-using System.Windows.Media;
 
 namespace LanneTo
 {

@@ -1,4 +1,3 @@
-using LsqlBrepDataSuiteEf6;
 using System;
 
 namespace LanneTo

@@ -1,4 +1,3 @@
-using LsqlBrepDataSuiteEf6;
 
 namespace LanneTo
 {

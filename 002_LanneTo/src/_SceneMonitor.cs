@@ -1,5 +1,3 @@
-using ValvivelEventHandler;
-using ValvivelEventHandler.Enums;
 using Rhino;
 using Rhino.Commands;
 using Rhino.Display;

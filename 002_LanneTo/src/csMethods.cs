@@ -10,17 +10,6 @@ using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 using Rhino.DocObjects;
 using Rhino.FileIO;
-using Valvivel;
-using DraftingLicense;
-using CompanyManager;
-using PartNamesManager;
-using SectionManager;
-using ScaleManager;
-using LabelManager;
-using FramesManager;
-using ValvivelEventHandler;
-using ValvivelLogger;
-using DB;
 using System.Data;
 
 namespace LanneTo

@@ -1,6 +1,5 @@
 using LanneTo.Logic.Extensions;
 using LanneTo.Logic.Objects;
-using LanneTo.Utility;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;

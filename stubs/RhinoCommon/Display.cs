@@ -59,3 +59,11 @@ namespace Rhino.Display
         public bool ZoomExtents() => true;
     }
 }
+
+namespace Rhino.Display
+{
+    /// <summary>Draws nothing: the stand-in has no display.</summary>
+    public class DisplayPipeline
+    {
+    }
+}

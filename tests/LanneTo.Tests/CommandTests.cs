@@ -16,5 +16,19 @@ namespace LanneTo.Tests
             var names = doc.Objects.Select(o => o.Name + "@" + doc.Layers[o.Attributes.LayerIndex].Name).ToList();
             Assert.Equal(new[] { "Hull@Hull", "Deck@Deck" }, names);
         }
+
+        [Fact]
+        public void SetStiffenerNames_names_stiffeners_from_layer_profile_and_skips_others()
+        {
+            var doc = Host.Open("layer \"FB 10x120\"\nline 0,0,0 9,0,0 layer=\"FB 10x120\" user:StiffenerID=17 name=s\nline 0,1,0 9,1,0 layer=\"FB 10x120\" name=plain\n");
+            Properties.Settings.Default.getPartSectionsStiffenerNameFormat = "ProfileAndID";
+
+            RhinoApp.RunScript("ndSetStiffenerNames all Enter", false);
+
+            var stiffener = doc.Objects.Single(o => o.Attributes.GetUserString("StiffenerID") == "17");
+            Assert.Equal("FB-120x10_17", stiffener.Name);
+            Assert.Equal("FB-120x10_17", stiffener.Attributes.GetUserString("NDPartName"));
+            Assert.Equal("plain", doc.Objects.Single(o => o.Attributes.GetUserString("StiffenerID") == null).Name);
+        }
     }
 }

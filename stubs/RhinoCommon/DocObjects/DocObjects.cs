@@ -142,13 +142,19 @@ namespace Rhino.DocObjects
         }
     }
 
+    /// <summary>Base of the document's table entries (layers, linetypes, dimension styles, ...).</summary>
     [Serializable]
-    public class Layer
+    public abstract class ModelComponent
     {
         public string Name { get; set; } = "";
         public Guid Id { get; set; } = Guid.NewGuid();
-        public Guid ParentLayerId { get; set; } = Guid.Empty;
         public int Index { get; internal set; } = -1;
+    }
+
+    [Serializable]
+    public class Layer : ModelComponent
+    {
+        public Guid ParentLayerId { get; set; } = Guid.Empty;
         public Color Color { get; set; } = Color.Black;
         public Color PlotColor { get; set; } = Color.Black;
         public double PlotWeight { get; set; }

@@ -14,7 +14,6 @@ using Rhino.Display;
 using LanneTo.DataAccessLayer;
 using Rhino.Input.Custom;
 using LanneTo.View.Commands;
-using System.Windows.Input;
 using System.Windows;
 using LanneTo.Properties;
 

@@ -1,11 +1,7 @@
-using Valvivel.Logic.Objects;
-using LanneTo.Commands;
 using LanneTo.DataAccessLayer;
 using LanneTo.Logic.Objects;
-using LanneTo.Logic.Selectors;
 using LanneTo.Properties;
 using Rhino;
-using Rhino.Collections;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 using Rhino.Input;

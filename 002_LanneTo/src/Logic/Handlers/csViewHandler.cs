@@ -7,8 +7,6 @@ using Rhino.DocObjects;
 using Rhino.Geometry;
 using Rhino.Input;
 using Rhino.Input.Custom;
-using Rhino.Runtime;
-using Rhino.Runtime.InteropWrappers;
 using Rhino.UI;
 using System.Data.Entity;
 using System.Linq;

@@ -8,13 +8,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanneTo.DataAccessLayer;
-using LanneTo.Geometry.Desing;
 using LanneTo.Logic;
 using LanneTo.Logic.Handlers;
-using LanneTo.Logic.Managers;
 using LanneTo.Logic.Objects;
 using LanneTo.Properties;
-using LanneTo.Traverse;
 
 namespace LanneTo.View.Commands
 {

@@ -1,7 +1,6 @@
 using LanneTo.Logic.Extensions;
 using LanneTo.View;
 using LanneTo.View.Forms;
-using LanneTo.View.Windows;
 using Rhino;
 using Rhino.Commands;
 using Rhino.Display;
@@ -9,7 +8,6 @@ using Rhino.DocObjects;
 using Rhino.FileIO;
 using Rhino.Geometry;
 using Rhino.UI;
-using Rhino.UI.Controls;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,7 +15,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Windows.Input;
 
 namespace LanneTo.View.Commands
 {

@@ -4,7 +4,6 @@ using Rhino.Geometry;
 using Rhino.Input.Custom;
 using LanneTo.Properties;
 using LanneTo.Logic.Handlers;
-using LanneTo.Logic.Utilities;
 using System;
 using System.Drawing;
 

@@ -6,11 +6,8 @@ using LanneTo.DataAccessLayer;
 using LanneTo.Logic;
 using LanneTo.Logic.Handlers;
 using LanneTo.Logic.Objects;
-using LanneTo.Logic.Utilities;
-using LanneTo.View.Control;
 using LanneTo.View.Forms;
 using Rhino.DocObjects;
-using LanneTo.Logic.Managers;
 
 namespace LanneTo.View.Commands
 {

@@ -1,6 +1,5 @@
 using Rhino;
 using Rhino.Commands;
-using Rhino.Collections;
 using Rhino.DocObjects;
 using Rhino.DocObjects.Tables;
 using Rhino.Geometry;
@@ -11,7 +10,6 @@ using System.Linq;
 using LanneTo.DataAccessLayer;
 using LanneTo.Logic.Handlers;
 using LanneTo.Logic.Objects;
-using LanneTo.Logic.Utilities;
 using LanneTo.Logic;
 using LanneTo.Properties;
 

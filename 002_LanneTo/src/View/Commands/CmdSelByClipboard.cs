@@ -7,7 +7,6 @@ using Rhino.Input.Custom;
 using LanneTo.DataAccessLayer;
 using LanneTo.Logic.Handlers;
 using LanneTo.Logic.Objects;
-using LanneTo.Logic.Utilities;
 using LanneTo.Properties;
 using System;
 using System.Collections.Generic;
@@ -67,7 +66,7 @@ namespace LanneTo.View.Commands
         private void selectMatchingObjs(RhinoDoc doc)
         {
             // Read clipboar content, split words
-            string clipboardText = System.Windows.Clipboard.GetText();
+            string clipboardText = System.Windows.Forms.Clipboard.GetText();
             // Tabs and line breaks both act as separators, so cells copied from a spreadsheet each
             // count as one value. A CRLF pair leaves empty entries between them.
             string[] splitClipboard = clipboardText.Split("\t\r\n".ToCharArray());

@@ -4,10 +4,7 @@ using Rhino.DocObjects;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 using LanneTo.Logic;
-using LanneTo.Logic.Managers;
-using LanneTo.Logic.Utilities;
 using LanneTo.Logic.Objects;
-using LanneTo.View.Control;
 using LanneTo.View.Forms;
 using System;
 using System.Collections.Generic;
@@ -16,7 +13,6 @@ using Rhino.FileIO;
 using System.IO;
 using System.Windows;
 using System.Runtime.Remoting.Messaging;
-using DraftingLicense;
 using LanneTo.Logic.Handlers;
 
 namespace LanneTo.View.Commands
