@@ -16,7 +16,6 @@ using System.Runtime.InteropServices;
 
 namespace LanneTo
 {
-    [CommandStyle(Style.ScriptRunner)]
     public partial class CmdGetPartSections : Command
     {
         //Tüm section parçalarının projeye (sahneye) aktarım için hazırlandığı methot..

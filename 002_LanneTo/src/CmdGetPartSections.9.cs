@@ -19,7 +19,6 @@ using Application = System.Windows.Forms.Application;
 namespace LanneTo
 {
     [System.Runtime.InteropServices.Guid("51f8af94-bc38-4bd1-a84c-e61028337749")]
-    [CommandStyle(Rhino.Commands.Style.ScriptRunner)]
     public partial class CmdGetPartSections : Command
     {
 

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using static LanneTo.DataAccessLayer;
+using LanneTo.DataAccessLayer;
 
 namespace LanneTo
 {

@@ -1,3 +1,4 @@
+using LanneTo.DataAccessLayer;
 using Rhino.PlugIns;
 
 namespace LanneTo
@@ -23,5 +24,15 @@ namespace LanneTo
 
         public static string remainingDays = "";
         public static string licenseType = "";
+
+        /// <summary>
+        /// Start-up work: checks for a newer version and resolves the company of this installation.
+        /// </summary>
+        protected override LoadReturnCode OnLoad(ref string errorMessage)
+        {
+            csAppConfig.ControlVersion();
+            repoCompany.getCompanyCode();
+            return LoadReturnCode.Success;
+        }
     }
 }

@@ -11,7 +11,7 @@ using Rhino.Runtime;
 
 namespace Rhino
 {
-    internal static class BuiltInCommands
+    internal static partial class BuiltInCommands
     {
         /// <summary>Paths typed with backslashes work on this machine.</summary>
         internal static string LocalPath(string path) => Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/') : path;

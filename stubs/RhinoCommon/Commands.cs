@@ -13,14 +13,14 @@ namespace Rhino.Commands
     public enum Style { None = 0, Hidden = 1, ScriptRunner = 2, Transparent = 4, DoNotRepeat = 8, NotUndoable = 16 }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CommandStyleAttribute : Attribute
+    public sealed partial class CommandStyleAttribute : Attribute
     {
         public CommandStyleAttribute(Style styles) { Styles = styles; }
         public Style Styles { get; }
     }
 
     /// <summary>A command; every instance made is registered under its EnglishName, as Rhino does when it loads a plug-in.</summary>
-    public abstract class Command
+    public abstract partial class Command
     {
         private static readonly List<Command> registered = new List<Command>();
         protected Command() { registered.Add(this); }
@@ -41,7 +41,7 @@ namespace Rhino.PlugIns
     public enum LoadReturnCode { Success = 1, ErrorShowDialog = 0, ErrorNoDialog = -1 }
     public enum PlugInLoadTime { Disabled = 0, AtStartup = 1, WhenNeeded = 2 }
 
-    public abstract class PlugIn
+    public abstract partial class PlugIn
     {
         protected PlugIn() { }
         public virtual PlugInLoadTime LoadTime => PlugInLoadTime.WhenNeeded;

@@ -5,7 +5,7 @@ using Rhino.Geometry;
 
 namespace Rhino.Display
 {
-    public class RhinoView
+    public partial class RhinoView
     {
         internal RhinoView(RhinoDoc doc, string name)
         {
@@ -21,7 +21,7 @@ namespace Rhino.Display
         public void Redraw() { }
     }
 
-    public class RhinoViewport
+    public partial class RhinoViewport
     {
         private Plane constructionPlane = Plane.WorldXY;
         internal RhinoViewport(string name)
@@ -63,7 +63,7 @@ namespace Rhino.Display
 namespace Rhino.Display
 {
     /// <summary>Draws nothing: the stand-in has no display.</summary>
-    public class DisplayPipeline
+    public partial class DisplayPipeline
     {
     }
 }

@@ -11,7 +11,7 @@ using Rhino.Commands;
 
 namespace Rhino
 {
-    public static class RhinoApp
+    public static partial class RhinoApp
     {
         public static void WriteLine(string message) => Console.WriteLine(message);
         public static void WriteLine(string format, params object[] args) => Console.WriteLine(format, args);
@@ -27,7 +27,7 @@ namespace Rhino
 
 namespace Rhino.Runtime
 {
-    public static class ScriptEngine
+    public static partial class ScriptEngine
     {
         private class Token
         {

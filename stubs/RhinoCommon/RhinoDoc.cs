@@ -12,7 +12,7 @@ using Rhino.Geometry;
 
 namespace Rhino
 {
-    public class RhinoDoc
+    public partial class RhinoDoc
     {
         public RhinoDoc()
         {
@@ -44,7 +44,7 @@ namespace Rhino
 
 namespace Rhino.DocObjects.Tables
 {
-    public class ObjectTable : IEnumerable<RhinoObject>
+    public partial class ObjectTable : IEnumerable<RhinoObject>
     {
         private readonly RhinoDoc doc;
         private readonly List<RhinoObject> objects = new List<RhinoObject>();
@@ -70,8 +70,7 @@ namespace Rhino.DocObjects.Tables
         {
             if (geometry == null) return Guid.Empty;
             attributes = attributes?.Duplicate() ?? new ObjectAttributes { LayerIndex = doc.Layers.CurrentLayerIndex };
-            if (geometry is ClippingPlaneSurface cps) return AddRhinoObject(new ClippingPlaneObject(cps, attributes));
-            return AddRhinoObject(new RhinoObject(geometry, attributes));
+            return AddRhinoObject(geometry.CreateObject(attributes));
         }
         public Guid AddClippingPlane(Plane plane, double uMagnitude, double vMagnitude, IEnumerable<Guid> clippedViewportIds)
         {
@@ -136,7 +135,7 @@ namespace Rhino.DocObjects.Tables
         public int UnselectAll(bool ignorePersistentSelections) => UnselectAll();
     }
 
-    public class LayerTable : IEnumerable<Layer>
+    public partial class LayerTable : IEnumerable<Layer>
     {
         private readonly RhinoDoc doc;
         private readonly List<Layer> layers = new List<Layer>();
@@ -182,7 +181,7 @@ namespace Rhino.DocObjects.Tables
         }
     }
 
-    public class StringTable
+    public partial class StringTable
     {
         private readonly Dictionary<string, string> values = new Dictionary<string, string>();
         public int Count => values.Count;
@@ -199,7 +198,7 @@ namespace Rhino.DocObjects.Tables
         internal IEnumerable<KeyValuePair<string, string>> All => values;
     }
 
-    public class ViewTable : IEnumerable<RhinoView>
+    public partial class ViewTable : IEnumerable<RhinoView>
     {
         private readonly RhinoDoc doc;
         private readonly List<RhinoView> views = new List<RhinoView>();

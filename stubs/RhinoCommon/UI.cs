@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Rhino.UI
 {
-    public static class Dialogs
+    public static partial class Dialogs
     {
         public static DialogResult ShowMessage(string message, string title) => MessageBox.Show(message, title);
     }

@@ -1,3 +1,4 @@
+using System;
 using LanneTo.Logic.Objects;
 using System.Collections.Generic;
 using System.Linq;

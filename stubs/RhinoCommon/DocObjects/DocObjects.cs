@@ -23,7 +23,7 @@ namespace Rhino.DocObjects
     public enum ObjectMode { Normal = 0, Hidden = 1, Locked = 2, InstanceDefinitionObject = 3 }
 
     [Serializable]
-    public class ObjectAttributes
+    public partial class ObjectAttributes
     {
         private NameValueCollection userStrings = new NameValueCollection();
         public string Name { get; set; } = "";
@@ -63,7 +63,7 @@ namespace Rhino.DocObjects
     public enum ObjectColorSource { ColorFromLayer = 0, ColorFromObject = 1, ColorFromMaterial = 2, ColorFromParent = 3 }
 
     /// <summary>An object of a document: geometry with attributes. Attribute changes take effect on CommitChanges.</summary>
-    public class RhinoObject
+    public partial class RhinoObject
     {
         private static uint nextSerial = 1;
         internal ObjectAttributes committedAttributes;
@@ -104,13 +104,31 @@ namespace Rhino.DocObjects
         }
     }
 
-    public class ClippingPlaneObject : RhinoObject
+    public partial class CurveObject : RhinoObject
+    {
+        public CurveObject(Curve geometry, ObjectAttributes attributes) : base(geometry, attributes) { }
+        public Curve CurveGeometry => (Curve)Geometry;
+    }
+
+    public partial class BrepObject : RhinoObject
+    {
+        public BrepObject(Brep geometry, ObjectAttributes attributes) : base(geometry, attributes) { }
+        public Brep BrepGeometry => (Brep)Geometry;
+    }
+
+    public partial class PointObject : RhinoObject
+    {
+        public PointObject(Geometry.Point geometry, ObjectAttributes attributes) : base(geometry, attributes) { }
+        public Geometry.Point PointGeometry => (Geometry.Point)Geometry;
+    }
+
+    public partial class ClippingPlaneObject : RhinoObject
     {
         public ClippingPlaneObject(ClippingPlaneSurface geometry, ObjectAttributes attributes) : base(geometry, attributes) { }
         public ClippingPlaneSurface ClippingPlaneGeometry => (ClippingPlaneSurface)Geometry;
     }
 
-    public class ObjectEnumeratorSettings
+    public partial class ObjectEnumeratorSettings
     {
         public bool NormalObjects { get; set; } = true;
         public bool LockedObjects { get; set; } = true;
@@ -144,7 +162,7 @@ namespace Rhino.DocObjects
 
     /// <summary>Base of the document's table entries (layers, linetypes, dimension styles, ...).</summary>
     [Serializable]
-    public abstract class ModelComponent
+    public abstract partial class ModelComponent
     {
         public string Name { get; set; } = "";
         public Guid Id { get; set; } = Guid.NewGuid();
@@ -152,7 +170,7 @@ namespace Rhino.DocObjects
     }
 
     [Serializable]
-    public class Layer : ModelComponent
+    public partial class Layer : ModelComponent
     {
         public Guid ParentLayerId { get; set; } = Guid.Empty;
         public Color Color { get; set; } = Color.Black;
@@ -181,7 +199,7 @@ namespace Rhino.DocObjects
 
 namespace Rhino
 {
-    public class RhinoModifyObjectAttributesEventArgs : EventArgs
+    public partial class RhinoModifyObjectAttributesEventArgs : EventArgs
     {
         internal RhinoModifyObjectAttributesEventArgs(RhinoDoc doc, DocObjects.RhinoObject obj, DocObjects.ObjectAttributes oldAttributes, DocObjects.ObjectAttributes newAttributes)
         {

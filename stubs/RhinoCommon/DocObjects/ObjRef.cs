@@ -5,13 +5,13 @@ using Rhino.Geometry;
 
 namespace Rhino.DocObjects
 {
-    public struct ComponentIndex
+    public partial struct ComponentIndex
     {
         public int Index;
         public static ComponentIndex Unset => new ComponentIndex { Index = -1 };
     }
 
-    public class ObjRef : IDisposable
+    public partial class ObjRef : IDisposable
     {
         private readonly RhinoObject obj;
         public ObjRef(Guid id) { ObjectId = id; obj = RhinoDoc.ActiveDoc?.Objects.Find(id); }

@@ -22,7 +22,7 @@ using Rhino.Geometry;
 
 namespace Rhino.FileIO
 {
-    internal static class ModelFile
+    internal static partial class ModelFile
     {
         private static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 

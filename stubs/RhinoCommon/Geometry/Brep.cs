@@ -8,12 +8,13 @@ using System.Linq;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public class Brep : GeometryBase
+    public partial class Brep : GeometryBase
     {
         internal List<List<Point3d>> faceLoops = new List<List<Point3d>>();
         public Brep() { }
         internal Brep(IEnumerable<IEnumerable<Point3d>> loops) { faceLoops = loops.Select(l => l.ToList()).ToList(); }
         public override DocObjects.ObjectType ObjectType => DocObjects.ObjectType.Brep;
+        internal override DocObjects.RhinoObject CreateObject(DocObjects.ObjectAttributes attributes) => new DocObjects.BrepObject(this, attributes);
         public Collections.BrepFaceList Faces => new Collections.BrepFaceList(this);
         public Collections.BrepEdgeList Edges => new Collections.BrepEdgeList(this);
         public bool IsSolid => faceLoops.Count >= 4;
@@ -90,7 +91,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public class BrepFace : Surface
+    public partial class BrepFace : Surface
     {
         internal readonly List<Point3d> loop;
         internal BrepFace(List<Point3d> loop, int index) { this.loop = loop; FaceIndex = index; }
@@ -143,7 +144,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public class BrepEdge : Curve
+    public partial class BrepEdge : Curve
     {
         internal BrepEdge(Line line, int index) : base(new[] { line.From, line.To }) { EdgeIndex = index; }
         public int EdgeIndex { get; }
@@ -152,7 +153,7 @@ namespace Rhino.Geometry
 
 namespace Rhino.Geometry.Collections
 {
-    public class BrepFaceList : IEnumerable<BrepFace>
+    public partial class BrepFaceList : IEnumerable<BrepFace>
     {
         private readonly List<BrepFace> faces;
         internal BrepFaceList(Brep brep) { faces = brep.faceLoops.Select((l, i) => new BrepFace(l, i)).ToList(); }
@@ -162,7 +163,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BrepEdgeList : IEnumerable<BrepEdge>
+    public partial class BrepEdgeList : IEnumerable<BrepEdge>
     {
         private readonly List<BrepEdge> edges;
         internal BrepEdgeList(Brep brep) { edges = brep.EdgeLines().Select((l, i) => new BrepEdge(l, i)).ToList(); }

@@ -8,7 +8,7 @@ using System.Linq;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public class Polyline : List<Point3d>
+    public partial class Polyline : List<Point3d>
     {
         public Polyline() { }
         public Polyline(IEnumerable<Point3d> points) : base(points) { }
@@ -25,13 +25,14 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public abstract class Curve : GeometryBase
+    public abstract partial class Curve : GeometryBase
     {
         protected List<Point3d> points = new List<Point3d>();
         protected Curve() { }
         protected Curve(IEnumerable<Point3d> pts) { points = pts.ToList(); }
         internal IReadOnlyList<Point3d> Points => points;
         public override DocObjects.ObjectType ObjectType => DocObjects.ObjectType.Curve;
+        internal override DocObjects.RhinoObject CreateObject(DocObjects.ObjectAttributes attributes) => new DocObjects.CurveObject(this, attributes);
         public Interval Domain => new Interval(0, Math.Max(1, points.Count - 1));
         public Point3d PointAtStart => points.Count == 0 ? Point3d.Unset : points[0];
         public Point3d PointAtEnd => points.Count == 0 ? Point3d.Unset : points[points.Count - 1];
@@ -100,7 +101,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public class LineCurve : Curve
+    public partial class LineCurve : Curve
     {
         public LineCurve(Line line) : base(new[] { line.From, line.To }) { }
         public LineCurve(Point3d from, Point3d to) : this(new Line(from, to)) { }
@@ -112,7 +113,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public class PolylineCurve : Curve
+    public partial class PolylineCurve : Curve
     {
         public PolylineCurve() { }
         public PolylineCurve(IEnumerable<Point3d> points) : base(points) { }
@@ -123,7 +124,7 @@ namespace Rhino.Geometry
 
     /// <summary>Held as its control polygon (degree 1).</summary>
     [Serializable]
-    public class NurbsCurve : Curve
+    public partial class NurbsCurve : Curve
     {
         public NurbsCurve(IEnumerable<Point3d> points) : base(points) { }
         public int Degree => 1;

@@ -7,7 +7,7 @@ using System.Linq;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public abstract class GeometryBase
+    public abstract partial class GeometryBase
     {
         public abstract BoundingBox GetBoundingBox(bool accurate);
         public BoundingBox GetBoundingBox(Plane plane)
@@ -29,21 +29,24 @@ namespace Rhino.Geometry
         public virtual GeometryBase Duplicate() => (GeometryBase)MemberwiseClone();
         public bool IsValid => true;
         public virtual DocObjects.ObjectType ObjectType => DocObjects.ObjectType.None;
+        /// <summary>The document object that holds this geometry: each geometry type makes its own kind.</summary>
+        internal virtual DocObjects.RhinoObject CreateObject(DocObjects.ObjectAttributes attributes) => new DocObjects.RhinoObject(this, attributes);
         public void Dispose() { }
     }
 
     [Serializable]
-    public class Point : GeometryBase
+    public partial class Point : GeometryBase
     {
         public Point3d Location;
         public Point(Point3d location) { Location = location; }
         public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(Location, Location);
         public override bool Transform(Transform xform) { Location = xform * Location; return true; }
         public override DocObjects.ObjectType ObjectType => DocObjects.ObjectType.Point;
+        internal override DocObjects.RhinoObject CreateObject(DocObjects.ObjectAttributes attributes) => new DocObjects.PointObject(this, attributes);
     }
 
     [Serializable]
-    public class Surface : GeometryBase
+    public partial class Surface : GeometryBase
     {
         public override BoundingBox GetBoundingBox(bool accurate) => BoundingBox.Empty;
         public override bool Transform(Transform xform) => true;
@@ -52,7 +55,7 @@ namespace Rhino.Geometry
 
     /// <summary>A rectangle on a plane, given by its plane and its two extents.</summary>
     [Serializable]
-    public class PlaneSurface : Surface
+    public partial class PlaneSurface : Surface
     {
         public Plane Plane;
         public Interval U, V;
@@ -64,11 +67,12 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public class ClippingPlaneSurface : PlaneSurface
+    public partial class ClippingPlaneSurface : PlaneSurface
     {
         public ClippingPlaneSurface(Plane plane, double uMagnitude, double vMagnitude)
             : base(plane, new Interval(-uMagnitude / 2, uMagnitude / 2), new Interval(-vMagnitude / 2, vMagnitude / 2)) { }
         public List<Guid> ViewportIds { get; } = new List<Guid>();
         public override DocObjects.ObjectType ObjectType => DocObjects.ObjectType.ClippingPlane;
+        internal override DocObjects.RhinoObject CreateObject(DocObjects.ObjectAttributes attributes) => new DocObjects.ClippingPlaneObject(this, attributes);
     }
 }

@@ -7,7 +7,7 @@ using System.Globalization;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public struct Point3d
+    public partial struct Point3d
     {
         public double X, Y, Z;
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
@@ -48,21 +48,21 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Point3f
+    public partial struct Point3f
     {
         public float X, Y, Z;
         public Point3f(float x, float y, float z) { X = x; Y = y; Z = z; }
     }
 
     [Serializable]
-    public struct Point2d
+    public partial struct Point2d
     {
         public double X, Y;
         public Point2d(double x, double y) { X = x; Y = y; }
     }
 
     [Serializable]
-    public struct Vector3d
+    public partial struct Vector3d
     {
         public double X, Y, Z;
         public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
@@ -147,14 +147,14 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Vector3f
+    public partial struct Vector3f
     {
         public float X, Y, Z;
         public Vector3f(float x, float y, float z) { X = x; Y = y; Z = z; }
     }
 
     [Serializable]
-    public struct Interval
+    public partial struct Interval
     {
         public double T0, T1;
         public Interval(double t0, double t1) { T0 = t0; T1 = t1; }
@@ -167,7 +167,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Plane
+    public partial struct Plane
     {
         public Point3d Origin;
         public Vector3d XAxis, YAxis, ZAxis;
@@ -228,7 +228,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Transform
+    public partial struct Transform
     {
         public double M00, M01, M02, M03, M10, M11, M12, M13, M20, M21, M22, M23, M30, M31, M32, M33;
         public Transform(double diagonal) : this() { M00 = M11 = M22 = diagonal; M33 = 1; }
@@ -370,7 +370,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct BoundingBox
+    public partial struct BoundingBox
     {
         public Point3d Min, Max;
         public BoundingBox(Point3d min, Point3d max) { Min = min; Max = max; }
@@ -443,7 +443,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Line
+    public partial struct Line
     {
         public Point3d From, To;
         public Line(Point3d from, Point3d to) { From = from; To = to; }
@@ -481,7 +481,7 @@ namespace Rhino.Geometry
 
 namespace Rhino
 {
-    public static class RhinoMath
+    public static partial class RhinoMath
     {
         public const double UnsetValue = -1.23432101234321E+308;
         public const double ZeroTolerance = 2.3283064365386963E-10;

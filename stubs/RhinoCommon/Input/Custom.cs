@@ -14,7 +14,7 @@ using Rhino.Runtime;
 
 namespace Rhino.Input.Custom
 {
-    public class CommandLineOption
+    public partial class CommandLineOption
     {
         internal CommandLineOption(int index, string name) { Index = index; EnglishName = name; }
         public int Index { get; }
@@ -26,26 +26,26 @@ namespace Rhino.Input.Custom
         public string StringOptionValue => value;
     }
 
-    public class OptionToggle
+    public partial class OptionToggle
     {
         public OptionToggle(bool initialValue, string offValue, string onValue) { CurrentValue = initialValue; OffValue = offValue; OnValue = onValue; }
         public bool CurrentValue { get; set; }
         internal string OffValue, OnValue;
     }
 
-    public class OptionDouble
+    public partial class OptionDouble
     {
         public OptionDouble(double initialValue) { CurrentValue = initialValue; }
         public double CurrentValue { get; set; }
     }
 
-    public class OptionInteger
+    public partial class OptionInteger
     {
         public OptionInteger(int initialValue) { CurrentValue = initialValue; }
         public int CurrentValue { get; set; }
     }
 
-    public abstract class GetBaseClass : IDisposable
+    public abstract partial class GetBaseClass : IDisposable
     {
         private readonly List<CommandLineOption> options = new List<CommandLineOption>();
         private readonly Dictionary<int, object> optionValues = new Dictionary<int, object>();
@@ -153,7 +153,7 @@ namespace Rhino.Input.Custom
         public void Dispose() { }
     }
 
-    public class GetString : GetBaseClass
+    public partial class GetString : GetBaseClass
     {
         public GetResult Get() => GetLiteralString();
         public GetResult GetLiteralString()
@@ -165,7 +165,7 @@ namespace Rhino.Input.Custom
         }
     }
 
-    public class GetOption : GetBaseClass
+    public partial class GetOption : GetBaseClass
     {
         public GetResult Get()
         {
@@ -177,7 +177,7 @@ namespace Rhino.Input.Custom
         }
     }
 
-    public class GetNumber : GetBaseClass
+    public partial class GetNumber : GetBaseClass
     {
         public void SetDefaultNumber(double defaultNumber) { number = defaultNumber; }
         public void SetLowerLimit(double lowerLimit, bool strictlyGreaterThan) { }
@@ -190,13 +190,13 @@ namespace Rhino.Input.Custom
         }
     }
 
-    public class GetInteger : GetNumber
+    public partial class GetInteger : GetNumber
     {
         public void SetDefaultInteger(int defaultValue) => SetDefaultNumber(defaultValue);
         public int Number() => (int)Math.Round(base.Number());
     }
 
-    public class GetPoint : GetBaseClass
+    public partial class GetPoint : GetBaseClass
     {
         public void SetBasePoint(Point3d basePoint, bool showDistanceInStatusBar) { }
         public void DrawLineFromPoint(Point3d startPoint, bool showDistanceInStatusBar) { }
@@ -213,7 +213,7 @@ namespace Rhino.Input.Custom
         }
     }
 
-    public class GetPointDrawEventArgs : EventArgs
+    public partial class GetPointDrawEventArgs : EventArgs
     {
         public Point3d CurrentPoint { get; internal set; }
         public Display.DisplayPipeline Display { get; internal set; }
@@ -221,7 +221,7 @@ namespace Rhino.Input.Custom
 
     public delegate bool GetObjectGeometryFilter(RhinoObject rhObject, GeometryBase geometry, ComponentIndex componentIndex);
 
-    public class GetObject : GetBaseClass
+    public partial class GetObject : GetBaseClass
     {
         private readonly List<ObjRef> picked = new List<ObjRef>();
         public ObjectType GeometryFilter { get; set; } = ObjectType.AnyObject;
@@ -281,7 +281,7 @@ namespace Rhino.Input.Custom
 
 namespace Rhino.Input
 {
-    public static class RhinoGet
+    public static partial class RhinoGet
     {
         public static Commands.Result GetPoint(string prompt, bool acceptNothing, out Point3d point)
         {
