@@ -1,6 +1,7 @@
 // Stand-in for the Rhino host program. Loads a plug-in assembly, creates its PlugIn subclass
 // (its OnLoad runs) and one instance of each public Command subclass, as Rhino does, opens the
-// model file if one is given, then runs the commands typed on standard input.
+// model file if one is given, then runs the commands typed on standard input. Before that it
+// creates the plug-in's SQLite databases that are missing (SQL Server replacement).
 // Usage: Rhino.exe <plug-in .dll> [model file]
 using System;
 using System.IO;
@@ -10,6 +11,7 @@ using Rhino;
 using Rhino.Commands;
 using Rhino.PlugIns;
 using Rhino.Runtime;
+using SqlServerReplacement;
 
 namespace RhinoHost
 {
@@ -24,6 +26,7 @@ namespace RhinoHost
                 return 2;
             }
             RhinoDoc.New();
+            SqliteDatabases.CreateMissing(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(args[0])), "db"));
             LoadPlugIn(args[0]);
             if (args.Length > 1)
                 ScriptEngine.RunScript("_-Open \"" + Path.GetFullPath(args[1]) + "\" _Enter", false);
@@ -35,6 +38,14 @@ namespace RhinoHost
         /// <summary>Creates the plug-in and its commands; returns the plug-in.</summary>
         public static PlugIn LoadPlugIn(string path)
         {
+            // As Rhino does, a plug-in's dependencies resolve from the plug-in's own folder, whatever
+            // version is asked for.
+            var folder = Path.GetDirectoryName(Path.GetFullPath(path));
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                var file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             var assembly = Assembly.LoadFrom(Path.GetFullPath(path));
             var types = assembly.GetTypes();
             var plugInType = types.FirstOrDefault(t => typeof(PlugIn).IsAssignableFrom(t) && !t.IsAbstract);

@@ -1,6 +1,13 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Rhino;
 using Rhino.Runtime;
+using SqlServerReplacement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace LanneTo.Tests
 {
@@ -9,13 +16,18 @@ namespace LanneTo.Tests
     {
         private static bool loaded;
 
-        /// <summary>A new active document holding the model text, with the plug-in loaded.</summary>
-        public static RhinoDoc Open(string model)
+        /// <summary>
+        /// A new active document holding the model text, with the plug-in loaded for company 1 and
+        /// the three databases made anew from the schema.
+        /// </summary>
+        public static RhinoDoc Open(string model = "")
         {
+            FreshDatabases();
+            csDbConfig.CompanyID = 1;
             if (!loaded)
             {
                 RhinoDoc.New();
-                RhinoHost.Program.LoadPlugIn(typeof(LanneToPlugIn).Assembly.Location);
+                RhinoHost.Program.LoadPlugIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LanneTo.dll"));
                 loaded = true;
             }
             var path = Path.GetTempFileName();
@@ -23,5 +35,34 @@ namespace LanneTo.Tests
             ScriptEngine.RunScript("_-Open \"" + path + "\" _Enter", false);
             return RhinoDoc.ActiveDoc;
         }
+
+        public static void FreshDatabases()
+        {
+            var schema = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "db");
+            SqliteDatabases.Create("lanneto-test-data/drafting.sqlite", Path.Combine(schema, "draftingEntities.sql"));
+            SqliteDatabases.Create("lanneto-test-data/steeler.sqlite", Path.Combine(schema, "steelerEntities.sql"));
+            SqliteDatabases.Create("lanneto-test-data/general.sqlite", Path.Combine(schema, "generalEntities.sql"));
+        }
+    }
+
+    /// <summary>Acts on a modal form once it shows, as a user would, from a timer of its message loop.</summary>
+    public static class Ui
+    {
+        public static void WhenShown<T>(Action<T> act) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                timer.Dispose();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        public static TControl Find<TControl>(Control form, string name) where TControl : Control =>
+            (TControl)form.Controls.Find(name, true).Single();
     }
 }

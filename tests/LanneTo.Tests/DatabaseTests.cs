@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using LanneTo.DataAccessLayer;
+using Rhino;
+using Xunit;
+
+namespace LanneTo.Tests
+{
+    public class DatabaseTests
+    {
+        [Fact]
+        public void SelectSectionSystem_lists_the_company_systems_and_saves_the_pick()
+        {
+            Host.Open();
+            using (var db = new draftingEntities())
+            {
+                db.DrawingSystem.Add(new DrawingSystem { Name = "Structure", AddedBy = 1 });
+                db.DrawingSystem.Add(new DrawingSystem { Name = "Piping", AddedBy = 1 });
+                db.DrawingSystem.Add(new DrawingSystem { Name = "Other company", AddedBy = 2 });
+                db.SaveChanges();
+            }
+            string[] listed = null;
+            Ui.WhenShown<FormCombobox>(form =>
+            {
+                var combo = Ui.Find<ComboBox>(form, "comboBox");
+                listed = combo.Items.Cast<string>().ToArray();
+                combo.SelectedItem = "Piping";
+                Ui.Find<Button>(form, "button").PerformClick();
+            });
+
+            RhinoApp.RunScript("ndSelectSectionSystem", false);
+
+            Assert.Equal(new[] { "Structure", "Piping" }, listed);
+            Assert.Equal("Piping", Properties.Settings.Default.sectionSystem);
+        }
+
+        [Fact]
+        public void GetProject_throws_on_a_missing_row()
+        {
+            Host.FreshDatabases();
+
+            Assert.Throws<NullReferenceException>(() => repoProject.getProject(42));
+        }
+
+        [Fact]
+        public void GetCompanyCode_keeps_company_unset_without_a_matching_record()
+        {
+            Host.FreshDatabases();
+            using (var db = new generalEntities())
+            {
+                db.EntityCompanyCode.Add(new EntityCompanyCode { ReferenceID = "other", ReferenceName = "other", ReferenceType = "other", PlugIn = "LanneTo", CompanyID = 7 });
+                db.SaveChanges();
+            }
+            csDbConfig.CompanyID = -1;
+            string shown = null;
+            Ui.WhenShown<Form>(form =>
+            {
+                shown = form.Text;
+                form.Close();
+            });
+
+            repoCompany.getCompanyCode();
+
+            Assert.Equal(-1, csDbConfig.CompanyID);
+            Assert.Equal("LanneTo", shown);
+        }
+    }
+}
