@@ -72,6 +72,9 @@ namespace Rhino
                     RhinoApp.WriteLine((export ? "Exported " + objects.Count + " objects to " : "Saved ") + path);
                     return true;
                 }
+                case "dim":
+                    result = Dim(doc);
+                    return true;
                 case "historypurge":
                 case "disableosnap":
                 case "zoom":
