@@ -72,10 +72,15 @@ namespace Rhino
                     RhinoApp.WriteLine((export ? "Exported " + objects.Count + " objects to " : "Saved ") + path);
                     return true;
                 }
+                case "setview":
+                    result = SetView(doc);
+                    return true;
+                case "isometric":
+                    result = Isometric(doc);
+                    return true;
                 case "historypurge":
                 case "disableosnap":
                 case "zoom":
-                case "isometric":
                 {
                     var args = ScriptEngine.RestOfLine();
                     RhinoApp.WriteLine(name + " " + string.Join(" ", args) + ": ran (changes nothing here)");

@@ -27,13 +27,7 @@ namespace Rhino.Display
         internal RhinoViewport(string name)
         {
             Name = name;
-            switch (name)
-            {
-                case "Front": constructionPlane = Plane.WorldZX; constructionPlane = new Plane(Point3d.Origin, Vector3d.XAxis, Vector3d.ZAxis); break;
-                case "Right": constructionPlane = new Plane(Point3d.Origin, Vector3d.YAxis, Vector3d.ZAxis); break;
-            }
-            CameraTarget = Point3d.Origin;
-            CameraLocation = CameraTarget + constructionPlane.ZAxis * 1000;
+            SetProjection(StandardProjection(name), true);
         }
         public Guid Id { get; } = Guid.NewGuid();
         public string Name { get; set; }
@@ -45,17 +39,25 @@ namespace Rhino.Display
         public Vector3d CameraY { get { var y = Vector3d.CrossProduct(CameraX, CameraDirection); y.Unitize(); return y; } }
         public Vector3d CameraZ { get { var z = -CameraDirection; z.Unitize(); return z; } }
         public Plane ConstructionPlane() => constructionPlane;
-        public Plane GetConstructionPlane() => constructionPlane;
+        public DocObjects.ConstructionPlane GetConstructionPlane() => new DocObjects.ConstructionPlane(constructionPlane);
         public void SetConstructionPlane(Plane plane) { constructionPlane = plane; }
-        public void SetCameraLocation(Point3d cameraLocation, bool updateTargetLocation) { CameraLocation = cameraLocation; }
-        public void SetCameraTarget(Point3d targetLocation, bool updateCameraLocation) { CameraTarget = targetLocation; }
+        public void SetCameraLocation(Point3d cameraLocation, bool updateTargetLocation)
+        {
+            if (updateTargetLocation) CameraTarget += cameraLocation - CameraLocation;
+            CameraLocation = cameraLocation;
+        }
+        public void SetCameraTarget(Point3d targetLocation, bool updateCameraLocation)
+        {
+            if (updateCameraLocation) CameraLocation += targetLocation - CameraTarget;
+            CameraTarget = targetLocation;
+        }
         public void SetCameraDirection(Vector3d cameraDirection, bool updateTargetLocation)
         {
             var d = cameraDirection; d.Unitize();
             double dist = Math.Max(CameraLocation.DistanceTo(CameraTarget), 1);
             CameraTarget = CameraLocation + d * dist;
+            if (Vector3d.CrossProduct(d, CameraUp).IsZero) CameraUp = Math.Abs(d.Z) < 0.9 ? Vector3d.ZAxis : Vector3d.YAxis;
         }
-        public bool ZoomBoundingBox(BoundingBox box) => box.IsValid;
         public bool ZoomExtents() => true;
     }
 }

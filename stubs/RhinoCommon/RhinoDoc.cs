@@ -60,6 +60,7 @@ namespace Rhino.DocObjects.Tables
         {
             obj.Id = Guid.NewGuid();
             obj.Attributes.ObjectId = obj.Id;
+            obj.Attributes.PlaceInActiveSpace(doc);
             obj.committedAttributes = obj.Attributes.Duplicate();
             obj.Document = doc;
             objects.Add(obj);
