@@ -75,10 +75,15 @@ namespace Rhino
                 case "dim":
                     result = Dim(doc);
                     return true;
+                case "setview":
+                    result = SetView(doc);
+                    return true;
+                case "isometric":
+                    result = Isometric(doc);
+                    return true;
                 case "historypurge":
                 case "disableosnap":
                 case "zoom":
-                case "isometric":
                 {
                     var args = ScriptEngine.RestOfLine();
                     RhinoApp.WriteLine(name + " " + string.Join(" ", args) + ": ran (changes nothing here)");
