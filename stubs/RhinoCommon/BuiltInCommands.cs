@@ -72,6 +72,9 @@ namespace Rhino
                     RhinoApp.WriteLine((export ? "Exported " + objects.Count + " objects to " : "Saved ") + path);
                     return true;
                 }
+                case "make2d":
+                    Make2d(doc, ScriptEngine.RestOfLine());
+                    return true;
                 case "historypurge":
                 case "disableosnap":
                 case "zoom":

@@ -11,8 +11,21 @@ namespace Rhino.Geometry
     public partial class Brep : GeometryBase
     {
         internal List<List<Point3d>> faceLoops = new List<List<Point3d>>();
+        /// <summary>The inner loops (holes) of each face, in the order of faceLoops.</summary>
+        internal List<List<List<Point3d>>> faceHoles = new List<List<List<Point3d>>>();
         public Brep() { }
-        internal Brep(IEnumerable<IEnumerable<Point3d>> loops) { faceLoops = loops.Select(l => l.ToList()).ToList(); }
+        internal Brep(IEnumerable<IEnumerable<Point3d>> loops)
+        {
+            faceLoops = loops.Select(l => l.ToList()).ToList();
+            faceHoles = faceLoops.Select(_ => new List<List<Point3d>>()).ToList();
+        }
+        internal List<List<Point3d>> HolesOf(int face)
+        {
+            if (faceHoles == null) faceHoles = new List<List<List<Point3d>>>();
+            while (faceHoles.Count < faceLoops.Count) faceHoles.Add(new List<List<Point3d>>());
+            return faceHoles[face];
+        }
+        internal IEnumerable<List<Point3d>> AllLoops => faceLoops.Concat(faceLoops.SelectMany((_, i) => HolesOf(i)));
         public override DocObjects.ObjectType ObjectType => DocObjects.ObjectType.Brep;
         internal override DocObjects.RhinoObject CreateObject(DocObjects.ObjectAttributes attributes) => new DocObjects.BrepObject(this, attributes);
         public Collections.BrepFaceList Faces => new Collections.BrepFaceList(this);
@@ -21,11 +34,17 @@ namespace Rhino.Geometry
         public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(faceLoops.SelectMany(l => l));
         public override bool Transform(Transform xform)
         {
-            foreach (var loop in faceLoops)
+            foreach (var loop in AllLoops)
                 for (int i = 0; i < loop.Count; i++) loop[i] = xform * loop[i];
             return true;
         }
-        public override GeometryBase Duplicate() => new Brep(faceLoops);
+        public override GeometryBase Duplicate()
+        {
+            var b = (Brep)base.Duplicate();
+            b.faceLoops = faceLoops.Select(l => l.ToList()).ToList();
+            b.faceHoles = faceLoops.Select((_, i) => HolesOf(i).Select(h => h.ToList()).ToList()).ToList();
+            return b;
+        }
         public Brep DuplicateBrep() => (Brep)Duplicate();
 
         /// <summary>Each distinct polygon edge once, as a line curve.</summary>
@@ -35,7 +54,7 @@ namespace Rhino.Geometry
         internal IEnumerable<Line> EdgeLines()
         {
             var seen = new List<Line>();
-            foreach (var loop in faceLoops)
+            foreach (var loop in AllLoops)
                 for (int i = 0; i < loop.Count; i++)
                 {
                     var line = new Line(loop[i], loop[(i + 1) % loop.Count]);
@@ -50,9 +69,9 @@ namespace Rhino.Geometry
         public Point3d ClosestPoint(Point3d testPoint)
         {
             Point3d best = Point3d.Unset; double bestD = double.MaxValue;
-            foreach (var loop in faceLoops)
+            for (int f = 0; f < faceLoops.Count; f++)
             {
-                var p = BrepFace.ClosestOnPolygon(loop, testPoint);
+                var p = BrepFace.ClosestOnPolygon(faceLoops[f], HolesOf(f), testPoint);
                 double d = p.DistanceTo(testPoint);
                 if (d < bestD) { bestD = d; best = p; }
             }
@@ -70,12 +89,25 @@ namespace Rhino.Geometry
             });
         }
 
-        /// <summary>One planar face per closed planar curve.</summary>
+        /// <summary>One planar face per closed planar curve; a curve inside another one's face
+        /// (in the same plane) becomes a hole of that face.</summary>
         public static Brep[] CreatePlanarBreps(IEnumerable<Curve> inputLoops, double tolerance)
         {
-            var result = inputLoops.Where(c => c != null && c.IsClosed)
-                .Select(c => new Brep(new[] { c.Points.Take(c.Points.Count - 1) })).ToArray();
-            return result.Length == 0 ? null : result;
+            var loops = inputLoops.Where(c => c != null && c.IsClosed).Select(c => c.Points.Take(c.Points.Count - 1).ToList())
+                .OrderByDescending(l => Polygons.Area(l)).ToList();
+            var result = new List<Brep>();
+            foreach (var loop in loops)
+            {
+                var owner = result.FirstOrDefault(b =>
+                {
+                    var face = b.Faces[0];
+                    return face.TryGetPlane(out var plane) && loop.All(p => Math.Abs(plane.DistanceTo(p)) <= tolerance)
+                        && BrepFace.Inside(b.faceLoops[0], b.HolesOf(0), plane, loop[0]);
+                });
+                if (owner != null) owner.HolesOf(0).Add(loop);
+                else result.Add(new Brep(new[] { loop }));
+            }
+            return result.Count == 0 ? null : result.ToArray();
         }
         public static Brep[] CreatePlanarBreps(Curve inputLoop, double tolerance) => CreatePlanarBreps(new[] { inputLoop }, tolerance);
 
@@ -84,7 +116,7 @@ namespace Rhino.Geometry
             switch (geometry)
             {
                 case Brep b: return b;
-                case PlaneSurface ps: return new Brep(new[] { ps.Corners });
+                case Surface s: return s.ToBrep();
                 default: return null;
             }
         }
@@ -94,7 +126,9 @@ namespace Rhino.Geometry
     public partial class BrepFace : Surface
     {
         internal readonly List<Point3d> loop;
-        internal BrepFace(List<Point3d> loop, int index) { this.loop = loop; FaceIndex = index; }
+        internal readonly List<List<Point3d>> holes;
+        internal BrepFace(List<Point3d> loop, int index) : this(loop, new List<List<Point3d>>(), index) { }
+        internal BrepFace(List<Point3d> loop, List<List<Point3d>> holes, int index) { this.loop = loop; this.holes = holes; FaceIndex = index; }
         public int FaceIndex { get; }
         public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(loop);
         public bool TryGetPlane(out Plane plane)
@@ -109,36 +143,44 @@ namespace Rhino.Geometry
             return true;
         }
         public bool IsPlanar() => true;
-        public Brep DuplicateFace(bool duplicateMeshes) => new Brep(new[] { loop });
+        public Brep DuplicateFace(bool duplicateMeshes)
+        {
+            var b = new Brep(new[] { loop });
+            b.HolesOf(0).AddRange(holes.Select(h => h.ToList()));
+            return b;
+        }
         public Curve OuterLoopCurve => new PolylineCurve(loop.Concat(new[] { loop[0] }));
 
-        internal static Point3d ClosestOnPolygon(List<Point3d> loop, Point3d p)
+        internal static Point3d ClosestOnPolygon(List<Point3d> loop, List<List<Point3d>> holes, Point3d p)
         {
-            var face = new BrepFace(loop, 0);
+            var face = new BrepFace(loop, holes, 0);
             if (face.TryGetPlane(out var plane))
             {
                 var onPlane = plane.ClosestPoint(p);
-                if (Inside(loop, plane, onPlane)) return onPlane;
+                if (Inside(loop, holes, plane, onPlane)) return onPlane;
             }
             Point3d best = loop[0]; double bestD = double.MaxValue;
-            for (int i = 0; i < loop.Count; i++)
-            {
-                var q = new Line(loop[i], loop[(i + 1) % loop.Count]).ClosestPoint(p, true);
-                if (q.DistanceTo(p) < bestD) { bestD = q.DistanceTo(p); best = q; }
-            }
+            foreach (var l in new[] { loop }.Concat(holes))
+                for (int i = 0; i < l.Count; i++)
+                {
+                    var q = new Line(l[i], l[(i + 1) % l.Count]).ClosestPoint(p, true);
+                    if (q.DistanceTo(p) < bestD) { bestD = q.DistanceTo(p); best = q; }
+                }
             return best;
         }
 
-        internal static bool Inside(List<Point3d> loop, Plane plane, Point3d p)
+        /// <summary>Even-odd test of a point (projected to the plane) against the outer loop and holes.</summary>
+        internal static bool Inside(List<Point3d> loop, List<List<Point3d>> holes, Plane plane, Point3d p)
         {
             plane.ClosestParameter(p, out double px, out double py);
             bool inside = false;
-            for (int i = 0, j = loop.Count - 1; i < loop.Count; j = i++)
-            {
-                plane.ClosestParameter(loop[i], out double xi, out double yi);
-                plane.ClosestParameter(loop[j], out double xj, out double yj);
-                if ((yi > py) != (yj > py) && px < (xj - xi) * (py - yi) / (yj - yi) + xi) inside = !inside;
-            }
+            foreach (var l in new[] { loop }.Concat(holes))
+                for (int i = 0, j = l.Count - 1; i < l.Count; j = i++)
+                {
+                    plane.ClosestParameter(l[i], out double xi, out double yi);
+                    plane.ClosestParameter(l[j], out double xj, out double yj);
+                    if ((yi > py) != (yj > py) && px < (xj - xi) * (py - yi) / (yj - yi) + xi) inside = !inside;
+                }
             return inside;
         }
     }
@@ -156,7 +198,7 @@ namespace Rhino.Geometry.Collections
     public partial class BrepFaceList : IEnumerable<BrepFace>
     {
         private readonly List<BrepFace> faces;
-        internal BrepFaceList(Brep brep) { faces = brep.faceLoops.Select((l, i) => new BrepFace(l, i)).ToList(); }
+        internal BrepFaceList(Brep brep) { faces = brep.faceLoops.Select((l, i) => new BrepFace(l, brep.HolesOf(i), i)).ToList(); }
         public int Count => faces.Count;
         public BrepFace this[int index] => faces[index];
         public IEnumerator<BrepFace> GetEnumerator() => faces.GetEnumerator();
