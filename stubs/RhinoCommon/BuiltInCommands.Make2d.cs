@@ -1,6 +1,6 @@
 // Stand-in for the Rhino host: Rhino's -_Make2D as the plug-in scripts it, without hidden-line
-// removal: the selected objects' curves, Brep edges and points, projected onto the active view's
-// construction plane.
+// removal: the selected objects' curves, Brep edges and points (not clipping planes), projected
+// onto the active view's construction plane.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ namespace Rhino
                     output.Add(new Geometry.Point(projection * point.Location));
                 else if (obj.Geometry is Curve curve)
                     output.Add(Curve.ProjectToPlane(curve, plane));
-                else if (Brep.TryConvertBrep(obj.Geometry) is Brep brep)
+                else if (!(obj.Geometry is ClippingPlaneSurface) && Brep.TryConvertBrep(obj.Geometry) is Brep brep)
                 {
                     var lines = new List<Line>();
                     foreach (var edge in brep.EdgeLines())
