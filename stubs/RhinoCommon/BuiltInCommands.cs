@@ -81,6 +81,9 @@ namespace Rhino
                 case "isometric":
                     result = Isometric(doc);
                     return true;
+                case "make2d":
+                    Make2d(doc, ScriptEngine.RestOfLine());
+                    return true;
                 case "historypurge":
                 case "disableosnap":
                 case "zoom":

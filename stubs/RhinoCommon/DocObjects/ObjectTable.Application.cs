@@ -33,27 +33,5 @@ namespace Rhino.DocObjects.Tables
             obj.Attributes.Mode = ObjectMode.Normal;
             return obj.CommitChanges();
         }
-
-        public bool TryFindPoint(Guid id, ref Point3d point)
-        {
-            if (!(Find(id)?.Geometry is Geometry.Point p)) return false;
-            point = p.Location;
-            return true;
-        }
-
-        /// <summary>Gives the object new geometry: a new object of the geometry's kind, with the same id and attributes, takes its place.</summary>
-        public bool Replace(Guid objectId, GeometryBase geometry) => Replace(objectId, geometry, false);
-        public bool Replace(Guid objectId, GeometryBase geometry, bool ignoreModes)
-        {
-            var old = Find(objectId);
-            if (old == null || geometry == null || (!ignoreModes && old.IsLocked)) return false;
-            var replacement = geometry.Duplicate().CreateObject(old.Attributes.Duplicate());
-            replacement.Id = old.Id;
-            replacement.Document = doc;
-            replacement.committedAttributes = old.committedAttributes.Duplicate();
-            objects[objects.IndexOf(old)] = replacement;
-            old.IsDeleted = true;
-            return true;
-        }
     }
 }
