@@ -137,3 +137,6 @@ CREATE TABLE SubAssembly (
     MasterAssemblyID INTEGER,
     ChildAssemblyID INTEGER
 );
+
+-- The diagram types that the plug-in numbers 0 to 3 (repoDiagramType.GetObject).
+INSERT INTO ndDiagramType (ID, Name) VALUES (0, 'Side'), (1, 'Frame'), (2, 'Top'), (3, 'Isometric');

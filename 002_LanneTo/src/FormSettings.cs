@@ -183,8 +183,8 @@ namespace LanneTo
             dgvPartTypes.Columns[0].Width = 400;
             dgvPartTypes.Columns[1].Width = 100;
             // Column 2 holds PartTypeID, which is needed when saving but is not meant to be seen.
-            // A zero width together with locked resizing keeps it out of view.
-            dgvPartTypes.Columns[2].Width = 0;
+            // A column can't be narrower than its minimum width, so it is hidden instead.
+            dgvPartTypes.Columns[2].Visible = false;
             dgvPartTypes.AllowUserToResizeColumns = false;
             dgvPartTypes.AllowUserToAddRows = false;
             dgvPartTypes.Refresh();

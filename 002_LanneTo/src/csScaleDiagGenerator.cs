@@ -172,9 +172,9 @@ namespace LanneTo
                 refLineGroupIds.Add(refLineObjId);
 
                 var refLineTextId = DrawText(doc, scaleText, new Point3d(x: 572 + frames.First().Position, y: refLine + 20 + zMin, z: 0), Convert.ToInt64(refLine, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture) + " A.B.", "", "NTL_CENTER", TextJustification.BottomLeft);
-                var refLineText = new ObjRef(refLineTextId).Object();
-                refLineText.Attributes.SetUserString("NDDrawingObjectType", "ReferenceLineText");
-                refLineText.CommitChanges();
+                var refLineTextObj = new ObjRef(refLineTextId).Object();
+                refLineTextObj.Attributes.SetUserString("NDDrawingObjectType", "ReferenceLineText");
+                refLineTextObj.CommitChanges();
                 drawnObjIds.Add(refLineTextId);
                 refLineGroupIds.Add(refLineTextId);
             }
@@ -232,10 +232,10 @@ namespace LanneTo
                         refLineGroupIds.Add(refLineId);
 
                         var refLineTextId = DrawText(doc, scaleText, new Point3d((frame.Position + 5), (-100 + zMin + refLine), 0), frame.NumberV2.ToStr(), "", "NTL_CENTER", TextJustification.TopLeft);
-                        var refLineText = new ObjRef(refLineTextId).Object();
-                        refLineText.Attributes.SetUserString("NDDrawingObjectType", "ReferenceFrameLineText");
-                        refLineText.Attributes.SetUserString("NDDrawingObjectIndex", frame.NumberV2.ToStr());
-                        refLineText.CommitChanges();
+                        var refLineTextObj = new ObjRef(refLineTextId).Object();
+                        refLineTextObj.Attributes.SetUserString("NDDrawingObjectType", "ReferenceFrameLineText");
+                        refLineTextObj.Attributes.SetUserString("NDDrawingObjectIndex", frame.NumberV2.ToStr());
+                        refLineTextObj.CommitChanges();
                         drawnObjIds.Add(refLineTextId);
                         refLineGroupIds.Add(refLineTextId);
                     }
@@ -389,9 +389,9 @@ namespace LanneTo
                 refLineGroupIds.Add(refLineObjId);
 
                 var refLineTextId = DrawText(doc, scaleText, new Point3d(x: -900 - xMin - frames.First().Position, y: refLine + 20 + zMin, z: 0), Convert.ToInt64(refLine).ToString() + " A.B.", "", "NTL_CENTER", TextJustification.BottomLeft);
-                var refLineText = new ObjRef(refLineTextId).Object();
-                refLineText.Attributes.SetUserString("NDDrawingObjectType", "ReferenceLineText");
-                refLineText.CommitChanges();
+                var refLineTextObj = new ObjRef(refLineTextId).Object();
+                refLineTextObj.Attributes.SetUserString("NDDrawingObjectType", "ReferenceLineText");
+                refLineTextObj.CommitChanges();
                 drawnObjIds.Add(refLineTextId);
                 refLineGroupIds.Add(refLineTextId);
             }
@@ -449,10 +449,10 @@ namespace LanneTo
                         refLineGroupIds.Add(refLineId);
 
                         var refLineTextId = DrawText(doc, scaleText, new Point3d((-frame.Position + 5), (-100 + zMin + refLine), 0), frame.NumberV2.ToStr(), "", "NTL_CENTER", TextJustification.TopLeft);
-                        var refLineText = new ObjRef(refLineTextId).Object();
-                        refLineText.Attributes.SetUserString("NDDrawingObjectType", "ReferenceFrameLineText");
-                        refLineText.Attributes.SetUserString("NDDrawingObjectIndex", frame.NumberV2.ToStr());
-                        refLineText.CommitChanges();
+                        var refLineTextObj = new ObjRef(refLineTextId).Object();
+                        refLineTextObj.Attributes.SetUserString("NDDrawingObjectType", "ReferenceFrameLineText");
+                        refLineTextObj.Attributes.SetUserString("NDDrawingObjectIndex", frame.NumberV2.ToStr());
+                        refLineTextObj.CommitChanges();
                         drawnObjIds.Add(refLineTextId);
                         refLineGroupIds.Add(refLineTextId);
                     }
@@ -623,9 +623,9 @@ namespace LanneTo
 
                 //ref line text
                 var refLineTextId = DrawText(doc, scaleText, new Point3d(-700, (refLine + 20 + 20 + zMin), 0), Convert.ToInt64(refLine).ToString() + " A.B.", "", "NTL_CENTER", TextJustification.BottomLeft);
-                var refLineText = new ObjRef(refLineTextId).Object();
-                refLineText.Attributes.SetUserString("NDDrawingObjectType", "ReferenceLineText");
-                refLineText.CommitChanges();
+                var refLineTextObj = new ObjRef(refLineTextId).Object();
+                refLineTextObj.Attributes.SetUserString("NDDrawingObjectType", "ReferenceLineText");
+                refLineTextObj.CommitChanges();
                 drawnObjIds.Add(refLineTextId);
             }
 

@@ -4,6 +4,7 @@
 // creates the plug-in's SQLite databases that are missing (SQL Server replacement).
 // Usage: Rhino.exe <plug-in .dll> [model file]
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -53,11 +54,27 @@ namespace RhinoHost
             var plugIn = (PlugIn)Activator.CreateInstance(plugInType);
             var commands = types.Where(t => t.IsPublic && typeof(Command).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
                                 .Select(t => (Command)Activator.CreateInstance(t)).ToList();
+            foreach (var t in types.Where(t => typeof(ApplicationSettingsBase).IsAssignableFrom(t)))
+                KeepSettingsOnSave(t.GetProperty("Default", BindingFlags.Static | BindingFlags.Public)?.GetValue(null) as ApplicationSettingsBase);
             string message = "";
             var loaded = plugIn.Load(ref message);
             if (!string.IsNullOrEmpty(message)) RhinoApp.WriteLine(message);
             RhinoApp.WriteLine("Loaded " + plugIn.Name + " (" + loaded + "), commands: " + string.Join(", ", commands.Select(c => c.EnglishName).OrderBy(n => n)));
             return plugIn;
+        }
+
+        /// <summary>
+        /// Mono's settings provider writes a setting on Save as empty text unless its value was
+        /// set in this run; every setting is set to its own value just before saving.
+        /// </summary>
+        private static void KeepSettingsOnSave(ApplicationSettingsBase settings)
+        {
+            if (settings == null) return;
+            settings.SettingsSaving += (sender, e) =>
+            {
+                foreach (SettingsProperty property in settings.Properties)
+                    settings[property.Name] = settings[property.Name];
+            };
         }
     }
 }

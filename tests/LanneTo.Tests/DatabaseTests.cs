@@ -53,17 +53,13 @@ namespace LanneTo.Tests
                 db.SaveChanges();
             }
             csDbConfig.CompanyID = -1;
-            string shown = null;
-            Ui.WhenShown<Form>(form =>
-            {
-                shown = form.Text;
-                form.Close();
-            });
+            var shown = new System.Collections.Generic.List<string>();
+            Ui.CloseMessageBox(shown);
 
             repoCompany.getCompanyCode();
 
             Assert.Equal(-1, csDbConfig.CompanyID);
-            Assert.Equal("LanneTo", shown);
+            Assert.Equal(new[] { "LanneTo" }, shown);
         }
     }
 }

@@ -48,12 +48,18 @@ namespace LanneTo.Tests
     /// <summary>Acts on a modal form once it shows, as a user would, from a timer of its message loop.</summary>
     public static class Ui
     {
-        public static void WhenShown<T>(Action<T> act) where T : Form
+        public static void WhenShown<T>(Action<T> act) where T : Form => WhenShown(f => f is T, f => act((T)f));
+
+        /// <summary>Closes the next message box, keeping its caption in the list given.</summary>
+        public static void CloseMessageBox(System.Collections.Generic.List<string> captions = null) =>
+            WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, f => { captions?.Add(f.Text); f.Close(); });
+
+        public static void WhenShown(Func<Form, bool> match, Action<Form> act)
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
                 if (form == null) return;
                 timer.Stop();
                 timer.Dispose();
@@ -64,5 +70,9 @@ namespace LanneTo.Tests
 
         public static TControl Find<TControl>(Control form, string name) where TControl : Control =>
             (TControl)form.Controls.Find(name, true).Single();
+
+        public static void Type(Control form, string name, string text) => Find<Control>(form, name).Text = text;
+
+        public static void Click(Control form, string name) => Find<Button>(form, name).PerformClick();
     }
 }

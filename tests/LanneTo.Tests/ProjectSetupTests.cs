@@ -1,0 +1,183 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Rhino;
+using Xunit;
+
+namespace LanneTo.Tests
+{
+    public class ProjectSetupTests
+    {
+        /// <summary>Company 1 with a shipyard and a project of three frames; returns the project's ID.</summary>
+        private static int AddProject()
+        {
+            Host.Open();
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                var yard = db.DraftingShipyard.Add(new DraftingShipyard { Name = "North_Yard", UiName = "North Yard", ServerID = 5, AddedBy = 1 });
+                db.SaveChanges();
+                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", ShipyardID = yard.ID, ServerID = -1, AddedBy = 1, Length = 40000, Beam = 8000, Draught = 2000, Mastori = 20, zMin = -300 });
+                db.DraftingProject.Add(new DraftingProject { Name = "Other", UiName = "Other", ShipyardID = yard.ID, AddedBy = 2, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
+                db.SaveChanges();
+                for (int i = 0; i < 3; i++)
+                    db.DraftingFrame.Add(new DraftingFrame { Number = i, NumberV2 = i, Position = 600 * i, ProjectID = p.ID });
+                db.SaveChanges();
+                return p.ID;
+            }
+        }
+
+        [Fact]
+        public void SelectProject_lists_the_company_projects_and_stores_the_pick_in_the_settings()
+        {
+            int id = AddProject();
+            string[] listed = null;
+            Ui.WhenShown<FormSelectProject>(form =>
+            {
+                listed = Ui.Find<ComboBox>(form, "cbProject").Items.Cast<DraftingProject>().Select(p => p.UiName).ToArray();
+                Ui.Click(form, "btnSelect");
+            });
+
+            RhinoApp.RunScript("ndSelectProject", false);
+
+            var s = Properties.Settings.Default;
+            Assert.Equal(new[] { "Hull 7" }, listed);
+            Assert.Equal(id, s.projectDbID);
+            Assert.Equal(new object[] { "Hull 7", "Hull_7", "North Yard", 5, 40000.0, -300.0 }, new object[] { s.projectUiName, s.projectName, s.shipyardUiName, s.shipyardServerID, s.Length, (double)s.zMin });
+            Assert.Equal(repoFramePositions(id), s.framePositions);
+        }
+
+        private static string repoFramePositions(int id) => DataAccessLayer.repoFrame.GetPositionString(id);
+
+        [Fact]
+        public void EditProject_saves_the_row_and_the_selected_project_settings()
+        {
+            int id = AddProject();
+            Properties.Settings.Default.projectDbID = id;
+            Ui.WhenShown<FormEditProject>(form =>
+            {
+                Ui.Type(form, "tbName", "Hull 8");
+                Ui.Type(form, "tbLength", "42000.5");
+                Ui.CloseMessageBox();
+                Ui.Click(form, "btnSave");
+            });
+
+            RhinoApp.RunScript("ndEditProject", false);
+
+            using (var db = new draftingEntities())
+            {
+                var p = db.DraftingProject.Find(id);
+                Assert.Equal(new object[] { "Hull 8", "Hull_8", 42000.5, 8000.0 }, new object[] { p.UiName, p.Name, p.Length, p.Beam });
+            }
+            Assert.Equal(42000.5, Properties.Settings.Default.Length);
+        }
+
+        [Fact]
+        public void EditProject_refuses_a_bad_number_and_keeps_the_row()
+        {
+            int id = AddProject();
+            Properties.Settings.Default.projectDbID = id;
+            var captions = new List<string>();
+            Ui.WhenShown<FormEditProject>(form =>
+            {
+                Ui.Type(form, "tbBeam", "wide");
+                Ui.CloseMessageBox(captions);
+                Ui.Click(form, "btnSave");
+                form.Close();
+            });
+
+            RhinoApp.RunScript("ndEditProject", false);
+
+            Assert.Single(captions);
+            using (var db = new draftingEntities())
+                Assert.Equal(8000.0, db.DraftingProject.Find(id).Beam);
+        }
+
+        [Fact]
+        public void CreateShipyard_adds_a_shipyard_for_company_zero_only()
+        {
+            Host.Open();
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+            RhinoApp.RunScript("ndCreateShipyard", false);
+            Assert.Single(captions);
+
+            csDbConfig.CompanyID = 0;
+            Ui.WhenShown<FormCreateShipyard>(form =>
+            {
+                Ui.Type(form, "tbName", "South Yard");
+                Ui.CloseMessageBox();
+                Ui.Click(form, "btnCreate");
+            });
+            RhinoApp.RunScript("ndCreateShipyard", false);
+
+            using (var db = new draftingEntities())
+            {
+                var yard = db.DraftingShipyard.Single();
+                Assert.Equal(new object[] { "South_Yard", "South Yard", 0 }, new object[] { yard.Name, yard.UiName, yard.AddedBy });
+            }
+        }
+
+        [Fact]
+        public void AddUser_adds_and_deletes_the_company_user()
+        {
+            Host.Open();
+            void run(string button)
+            {
+                Ui.WhenShown<FormAddUser>(form =>
+                {
+                    Ui.Type(form, "userName", "Ada Lane");
+                    Ui.Type(form, "abbreviationOfUser", "AL");
+                    Ui.CloseMessageBox();
+                    Ui.Click(form, button);
+                    form.Close();
+                });
+                RhinoApp.RunScript("ndAddUser", false);
+            }
+
+            run("btAddUser");
+            using (var db = new draftingEntities())
+                Assert.Equal("Ada Lane/AL/1", db.DraftingUser.ToList().Select(u => u.Name + "/" + u.FirstLetters + "/" + u.AddedBy).Single());
+
+            run("btDelete");
+            using (var db = new draftingEntities())
+                Assert.Empty(db.DraftingUser);
+        }
+
+        [Fact]
+        public void Settings_shows_the_company_and_writes_the_structure_types_of_a_diagram()
+        {
+            int id = AddProject();
+            Properties.Settings.Default.projectDbID = id;
+            int[] types;
+            using (var db = new draftingEntities())
+            {
+                db.DraftingUser.Add(new DraftingUser { Name = "Ada", FirstLetters = "AD", AddedBy = 1 });
+                var bracket = db.ndStructureType.Add(new ndStructureType { Name = "Bracket" });
+                var girder = db.ndStructureType.Add(new ndStructureType { Name = "Girder" });
+                db.SaveChanges();
+                types = new[] { bracket.ID, girder.ID };
+                db.ndProjectDiagramType.Add(new ndProjectDiagramType { ProjectID = id, DiagramTypeID = 1, StructureTypeID = girder.ID });
+                db.SaveChanges();
+            }
+            // The diagram list is sorted by name, so Frame (1) is the one shown first.
+            string company = null;
+            string[] rows = null;
+            Ui.WhenShown<FormSettings>(form =>
+            {
+                company = Ui.Find<Label>(form, "lblCompName").Text;
+                var grid = Ui.Find<DataGridView>(form, "dgvPartTypes");
+                rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray();
+                grid.Rows[1].Cells[1].Value = true;
+                form.Close();
+            });
+
+            RhinoApp.RunScript("ndSettings", false);
+
+            Assert.Equal("Yard Co", company);
+            Assert.Equal(new[] { "Girder=True", "Bracket=False" }, rows);
+            using (var db = new draftingEntities())
+                Assert.Equal(types, db.ndProjectDiagramType.Where(r => r.ProjectID == id && r.DiagramTypeID == 1).Select(r => r.StructureTypeID).OrderBy(x => x).ToArray());
+        }
+    }
+}
