@@ -108,6 +108,7 @@ namespace LanneTo.Tests
                 Ui.Type(form, "tbName", "South Yard");
                 Ui.CloseMessageBox();
                 Ui.Click(form, "btnCreate");
+                form.Close();
             });
             RhinoApp.RunScript("ndCreateShipyard", false);
 
@@ -178,6 +179,77 @@ namespace LanneTo.Tests
             Assert.Equal(new[] { "Girder=True", "Bracket=False" }, rows);
             using (var db = new draftingEntities())
                 Assert.Equal(types, db.ndProjectDiagramType.Where(r => r.ProjectID == id && r.DiagramTypeID == 1).Select(r => r.StructureTypeID).OrderBy(x => x).ToArray());
+        }
+
+        [Fact]
+        public void CreateProject_from_a_steeler_project_writes_the_project_its_frames_and_diagram_types_and_selects_it()
+        {
+            Host.Open();
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                db.SaveChanges();
+            }
+            using (var db = new steelerEntities())
+            {
+                var company = db.SteelerCompany.Add(new SteelerCompany { Name = "Yard Co" });
+                db.SaveChanges();
+                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull 9", Lenght = 30.5, Beam = 7, Draught = 1.5, Mastori = 12, CompanyID = company.ID });
+                db.SaveChanges();
+                db.SteelerFrame.Add(new SteelerFrame { Number = 0, Position = 0, ProjectID = p.ID });
+                db.SteelerFrame.Add(new SteelerFrame { Number = 1, NumberV2 = 1.5, Position = 550, ProjectID = p.ID });
+                db.SaveChanges();
+            }
+            string[] frames = null;
+            Ui.WhenShown<FormCreateProject>(form =>
+            {
+                Ui.WhenShown<FormSelectProjectFromValvivelSteeler>(pick =>
+                {
+                    Ui.Find<ListBox>(pick, "lbProjects").SelectedIndex = 0;
+                    Ui.Click(pick, "btnSelect");
+                });
+                Ui.Click(form, "btnSelFromSteeler");
+                frames = Ui.Find<ListView>(form, "lvFrame").Items.Cast<ListViewItem>().Select(i => i.Text + "@" + i.SubItems[1].Text).ToArray();
+                Ui.CloseMessageBox();
+                Ui.Click(form, "btnCreate");
+                form.Close();
+            });
+
+            RhinoApp.RunScript("ndCreateProject", false);
+
+            Assert.Equal(new[] { "FR0@0", "FR1.5@550" }, frames);
+            using (var db = new draftingEntities())
+            {
+                var p = db.DraftingProject.Single();
+                Assert.Equal(new object[] { "Hull_9", "Hull 9", 30500.0, 7000.0, 1500.0, 12, 1 }, new object[] { p.Name, p.UiName, p.Length, p.Beam, p.Draught, p.Mastori, p.AddedBy });
+                Assert.Equal(new[] { 0.0, 550.0 }, db.DraftingFrame.Where(f => f.ProjectID == p.ID).Select(f => f.Position).OrderBy(x => x).ToArray());
+                Assert.Equal(4 * 17, db.ndProjectDiagramType.Count(r => r.ProjectID == p.ID));
+                Assert.Equal("STR", db.DrawingSystem.Single(r => r.Name == "Structure" && r.AddedBy == 1).Code);
+                Assert.Equal(p.ID, Properties.Settings.Default.projectDbID);
+            }
+            Assert.Equal(30500.0, Properties.Settings.Default.Length);
+        }
+
+        [Fact]
+        public void CreateProject_refuses_a_project_without_frames()
+        {
+            Host.Open();
+            var captions = new List<string>();
+            Ui.WhenShown<FormCreateProject>(form =>
+            {
+                Ui.Type(form, "tbName", "Hull 1");
+                foreach (var box in new[] { "tbLength", "tbBeam", "tbDraught", "tbMastori" })
+                    Ui.Type(form, box, "100");
+                Ui.CloseMessageBox(captions);
+                Ui.Click(form, "btnCreate");
+                form.Close();
+            });
+
+            RhinoApp.RunScript("ndCreateProject", false);
+
+            Assert.Single(captions);
+            using (var db = new draftingEntities())
+                Assert.Empty(db.DraftingProject);
         }
     }
 }
