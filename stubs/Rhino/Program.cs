@@ -64,12 +64,29 @@ namespace RhinoHost
         }
 
         /// <summary>
+        /// As .NET does and Mono doesn't, the host config's userSettings section gives the
+        /// defaults of the plug-in's user settings that the user hasn't changed.
+        /// </summary>
+        private static void ApplyConfigDefaults(ApplicationSettingsBase settings)
+        {
+            var section = ConfigurationManager.GetSection("userSettings/" + settings.GetType().FullName) as ClientSettingsSection;
+            if (section == null) return;
+            foreach (SettingElement element in section.Settings)
+            {
+                var property = settings.Properties[element.Name];
+                if (property != null && Equals(Convert.ToString(settings[element.Name]), property.DefaultValue))
+                    settings[element.Name] = Convert.ChangeType(element.Value.ValueXml.InnerText, property.PropertyType);
+            }
+        }
+
+        /// <summary>
         /// Mono's settings provider writes a setting on Save as empty text unless its value was
         /// set in this run; every setting is set to its own value just before saving.
         /// </summary>
         private static void KeepSettingsOnSave(ApplicationSettingsBase settings)
         {
             if (settings == null) return;
+            ApplyConfigDefaults(settings);
             settings.SettingsSaving += (sender, e) =>
             {
                 foreach (SettingsProperty property in settings.Properties)

@@ -251,5 +251,39 @@ namespace LanneTo.Tests
             using (var db = new draftingEntities())
                 Assert.Empty(db.DraftingProject);
         }
+
+        private static byte[] Serialize(object o)
+        {
+            using (var ms = new System.IO.MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void ImportStandards_creates_the_standard_linetypes_layers_and_dimension_styles()
+        {
+            var doc = Host.Open();
+            using (var db = new draftingEntities())
+            {
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                add("LineType", "Center 1/25", new Rhino.DocObjects.Linetype());
+                add("Layer", "NTL_CENTER", new Rhino.DocObjects.Layer { Name = "x", Color = System.Drawing.Color.Red });
+                add("Layer", "Plates", new Rhino.DocObjects.Layer { Name = "y" });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25" });
+                db.Serialized.Add(new Serialized { Standard = "Other", Type = "Layer", Name = "Foreign", Data = Serialize(new Rhino.DocObjects.Layer { Name = "z" }) });
+                db.SaveChanges();
+            }
+
+            RhinoApp.RunScript("ndImportStandards", false);
+
+            Assert.NotEqual(-1, doc.Linetypes.FindName("Center 1/25").Index);
+            int center = doc.Layers.FindByFullPath("NTL_DRAFTING_::NTL_CENTER", -1);
+            Assert.Equal(System.Drawing.Color.Red, doc.Layers[center].Color);
+            Assert.NotEqual(-1, doc.Layers.FindByFullPath("NTL_DRAFTING_::NTL_STRUCTURE::Plates", -1));
+            Assert.Equal(-1, doc.Layers.FindByFullPath("Foreign", -1));
+            Assert.NotNull(doc.DimStyles.FindName("NTL-DIM-1/25"));
+        }
     }
 }
