@@ -286,7 +286,7 @@ namespace LanneTo
                 {
                     // Projects onto world XY with the named configuration and not the camera, and
                     // uses the next free ISO_CUSTOM_ number as the file name.
-                    List<RhinoObject> m2dObjs = getMake2dObjs(Plane.WorldXY, sectionPartRefs, doc,configName: "FirstAngleProjection");
+                    List<RhinoObject> m2dObjs = getMake2dObjs(Plane.WorldXY, sectionPartRefs, doc,layout: "FirstAngleProjection");
                     exportMake2dObj(ref m2dObjs, Plane.WorldXY, getIsoCustomViewName(filePath), doc, filePath);
                     cleanIsoCustomDirs(doc);
                 }

@@ -374,7 +374,7 @@ namespace LanneTo
 
 
         internal static Dictionary<string, CmdMake2dAuto.sceneScaleInfo> getAutoSceneInfo(List<string> sceneNames,
-                  List<ObjRef> sceneRefs)
+                  List<ObjRef> sceneRefs = null)
         {
 
             Dictionary<string, CmdMake2dAuto.sceneScaleInfo> autoSceneInfos = new Dictionary<string, CmdMake2dAuto.sceneScaleInfo>();

@@ -319,6 +319,29 @@ namespace LanneTo
             return projID;
         }
 
+        /// <summary>
+        /// Adds a point object, shown or hidden, at each vertex of the document's polyline curves,
+        /// with the curve's attributes, so the vertices go through make2d with the curves. Returns
+        /// the added points with their attributes; a scene keeps them as its model points.
+        /// </summary>
+        internal static Dictionary<Point, ObjectAttributes> PolylineVertices(RhinoDoc doc, bool visible)
+        {
+            var vertices = new Dictionary<Point, ObjectAttributes>();
+            foreach (RhinoObject crvObj in doc.Objects.FindByObjectType(ObjectType.Curve))
+            {
+                if (!(crvObj.Geometry is Curve crv) || !crv.TryGetPolyline(out Polyline pl))
+                    continue;
+                foreach (Point3d vertex in pl.IsClosed ? pl.Take(pl.Count - 1) : pl)
+                {
+                    ObjectAttributes attributes = crvObj.Attributes.Duplicate();
+                    attributes.Visible = visible;
+                    RhinoObject ptObj = new ObjRef(doc.Objects.AddPoint(vertex, attributes)).Object();
+                    vertices.Add(ptObj.Geometry as Point, ptObj.Attributes);
+                }
+            }
+            return vertices;
+        }
+
         internal static List<Guid> ImportPtsOfScene(long recID = 0, bool fromDimAuto = false)
         {
             if (recID != 0) sceneRecID = recID;
@@ -414,9 +437,9 @@ namespace LanneTo
 
                 List<RhinoObject> labelMatchingObjs = new List<RhinoObject>();
 
-                foreach (RhinoObject rhinoObject in doc.Objects.FindByObjectType(ObjectType.Point))
-                    if (rhinoObject.Attributes.Name == label)
-                        labelMatchingObjs.Add(rhinoObject);
+                foreach (RhinoObject pointObj in doc.Objects.FindByObjectType(ObjectType.Point))
+                    if (pointObj.Attributes.Name == label)
+                        labelMatchingObjs.Add(pointObj);
 
                 if (labelMatchingObjs.Count != 0)
                 {

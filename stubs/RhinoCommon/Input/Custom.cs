@@ -155,6 +155,7 @@ namespace Rhino.Input.Custom
 
     public partial class GetString : GetBaseClass
     {
+        public void SetDefaultString(string defaultValue) { promptDefault = defaultValue; }
         public GetResult Get() => GetLiteralString();
         public GetResult GetLiteralString()
         {
@@ -198,6 +199,9 @@ namespace Rhino.Input.Custom
 
     public partial class GetPoint : GetBaseClass
     {
+        private Line? constraint;
+        /// <summary>Typed points are taken to their closest point on the line.</summary>
+        public bool Constrain(Line line) { constraint = line; return true; }
         public void SetBasePoint(Point3d basePoint, bool showDistanceInStatusBar) { }
         public void DrawLineFromPoint(Point3d startPoint, bool showDistanceInStatusBar) { }
         public event EventHandler<GetPointDrawEventArgs> DynamicDraw { add { } remove { } }
@@ -206,7 +210,11 @@ namespace Rhino.Input.Custom
         {
             var word = Ask();
             if (TryCommon(word)) return result;
-            if (Point3d.TryParse(word, out point)) return result = GetResult.Point;
+            if (Point3d.TryParse(word, out point))
+            {
+                if (constraint.HasValue) point = constraint.Value.ClosestPoint(point, false);
+                return result = GetResult.Point;
+            }
             if (acceptNumber && TryNumber(word, out number)) return result = GetResult.Number;
             if (acceptString) { stringResult = word; return result = GetResult.String; }
             return result = GetResult.Cancel;

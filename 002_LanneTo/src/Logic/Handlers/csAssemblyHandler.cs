@@ -768,7 +768,7 @@ namespace LanneTo.Logic.Handlers
             {
                 var partUsList = new List<(string, string)>();
 
-                foreach (var item in part.Attributes.GetUserStrings().Keys)
+                foreach (string item in part.Attributes.GetUserStrings().Keys)
                 {
                     partUsList.Add((item, part.Attributes.GetUserString(item)));
                 }
@@ -779,7 +779,7 @@ namespace LanneTo.Logic.Handlers
                 if (part.Attributes.GetUserString("StiffenerID") != null || part.Attributes.GetUserString("NSProfileID") != null)
                     continue;
 
-                foreach (var item in part.Attributes.GetUserStrings().Keys)
+                foreach (string item in part.Attributes.GetUserStrings().Keys)
                 {
                     if (item.StartsWith("ND"))
                         continue;
@@ -1224,7 +1224,7 @@ namespace LanneTo.Logic.Handlers
                 // changed, then set again.
                 if (item.Attributes.GetUserString("StiffenerID") != null || item.Attributes.GetUserString("NSProfileID") != null)
                 {
-                    foreach (var u in item.Attributes.GetUserStrings().Keys)
+                    foreach (string u in item.Attributes.GetUserStrings().Keys)
                         dic.Add(u, item.Attributes.GetUserString(u));
 
                     item.Attributes.DeleteAllUserStrings();
@@ -1258,7 +1258,7 @@ namespace LanneTo.Logic.Handlers
 
                     if (part.AttributeKey == "NSStiffenerNumber" || part.AttributeKey == "NSProfileNumber")
                     {
-                        foreach (var key in foundObj.Attributes.GetUserStrings().Keys)
+                        foreach (string key in foundObj.Attributes.GetUserStrings().Keys)
                             stfAndProfileDic.Add(key, foundObj.Attributes.GetUserString(key));
 
                         foundObj.Attributes.DeleteAllUserStrings();

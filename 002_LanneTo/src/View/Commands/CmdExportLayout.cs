@@ -715,7 +715,7 @@ namespace LanneTo.View.Commands
                         writer.AddPage(page);
                     }
 
-                    iTextSharp.text.pdf.PRAcroForm form = reader.AcroForm;
+                    iTextSharp.text.pdf.PrAcroForm form = reader.AcroForm;
                     if (form != null)
                     {
                     }
