@@ -23,7 +23,10 @@ namespace ClipperManager
             ObjectAttributes restored = e.NewAttributes.Duplicate();
             restored.LayerIndex = e.OldAttributes.LayerIndex;
             restored.Mode = e.OldAttributes.Mode;
+            // Detached while restoring, so the restore itself is not set back.
+            RhinoDoc.ModifyObjectAttributes -= onAttrModify;
             e.Document.Objects.ModifyAttributes(e.RhinoObject, restored, true);
+            RhinoDoc.ModifyObjectAttributes += onAttrModify;
         }
     }
 }
