@@ -4,6 +4,9 @@
 // creates the plug-in's SQLite databases that are missing (SQL Server replacement).
 // Usage: Rhino.exe <plug-in .dll> [model file]
 using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using System.Windows.Forms;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -31,9 +34,48 @@ namespace RhinoHost
             LoadPlugIn(args[0]);
             if (args.Length > 1)
                 ScriptEngine.RunScript("_-Open \"" + Path.GetFullPath(args[1]) + "\" _Enter", false);
-            ScriptEngine.Input = Console.In;
+            ScriptEngine.Input = new PumpingReader(Console.In);
             ScriptEngine.RunTyped();
+            // As Rhino stays open, windows left open (modeless forms) keep working until closed.
+            while (Application.OpenForms.Count > 0)
+                PumpingReader.Pump();
             return 0;
+        }
+
+        /// <summary>
+        /// Reads typed lines on a thread of its own, so that windows (modeless forms) keep
+        /// working while the host waits for the next line, as in Rhino's message loop.
+        /// </summary>
+        private class PumpingReader : TextReader
+        {
+            private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+
+            public PumpingReader(TextReader input)
+            {
+                new Thread(() =>
+                {
+                    string line;
+                    while ((line = input.ReadLine()) != null) lines.Add(line);
+                    lines.CompleteAdding();
+                }) { IsBackground = true }.Start();
+            }
+
+            public static void Pump()
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+
+            public override string ReadLine()
+            {
+                string line;
+                while (!lines.TryTake(out line))
+                {
+                    if (lines.IsCompleted) return null;
+                    Pump();
+                }
+                return line;
+            }
         }
 
         /// <summary>Creates the plug-in and its commands; returns the plug-in.</summary>
