@@ -79,7 +79,7 @@ namespace LanneTo.View.Commands
             }
             else
             {
-                csLogger.msgBox(string.Format("Project : {0}\n\nBlock(s) : {1}\n\nAll parts are labeled in the document!", missingParts.Item2, missingParts.Item3));
+                csLogger.msgBox(string.Format("Project : {0}\n\nBlock(s) : {1}\n\nAll parts are labeled in the document!", missingParts.Item2, string.Join(", ", missingParts.Item3)));
             }
 
             return Result.Success;
