@@ -33,6 +33,7 @@ namespace LanneTo.Tests
             var path = Path.GetTempFileName();
             File.WriteAllText(path, model);
             ScriptEngine.RunScript("_-Open \"" + path + "\" _Enter", false);
+            File.Delete(path);
             return RhinoDoc.ActiveDoc;
         }
 
