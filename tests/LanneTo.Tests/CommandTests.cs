@@ -30,5 +30,17 @@ namespace LanneTo.Tests
             Assert.Equal("FB-120x10_17", stiffener.Attributes.GetUserString("NDPartName"));
             Assert.Equal("plain", doc.Objects.Single(o => o.Attributes.GetUserString("StiffenerID") == null).Name);
         }
+
+        [Fact]
+        public void SelByClipboard_selects_the_objects_whose_key_value_was_copied()
+        {
+            var doc = Host.Open("point 0,0,0 user:PartID=P1\npoint 1,0,0 user:PartID=P2\npoint 2,0,0 user:PartID=P3\npoint 3,0,0 user:Other=P1\n");
+            System.Windows.Forms.Clipboard.SetText("P1\tP3\r\nP9");
+
+            RhinoApp.RunScript("ndSelByClipboard PartID", false);
+
+            var picked = doc.Objects.GetSelectedObjects(false, false).Select(o => o.Attributes.GetUserString("PartID")).OrderBy(v => v);
+            Assert.Equal(new[] { "P1", "P3" }, picked);
+        }
     }
 }
