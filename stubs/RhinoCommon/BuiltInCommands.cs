@@ -13,8 +13,9 @@ namespace Rhino
 {
     internal static partial class BuiltInCommands
     {
-        /// <summary>Paths typed with backslashes work on this machine.</summary>
-        internal static string LocalPath(string path) => Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/') : path;
+        /// <summary>Paths typed with backslashes work on this machine; trailing spaces of the file name
+        /// are dropped, as Windows drops them.</summary>
+        internal static string LocalPath(string path) => Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/').TrimEnd(' ') : path;
 
         private static string FileArgument(List<string> args, out Dictionary<string, string> options)
         {
@@ -83,6 +84,9 @@ namespace Rhino
                     return true;
                 case "make2d":
                     Make2d(doc, ScriptEngine.RestOfLine());
+                    return true;
+                case "group":
+                    Group(doc);
                     return true;
                 case "historypurge":
                 case "disableosnap":

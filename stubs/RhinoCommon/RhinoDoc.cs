@@ -127,7 +127,8 @@ namespace Rhino.DocObjects.Tables
         public bool Select(Guid objectId, bool select)
         {
             var o = Find(objectId);
-            if (o == null) return false;
+            // As in Rhino, hidden and locked objects can't be selected.
+            if (o == null || (select && (o.IsHidden || o.IsLocked))) return false;
             if (select) selected.Add(objectId); else selected.Remove(objectId);
             return true;
         }

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Rhino;
+using Rhino.Geometry;
+using Xunit;
+
+namespace LanneTo.Tests
+{
+    public class Make2dTests : IDisposable
+    {
+        private const string ClippingBox =
+            "clippingplane 100,0,0 1,0,0 100 100 user:CP=x11 mode=locked\n" +
+            "clippingplane 2300,0,0 -1,0,0 100 100 user:CP=x22 mode=locked\n" +
+            "clippingplane 0,-900,0 0,1,0 100 100 user:CP=y11 mode=locked\n" +
+            "clippingplane 0,900,0 0,-1,0 100 100 user:CP=y22 mode=locked\n" +
+            "clippingplane 0,0,-50 0,0,1 100 100 user:CP=z11 mode=locked\n" +
+            "clippingplane 0,0,3000 0,0,-1 100 100 user:CP=z22 mode=locked\n";
+
+        /// <summary>A plate edge inside the FRO_100_2300 scene's box and one far outside it.</summary>
+        private const string Model =
+            "layer STRUCTURE::Plates color=Blue\n" +
+            "polyline 500,-500,0 500,500,0 500,500,1000 layer=STRUCTURE::Plates name=web\n" +
+            "line 9000,0,0 9000,0,1000 layer=STRUCTURE::Plates name=far\n";
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "lanneto-make2d-" + Guid.NewGuid().ToString("N"));
+        private readonly string configuration = Properties.Settings.Default.configuration;
+        private readonly string make2dPath = Properties.Settings.Default.make2dPath;
+
+        public void Dispose()
+        {
+            Properties.Settings.Default.configuration = configuration;
+            Properties.Settings.Default.make2dPath = make2dPath;
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void Make2dAuto_exports_the_ticked_scene_projected_onto_its_view()
+        {
+            var doc = Host.Open(ClippingBox + Model);
+            int projectId = AddStructureProject();
+            AddStandards();
+            AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
+            var captions = new List<string>();
+            Ui.WhenShown<FormSceneMonitor>(form =>
+            {
+                Ui.Find<ListView>(form, "lvSystems").Items[0].Selected = true;
+                Ui.Find<ListView>(form, "lvView").Items[0].Checked = true;
+                Ui.WhenShown<FormGetScaleDiagram>(diagram =>
+                {
+                    Ui.CloseMessageBox(captions);
+                    Ui.Click(diagram, "btnPlace");
+                });
+                Ui.Click(form, "btnMake2D");
+            });
+
+            RhinoApp.RunScript("ndMake2dAuto", false);
+
+            Assert.Equal(new[] { "LanneTo" }, captions);
+            // The document is left as it was: no projections, scale diagram or clipping planes.
+            Assert.Equal(new[] { "far", "web" }, doc.Objects.Select(o => o.Attributes.Name).OrderBy(n => n));
+            var file = Path.Combine(folder, "Hull_7", "Structure", "FRO_100_2300.3dm");
+            Assert.True(File.Exists(file), "no " + file + " among " + string.Join(", ", Directory.GetFiles(folder, "*", SearchOption.AllDirectories)));
+            RhinoApp.RunScript("_-Open \"" + file + "\" _Enter", false);
+            var curves = RhinoDoc.ActiveDoc.Objects.Where(o => o.Geometry is Curve).ToList();
+            // Looking forward (the left view): model -Y is drawing X, model Z is drawing Y.
+            var web = curves.Single(o => o.Attributes.Name == "web");
+            Assert.Equal(new[] { new Point3d(500, 0, 0), new Point3d(-500, 0, 0), new Point3d(-500, 1000, 0) },
+                Points((Curve)web.Geometry));
+            Assert.StartsWith("Make2D::Visible::Curves::STRUCTURE::Plates", RhinoDoc.ActiveDoc.Layers[web.Attributes.LayerIndex].FullPath);
+            Assert.DoesNotContain(curves, o => o.Attributes.Name == "far");
+            // The scene's scale diagram goes with it.
+            Assert.Contains(curves, o => o.Attributes.GetUserString("NDDrawingObjectType") == "CenterLine");
+        }
+
+        [Fact]
+        public void Make2dAuto_asks_for_one_system_and_ends_without_files_when_the_monitor_is_closed()
+        {
+            var doc = Host.Open(ClippingBox + Model);
+            int projectId = AddStructureProject();
+            AddStandards();
+            AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
+            var messages = new List<string>();
+            Ui.WhenShown<FormSceneMonitor>(form =>
+            {
+                Ui.Find<ListView>(form, "lvView").Items.Cast<ListViewItem>().ToList().ForEach(i => i.Checked = true);
+                Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, box =>
+                {
+                    messages.Add(MessageText(box));
+                    box.Close();
+                    Assert.True(form.Visible);
+                    form.Close();
+                });
+                Ui.Click(form, "btnMake2D");
+            });
+
+            RhinoApp.RunScript("ndMake2dAuto", false);
+
+            Assert.Equal(new[] { "Please select a system!" }, messages);
+            Assert.Empty(Directory.GetFiles(folder, "*.3dm", SearchOption.AllDirectories));
+            // Ending without a system removes the clipping planes and leaves the model as it was.
+            Assert.Equal(new[] { "far", "web" }, doc.Objects.Select(o => o.Attributes.Name).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void Make2dAuto_writes_nothing_when_the_scale_diagram_is_closed_unplaced()
+        {
+            var doc = Host.Open(ClippingBox + Model);
+            int projectId = AddStructureProject();
+            AddStandards();
+            AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
+            Ui.WhenShown<FormSceneMonitor>(form =>
+            {
+                Ui.Find<ListView>(form, "lvSystems").Items[0].Selected = true;
+                Ui.Find<ListView>(form, "lvView").Items[0].Checked = true;
+                Ui.WhenShown<FormGetScaleDiagram>(diagram => diagram.Close());
+                Ui.Click(form, "btnMake2D");
+            });
+
+            RhinoApp.RunScript("ndMake2dAuto", false);
+
+            Assert.Empty(Directory.GetFiles(folder, "*.3dm", SearchOption.AllDirectories));
+            Assert.DoesNotContain(doc.Objects, o => o.Geometry is ClippingPlaneSurface);
+            Assert.Contains(doc.Objects, o => o.Attributes.Name == "web");
+        }
+
+        [Fact]
+        public void Make2dAuto_without_the_clipping_planes_of_the_clipper_tells_to_enable_them()
+        {
+            var doc = Host.Open(Model);
+            int projectId = AddStructureProject();
+            AddStandards();
+            AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
+            var messages = new List<string>();
+            Ui.WhenShown<FormSceneMonitor>(form =>
+            {
+                Ui.Find<ListView>(form, "lvSystems").Items[0].Selected = true;
+                Ui.Find<ListView>(form, "lvView").Items[0].Checked = true;
+                Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, box => { messages.Add(MessageText(box)); box.Close(); });
+                Ui.Click(form, "btnMake2D");
+            });
+
+            RhinoApp.RunScript("ndMake2dAuto", false);
+
+            Assert.Equal(new[] { "Please reactive and disable 'Enable CP' checkbox on ValvivelClipper window!" }, messages);
+            Assert.Empty(Directory.GetFiles(folder, "*.3dm", SearchOption.AllDirectories));
+            Assert.DoesNotContain(doc.Objects, o => o.Attributes.Name == "SECTION");
+        }
+
+        /// <summary>The text of a message box (Mono's message box form keeps it in a field).</summary>
+        private static string MessageText(Form box) =>
+            box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box) as string ?? box.Text;
+
+        private static Point3d[] Points(Curve curve)
+        {
+            Assert.True(curve.TryGetPolyline(out Polyline polyline));
+            return polyline.Select(p => new Point3d(Math.Round(p.X, 6), Math.Round(p.Y, 6), Math.Round(p.Z, 6))).ToArray();
+        }
+
+        private int AddStructureProject()
+        {
+            int projectId;
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                db.DrawingSystem.Add(new DrawingSystem { Name = "Structure", Code = "STR", AddedBy = 1 });
+                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
+                db.SaveChanges();
+                projectId = p.ID;
+            }
+            using (var db = new steelerEntities())
+            {
+                var c = db.SteelerCompany.Add(new SteelerCompany { Name = "Yard Co" });
+                db.SaveChanges();
+                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7", CompanyID = c.ID });
+                db.SaveChanges();
+                db.nsBlock.Add(new nsBlock { Name = "B1", ProjectID = p.ID });
+                db.SaveChanges();
+            }
+            var s = Properties.Settings.Default;
+            s.projectDbID = projectId;
+            s.projectUiName = "Hull 7";
+            s.projectName = "Hull_7";
+            s.configuration = "Steeler";
+            s.make2dPath = folder;
+            return projectId;
+        }
+
+        private static void AddScene(int projectId, string name, double x1, double x2, double y1, double y2, double z1, double z2)
+        {
+            using (var db = new draftingEntities())
+            {
+                db.SaveScene.Add(new SaveScene { Name = name, Systems = "Structure, ", LookingTo = name.Substring(0, 3), ProjectID = projectId, Date = DateTime.Now, x1 = x1, x2 = x2, y1 = y1, y2 = y2, z1 = z1, z2 = z2, BlockName = "B1" });
+                db.SaveChanges();
+            }
+        }
+
+        /// <summary>The Valvivel standard the scale diagram draws with, at scale 1/25.</summary>
+        private static void AddStandards()
+        {
+            using (var db = new draftingEntities())
+            {
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                foreach (var linetype in new[] { "Continuous", "Center 1/25", "Hidden 1/25" })
+                    add("LineType", linetype, new Rhino.DocObjects.Linetype());
+                foreach (var layer in new[] { "NTL_REFERENCE", "NTL_CENTER", "NTL_TEXTS", "NTL_FRAMES" })
+                    add("Layer", layer, new Rhino.DocObjects.Layer { Name = layer });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5 });
+                db.SaveChanges();
+            }
+        }
+
+        private static byte[] Serialize(object o)
+        {
+            using (var ms = new MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
+                return ms.ToArray();
+            }
+        }
+    }
+}
