@@ -28,11 +28,14 @@ namespace LanneTo.Tests
         private readonly string folder = Path.Combine(Path.GetTempPath(), "lanneto-make2d-" + Guid.NewGuid().ToString("N"));
         private readonly string configuration = Properties.Settings.Default.configuration;
         private readonly string make2dPath = Properties.Settings.Default.make2dPath;
+        private readonly double length = Properties.Settings.Default.Length, beam = Properties.Settings.Default.Beam;
 
         public void Dispose()
         {
             Properties.Settings.Default.configuration = configuration;
             Properties.Settings.Default.make2dPath = make2dPath;
+            Properties.Settings.Default.Length = length;
+            Properties.Settings.Default.Beam = beam;
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
@@ -149,6 +152,39 @@ namespace LanneTo.Tests
             Assert.DoesNotContain(doc.Objects, o => o.Attributes.Name == "SECTION");
         }
 
+        [Fact]
+        public void InsertSections_places_the_ticked_section_file_in_the_frame_row_with_its_letter()
+        {
+            var doc = Host.Open();
+            AddStructureProject();
+            AddStandards();
+            Properties.Settings.Default.Length = 10000;
+            Properties.Settings.Default.Beam = 9250;
+            var sections = Path.Combine(folder, "Hull_7", "Structure");
+            Directory.CreateDirectory(sections);
+            File.WriteAllText(Path.Combine(sections, "FRO_100_2300.3dm"),
+                "polyline 500,0,0 -500,0,0 -500,1000,0 layer=Make2D::Visible::Curves::STRUCTURE::Plates name=web user:VIEW=FRO_100_2300\n");
+            Ui.WhenShown<FormInsertSections>(form =>
+            {
+                var files = Ui.Find<CheckedListBox>(form, "clb");
+                Assert.Equal(new[] { "FRO_100_2300.3dm" }, files.Items.Cast<string>());
+                files.SetItemChecked(0, true);
+                Ui.Click(form, "btnDone");
+            });
+
+            RhinoApp.RunScript("ndInsertSections", false);
+
+            // The drawing's lower left corner goes to the first place of the frame row.
+            var web = doc.Objects.Single(o => o.Attributes.Name == "web");
+            Assert.Equal(new[] { new Point3d(1000, 12000, 0), new Point3d(0, 12000, 0), new Point3d(0, 13000, 0) }, Points((Curve)web.Geometry));
+            Assert.Equal("frame0", web.Attributes.GetUserString("insertGroup"));
+            // Its section line, letter A, stands at the scene's X in the line row (Length + 30000 up).
+            var letterLines = doc.Objects.Where(o => o.Attributes.GetUserString("NDSectionLineLetter") == "A" && o.Geometry is Curve).ToList();
+            Assert.NotEmpty(letterLines);
+            Assert.Contains(letterLines, o => Points((Curve)o.Geometry).SequenceEqual(new[] { new Point3d(100, 40000 - 4625, 0), new Point3d(100, 40000 + 4625, 0) }));
+            Assert.Equal(new[] { "1", "30000" }, new[] { doc.Strings.GetValue("kesitno"), doc.Strings.GetValue("movex") });
+        }
+
         /// <summary>The text of a message box (Mono's message box form keeps it in a field).</summary>
         private static string MessageText(Form box) =>
             box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box) as string ?? box.Text;
@@ -203,11 +239,12 @@ namespace LanneTo.Tests
             using (var db = new draftingEntities())
             {
                 void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
-                foreach (var linetype in new[] { "Continuous", "Center 1/25", "Hidden 1/25" })
+                foreach (var linetype in new[] { "Continuous", "Center 1/25", "Hidden 1/25", "Center 1/50" })
                     add("LineType", linetype, new Rhino.DocObjects.Linetype());
                 foreach (var layer in new[] { "NTL_REFERENCE", "NTL_CENTER", "NTL_TEXTS", "NTL_FRAMES" })
                     add("Layer", layer, new Rhino.DocObjects.Layer { Name = layer });
                 add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5 });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/50", TextHeight = 2.5 });
                 db.SaveChanges();
             }
         }
