@@ -320,11 +320,11 @@ namespace LanneTo
         }
 
         /// <summary>
-        /// Adds a point object, shown or hidden, at each vertex of the document's polyline curves,
-        /// with the curve's attributes, so the vertices go through make2d with the curves. Returns
-        /// the added points with their attributes; a scene keeps them as its model points.
+        /// Adds a point object, hidden or not, at each vertex of the document's polyline curves,
+        /// with the curve's attributes, so shown vertices go through make2d with the curves.
+        /// Returns the added points with their attributes; a scene keeps them as its model points.
         /// </summary>
-        internal static Dictionary<Point, ObjectAttributes> PolylineVertices(RhinoDoc doc, bool visible)
+        internal static Dictionary<Point, ObjectAttributes> PolylineVertices(RhinoDoc doc, bool hidden)
         {
             var vertices = new Dictionary<Point, ObjectAttributes>();
             foreach (RhinoObject crvObj in doc.Objects.FindByObjectType(ObjectType.Curve))
@@ -334,7 +334,7 @@ namespace LanneTo
                 foreach (Point3d vertex in pl.IsClosed ? pl.Take(pl.Count - 1) : pl)
                 {
                     ObjectAttributes attributes = crvObj.Attributes.Duplicate();
-                    attributes.Visible = visible;
+                    attributes.Visible = !hidden;
                     RhinoObject ptObj = new ObjRef(doc.Objects.AddPoint(vertex, attributes)).Object();
                     vertices.Add(ptObj.Geometry as Point, ptObj.Attributes);
                 }

@@ -37,6 +37,7 @@ namespace Rhino.Runtime
 
         private static readonly Stack<Queue<Token>> scripts = new Stack<Queue<Token>>();
         private static readonly Queue<Token> typed = new Queue<Token>();
+        private static bool lastWordEndedLine;
 
         /// <summary>Where typed input comes from: the host sets standard input.</summary>
         public static TextReader Input { get; set; } = TextReader.Null;
@@ -95,6 +96,7 @@ namespace Rhino.Runtime
             if (q == null) return null;
             var t = q.Dequeue();
             endOfLine = t.EndOfLine;
+            lastWordEndedLine = q == typed && t.EndOfLine;
             return t.Text;
         }
 
@@ -102,6 +104,7 @@ namespace Rhino.Runtime
         internal static List<string> RestOfLine()
         {
             var words = new List<string>();
+            if (lastWordEndedLine && !scripts.Any(s => s.Count > 0)) return words;
             var q = Current();
             if (q == null) return words;
             while (q.Count > 0)
@@ -155,6 +158,7 @@ namespace Rhino.Runtime
                 while (q.Count > 0)
                 {
                     var word = q.Dequeue().Text;
+                    lastWordEndedLine = false;
                     if (echo) Console.WriteLine("Command: " + word);
                     RunCommand(word);
                 }
