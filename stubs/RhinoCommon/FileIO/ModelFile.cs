@@ -9,6 +9,8 @@
 //   line <x,y,z> <x,y,z> [attributes]
 //   polyline <x,y,z> <x,y,z> ... [attributes]
 //   clippingplane <origin x,y,z> <normal x,y,z> <width> <height> [attributes]
+//   text <origin x,y,z> <text> [height] [attributes]        (ModelFile.Annotations.cs)
+//   leader <text> <x,y,z> <x,y,z> ... [attributes]
 // Attributes: name=<name> layer=<full path> mode=normal|locked|hidden user:<key>=<value>
 using System;
 using System.Collections.Generic;
@@ -103,7 +105,7 @@ namespace Rhino.FileIO
                     geometry = new ClippingPlaneSurface(new Plane(ParsePoint(args[0]), new Vector3d(ParsePoint(args[1]))),
                         double.Parse(args[2], inv), double.Parse(args[3], inv));
                     break;
-                default: throw new FormatException("Unknown entry: " + words[0]);
+                default: geometry = ReadAnnotation(doc, kind, args) ?? throw new FormatException("Unknown entry: " + words[0]); break;
             }
             var attributes = new ObjectAttributes { LayerIndex = doc.Layers.CurrentLayerIndex };
             foreach (var a in attrWords)
@@ -162,7 +164,7 @@ namespace Rhino.FileIO
                     return "clippingplane " + P(cp.Plane.Origin) + " " + P(new Point3d(cp.Plane.ZAxis)) + " " + D(cp.U.Length) + " " + D(cp.V.Length);
                 case LineCurve lc: return "line " + P(lc.Line.From) + " " + P(lc.Line.To);
                 case Curve c when c.TryGetPolyline(out var pl): return "polyline " + string.Join(" ", pl.Select(P));
-                default: return null;
+                default: return AnnotationEntry(g);
             }
         }
     }
