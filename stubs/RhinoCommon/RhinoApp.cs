@@ -119,6 +119,8 @@ namespace Rhino.Runtime
         public static bool IsCancel(string word) => word == null || string.Equals(Clean(word), "Cancel", StringComparison.OrdinalIgnoreCase)
             || string.Equals(Clean(word), "Escape", StringComparison.OrdinalIgnoreCase);
 
+        private static int commandDepth;
+
         /// <summary>Runs one command by name: a plug-in command or one of Rhino's own.</summary>
         public static Result RunCommand(string name)
         {
@@ -128,6 +130,7 @@ namespace Rhino.Runtime
             if (cmd != null)
             {
                 var mode = scripts.Any(q => q.Count > 0) ? RunMode.Scripted : RunMode.Interactive;
+                commandDepth++;
                 try
                 {
                     var result = cmd.Run(doc, mode);
@@ -139,6 +142,7 @@ namespace Rhino.Runtime
                     Console.WriteLine("Command " + cmd.EnglishName + " failed: " + ex);
                     return Result.Failure;
                 }
+                finally { if (--commandDepth == 0) DocObjects.RhinoObject.DropUncommittedEdits(); }
             }
             if (BuiltInCommands.TryRun(clean, doc, out var builtIn)) return builtIn;
             if (!IsEnter(name)) Console.WriteLine("Unknown command: " + name);

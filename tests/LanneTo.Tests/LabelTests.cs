@@ -198,7 +198,11 @@ namespace LanneTo.Tests
             Assert.Equal("PL12", copyText.TextGeometry.Text);
             Assert.Equal(new Point3d(649.5, 765, 0), copyText.TextGeometry.Plane.Origin);
             Assert.Equal(2, Frames(doc).Length);
+            // The original label stays whole.
             Assert.Equal("105", original.LeaderGeometry.Text);
+            var originalText = Texts(doc).Single(t => t.Attributes.GetUserString("NDLabel2Of") == original.Id.ToString());
+            Assert.Equal("PL10", originalText.TextGeometry.Text);
+            Assert.Equal(new Point3d(649.5, 265, 0), originalText.TextGeometry.Plane.Origin);
             Assert.Empty(doc.Objects.OfType<TextDotObject>());
         }
 

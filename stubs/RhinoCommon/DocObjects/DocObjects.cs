@@ -62,7 +62,7 @@ namespace Rhino.DocObjects
 
     public enum ObjectColorSource { ColorFromLayer = 0, ColorFromObject = 1, ColorFromMaterial = 2, ColorFromParent = 3 }
 
-    /// <summary>An object of a document: geometry with attributes. Attribute changes take effect on CommitChanges.</summary>
+    /// <summary>An object of a document: geometry with attributes. Attribute and geometry changes take effect on CommitChanges.</summary>
     public partial class RhinoObject
     {
         private static uint nextSerial = 1;
@@ -78,7 +78,8 @@ namespace Rhino.DocObjects
         public uint RuntimeSerialNumber { get; }
         public RhinoDoc Document { get; internal set; }
         public Guid Id { get; internal set; }
-        public GeometryBase Geometry { get; internal set; }
+        /// <summary>In the document, a copy to edit: edits count on CommitChanges (RhinoObject.Edits.cs).</summary>
+        public GeometryBase Geometry { get => EditableGeometry(); internal set => SetGeometry(value); }
         public ObjectAttributes Attributes { get; set; }
         public ObjectType ObjectType => Geometry.ObjectType;
         public string Name { get => Attributes.Name; set => Attributes.Name = value; }
@@ -94,6 +95,7 @@ namespace Rhino.DocObjects
         public bool CommitChanges()
         {
             if (Document == null || IsDeleted) return false;
+            CommitGeometry();
             if (!Attributes.SameAs(committedAttributes))
             {
                 var old = committedAttributes;
