@@ -288,17 +288,7 @@ namespace LanneTo.Tests
         [Fact]
         public void BlockIntersection_adds_the_extension_arrow_with_its_value_and_the_seam_icon()
         {
-            var doc = OpenWithStandards("");
-            using (var db = new draftingEntities())
-            {
-                var icon = new System.Collections.Generic.Dictionary<GeometryBase, ObjectAttributes>
-                {
-                    { new LineCurve(new Point3d(0, 0, 0), new Point3d(20, 0, 0)), new ObjectAttributes { Name = "tick" } },
-                };
-                db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = "Icon", Name = "BlockIntSeamPoint", Data = Serialize(icon) });
-                db.SaveChanges();
-            }
-            Settings.Default.blockIntExtValue = 50;
+            var doc = OpenWithSeamIcon();
 
             RhinoApp.RunScript("ndBlockIntersection 0,0,0 ExtensionValue -25 0,1000,0 300,500,0 100,500,0", false);
 
@@ -315,6 +305,79 @@ namespace LanneTo.Tests
             var tick = seam.GetSubObjects().Single().Geometry.GetBoundingBox(true);
             Assert.Equal(new Point3d(100, 500, 0), tick.Min);
             Assert.Equal(new Point3d(100, 520, 0), tick.Max);
+        }
+
+        /// <summary>The standards and the stored seam icon: a 20 long tick along X from the origin.</summary>
+        private static RhinoDoc OpenWithSeamIcon()
+        {
+            var doc = OpenWithStandards("");
+            using (var db = new draftingEntities())
+            {
+                var icon = new System.Collections.Generic.Dictionary<GeometryBase, ObjectAttributes>
+                {
+                    { new LineCurve(new Point3d(0, 0, 0), new Point3d(20, 0, 0)), new ObjectAttributes { Name = "tick" } },
+                };
+                db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = "Icon", Name = "BlockIntSeamPoint", Data = Serialize(icon) });
+                db.SaveChanges();
+            }
+            Settings.Default.blockIntExtValue = 50;
+            return doc;
+        }
+
+        [Fact]
+        public void BlockIntersection_writes_a_positive_value_with_a_plus_beside_a_leftward_extension()
+        {
+            var doc = OpenWithSeamIcon();
+
+            RhinoApp.RunScript("ndBlockIntersection 0,0,0 -800,0,0 0,0,0 0,300,0", false);
+
+            var value = Texts(doc).Single();
+            Assert.Equal("+50", value.TextGeometry.Text);
+            Assert.Equal(new Point3d(-790, 10, 0), value.TextGeometry.Plane.Origin);
+            Assert.Equal(TextJustification.BottomLeft, value.TextGeometry.Justification);
+            // Seam running to +Y: the icon keeps the world axes, at the seam's end.
+            var tick = doc.Objects.OfType<InstanceObject>().Single().GetSubObjects().Single().Geometry.GetBoundingBox(true);
+            Assert.Equal(new Point3d(0, 300, 0), tick.Min);
+            Assert.Equal(new Point3d(20, 300, 0), tick.Max);
+        }
+
+        [Fact]
+        public void BlockIntersection_cancelled_at_the_seam_keeps_the_extension_without_an_icon()
+        {
+            var doc = OpenWithSeamIcon();
+
+            RhinoApp.RunScript("ndBlockIntersection 0,0,0 -800,0,0 Cancel", false);
+
+            Assert.Single(Leaders(doc));
+            Assert.Single(Texts(doc));
+            Assert.Empty(doc.Objects.OfType<InstanceObject>());
+        }
+
+        [Fact]
+        public void RearrangeSectionLetters_can_keep_the_old_view_name_beside_the_new_letters()
+        {
+            var doc = Host.Open(
+                "text 0,0,0 C user:NDSectionLineLetter=C\ntext 0,100,0 C user:NDSectionLineLetter=C\n" +
+                "text 1000,0,0 \"C-C VIEW\" \"user:NDLetterViewName=C-C VIEW\" \"user:NDViewName=SIDE VIEW\"\n");
+            Settings.Default.HoldPositionWithLetterViewName = true;
+
+            RhinoApp.RunScript("ndRearrangeSectionLetters", false);
+
+            Assert.Equal(new[] { "A", "A", "A-A VIEW [SIDE ]" }, Texts(doc).Select(t => t.TextGeometry.Text));
+            Assert.Equal("A-A VIEW", Texts(doc)[2].Attributes.GetUserString("NDLetterViewName"));
+            Settings.Default.HoldPositionWithLetterViewName = false;
+        }
+
+        [Fact]
+        public void AddStructureLeader_with_a_picked_arrow_point_starts_there_and_removes_the_marker_points()
+        {
+            var doc = OpenWithStandards(PlateModel);
+
+            RhinoApp.RunScript("ndAddStructureLeader SelectArrowPoints plate 300,0,0 500,300,0", false);
+
+            Assert.Equal(new Point3d(300, 0, 0), Leaders(doc).Single().LeaderGeometry.Points3D[0]);
+            Assert.Empty(doc.Objects.OfType<PointObject>());
+            Settings.Default.setPartInfoSelArrPts = "No";
         }
     }
 }
