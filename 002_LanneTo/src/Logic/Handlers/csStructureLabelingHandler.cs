@@ -238,7 +238,7 @@ namespace LanneTo.Logic.Handlers
             RhinoDoc doc = RhinoDoc.ActiveDoc;
 
             csMethods.GetLookingToText(extStartPt, true, null);
-            controlManualScale(doc, csStructureLabelingHandler.scales[Settings.Default.manualStructureLeaderScaleIndex]);
+            controlManualScale(doc, csStructureLabelingHandler.scales[Settings.Default.blockIntScaleIndex]);
             // The leader has a blank text and repeats its end point, giving an arrow with no text
             // of its own.
             doc.Objects.AddLeader(" " , Plane.WorldXY,new List<Point2d>() { new Point2d(extStartPt), new Point2d(extEndPt), new Point2d(extEndPt) });
