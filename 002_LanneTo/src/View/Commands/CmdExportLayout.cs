@@ -182,8 +182,9 @@ namespace LanneTo.View.Commands
                 {
                     //13_Roll_Cage_Side_Stiffener_Diagram_20 -> 13
                     var stringValue = pageView.PageName.Split('_').FirstOrDefault(r => r.All(char.IsDigit));
-                    // num to int
-                    converterdList.Add((pageView, stringValue.ToInt()));
+                    // num to int; int.Parse, not ToInt, so that a name without a number (null)
+                    // throws into the fallback below instead of sorting first as 0.
+                    converterdList.Add((pageView, int.Parse(stringValue, CultureInfo.InvariantCulture)));
                 }
                 catch
                 {
