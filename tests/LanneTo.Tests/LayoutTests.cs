@@ -48,14 +48,19 @@ namespace LanneTo.Tests
             }
         }
 
+        /// <summary>Tags an object with the insert group of a section, as inserted sections are.</summary>
+        private static void InGroup(RhinoDoc doc, System.Guid id, string group)
+        {
+            var obj = doc.Objects.Find(id);
+            obj.Attributes.SetUserString("insertGroup", group);
+            obj.CommitChanges();
+        }
+
         [Fact]
         public void CreateLayout_builds_the_page_from_the_template_with_title_texts_and_details()
         {
             var doc = Host.Open("line 0,0,0 5000,2500,0 user:insertGroup=frame0\n");
-            doc.Objects.AddTextDot("frame0", new Point3d(0, 0, 0), new ObjectAttributes { });
-            var dot = doc.Objects.FindByObjectType(ObjectType.TextDot).Single();
-            dot.Attributes.SetUserString("insertGroup", "frame0");
-            dot.CommitChanges();
+            InGroup(doc, doc.Objects.AddTextDot("frame0", Point3d.Origin, null), "frame0");
             AddStandardAndA3Template();
             var s = Properties.Settings.Default;
             s.projectUiName = "Hull 7";
@@ -121,13 +126,8 @@ namespace LanneTo.Tests
         public void CreateLayout_again_fills_only_the_new_page_and_scales_details_by_their_scale_text()
         {
             var doc = Host.Open("line 0,0,0 1000,500,0 user:insertGroup=side0\n");
-            doc.Objects.AddTextDot("side0", Point3d.Origin, null);
-            doc.Objects.AddText("Scale 1/10", Plane.WorldXY, 5, "Arial", false, false, TextJustification.None, new ObjectAttributes { Name = "ScaleText" });
-            foreach (var o in doc.Objects.Where(o => !(o.Geometry is Curve)))
-            {
-                o.Attributes.SetUserString("insertGroup", "side0");
-                o.CommitChanges();
-            }
+            InGroup(doc, doc.Objects.AddTextDot("side0", Point3d.Origin, null), "side0");
+            InGroup(doc, doc.Objects.AddText("Scale 1/10", Plane.WorldXY, 5, "Arial", false, false, TextJustification.None, new ObjectAttributes { Name = "ScaleText" }), "side0");
             AddStandardAndA3Template();
 
             CreateA3Layout("Horizontal", "H7-101");
