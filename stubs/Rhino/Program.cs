@@ -29,6 +29,9 @@ namespace RhinoHost
                 Console.Error.WriteLine("usage: Rhino.exe <plug-in .dll> [model file]");
                 return 2;
             }
+            // As in Rhino, an exception in a window's event handler is reported and the window stays.
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            Application.ThreadException += (sender, e) => Console.WriteLine("Error: " + e.Exception);
             RhinoDoc.New();
             SqliteDatabases.CreateMissing(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(args[0])), "db"));
             LoadPlugIn(args[0]);
