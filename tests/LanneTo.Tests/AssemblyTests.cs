@@ -99,5 +99,239 @@ namespace LanneTo.Tests
             }
             finally { form.Close(); }
         }
+
+        /// <summary>Company 1's selected project Hull 7 with steeler blocks B1 and B2; returns its ID.</summary>
+        private static int AddBlockProject()
+        {
+            int projectId;
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
+                db.SaveChanges();
+                projectId = p.ID;
+            }
+            using (var db = new steelerEntities())
+            {
+                var c = db.SteelerCompany.Add(new SteelerCompany { Name = "Yard Co" });
+                db.SaveChanges();
+                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7", CompanyID = c.ID });
+                db.SaveChanges();
+                db.nsBlock.Add(new nsBlock { Name = "B1", ProjectID = p.ID });
+                db.nsBlock.Add(new nsBlock { Name = "B2", ProjectID = p.ID });
+                db.SaveChanges();
+            }
+            var s = Properties.Settings.Default;
+            s.projectDbID = projectId;
+            s.projectUiName = "Hull 7";
+            s.projectName = "Hull_7";
+            return projectId;
+        }
+
+        /// <summary>A box Brep named as given, with the user strings given as key=value.</summary>
+        private static System.Guid AddPart(RhinoDoc doc, string name, double x, params string[] userStrings)
+        {
+            var id = doc.Objects.AddBrep(Rhino.Geometry.Brep.CreateFromBox(new Rhino.Geometry.BoundingBox(new Rhino.Geometry.Point3d(x, 0, 0), new Rhino.Geometry.Point3d(x + 100, 10, 500))));
+            var obj = doc.Objects.Find(id);
+            obj.Attributes.Name = name;
+            foreach (var kv in userStrings)
+                obj.Attributes.SetUserString(kv.Split('=')[0], kv.Split('=')[1]);
+            obj.CommitChanges();
+            return id;
+        }
+
+        private static RhinoDoc OpenPartsModel()
+        {
+            var doc = Host.Open();
+            AddPart(doc, "plate1", 0, "PartID=P1", "NSCustomPartName=Floor1");
+            AddPart(doc, "plate2", 200, "PartID=P2");
+            AddPart(doc, "stiff1", 400, "StiffenerID=7", "NSStiffenerNumber=12", "NSProfile=FB100x10");
+            return doc;
+        }
+
+        /// <summary>Picks the model objects named as the user types them at the command line, from a form's button.</summary>
+        private static void ClickAndPick(Form form, string button, string typed)
+        {
+            var input = Rhino.Runtime.ScriptEngine.Input;
+            Rhino.Runtime.ScriptEngine.Input = new System.IO.StringReader(typed);
+            try { Ui.Click(form, button); }
+            finally { Rhino.Runtime.ScriptEngine.Input = input; }
+        }
+
+        /// <summary>Adds a new assembly from the manager with the parts typed, saved with the description.</summary>
+        private static void AddAssembly(Form manager, string typedParts, string description)
+        {
+            Ui.Click(manager, "btnAddNewAssembly");
+            var edit = Application.OpenForms.OfType<LanneTo.View.Forms.FormAddEditAssembly>().Single();
+            if (typedParts != null) ClickAndPick(edit, "btnAddPart", typedParts);
+            Ui.Type(edit, "rtbDescription", description);
+            Ui.CloseMessageBox();
+            Ui.Click(edit, "btnAddEdit");
+        }
+
+        private static string[] AssemblyRows(int projectId)
+        {
+            using (var db = new draftingEntities())
+                return db.Assembly.Where(r => r.ProjectID == projectId).OrderBy(r => r.ID).ToList()
+                    .Select(a => a.Name + "/" + a.BlockName + "/" + a.Description + ":" + string.Join(",", db.AssemblyPart.Where(p => p.AssemblyID == a.ID).OrderBy(p => p.ID).ToList()
+                        .Select(p => p.Name + "=" + p.AttributeKey + "=" + p.AttributeValue + "=" + p.CustomName))).ToArray();
+        }
+
+        [Fact]
+        public void AssemblyManager_creates_an_assembly_of_the_block_from_the_picked_parts_and_tags_them()
+        {
+            var doc = OpenPartsModel();
+            int projectId = AddBlockProject();
+            var form = OpenForm<LanneTo.View.Forms.FormAssemblyManager>("ndAssemblyManager");
+            try
+            {
+                var blocks = Ui.Find<ComboBox>(form, "cbBlock");
+                Assert.Equal(new[] { "All", "B1", "B2" }, blocks.Items.Cast<string>().ToArray());
+                Assert.Equal("Hull_7", Ui.Find<Label>(form, "lblProject").Text);
+                blocks.SelectedItem = "B1";
+
+                AddAssembly(form, "plate1 stiff1 Enter", "Bottom");
+
+                Assert.Equal(new[] { "AS101/B1/Bottom:P1=PartID=P1=Floor1,12_FB100x10=NSStiffenerNumber=12=" }, AssemblyRows(projectId));
+                Assert.Empty(Application.OpenForms.OfType<LanneTo.View.Forms.FormAddEditAssembly>());
+                Assert.Equal(new[] { "AS101|Bottom" }, Rows(Ui.Find<ListView>(form, "lvAssemblies")).Select(r => r.Substring(r.IndexOf('|') + 1)).ToArray());
+                var tagged = doc.Objects.Where(o => o.Attributes.GetUserString("NDAssemblyName") == "AS101").Select(o => o.Name).OrderBy(n => n);
+                Assert.Equal(new[] { "plate1", "stiff1" }, tagged);
+            }
+            finally { CloseAll(); }
+        }
+
+        private static T OpenFromRow<T>(Form manager, string assemblyName, string button) where T : Form
+        {
+            var list = Ui.Find<ListView>(manager, "lvAssemblies");
+            foreach (ListViewItem item in list.Items) item.Selected = item.SubItems[1].Text == assemblyName;
+            Ui.Click(manager, button);
+            return Application.OpenForms.OfType<T>().SingleOrDefault();
+        }
+
+        [Fact]
+        public void AssemblyManager_nests_an_assembly_under_another_and_offers_no_cycle()
+        {
+            var doc = OpenPartsModel();
+            int projectId = AddBlockProject();
+            var form = OpenForm<LanneTo.View.Forms.FormAssemblyManager>("ndAssemblyManager");
+            try
+            {
+                Ui.Find<ComboBox>(form, "cbBlock").SelectedItem = "B1";
+                AddAssembly(form, "plate1 Enter", "Floor");
+                AddAssembly(form, "plate2 stiff1 Enter", "Web");
+
+                var edit = OpenFromRow<LanneTo.View.Forms.FormAddEditAssembly>(form, "AS102", "btnEditAssembly");
+                string[] offered = null;
+                Ui.WhenShown<LanneTo.View.Forms.FormSubAssemblySelection>(f =>
+                {
+                    var list = Ui.Find<ListView>(f, "lvSubassembly");
+                    offered = Rows(list);
+                    list.Items[0].Selected = true;
+                    Ui.Click(f, "btnAddSelected");
+                });
+                Ui.Click(edit, "btnAddSubassembly");
+
+                int as101, as102;
+                using (var db = new draftingEntities())
+                {
+                    as101 = db.Assembly.Single(r => r.Name == "AS101").ID;
+                    as102 = db.Assembly.Single(r => r.Name == "AS102").ID;
+                    var link = db.SubAssembly.Single();
+                    Assert.Equal(new[] { as102, as101 }, new[] { link.MasterAssemblyID, link.ChildAssemblyID });
+                }
+                Assert.Equal(new[] { as101 + "|AS101" }, offered);
+                var subs = Ui.Find<ListView>(edit, "lvSubAssembly");
+                Assert.Equal(new[] { "AS101|Floor" }, Rows(subs).Select(r => r.Substring(r.IndexOf('|', r.IndexOf('|') + 1) + 1)).ToArray());
+                // Picking the sub-assembly selects its parts in the model.
+                subs.Items[0].Selected = true;
+                Assert.Equal(new[] { "plate1" }, doc.Objects.GetSelectedObjects(false, false).Select(o => o.Name).ToArray());
+                edit.Close();
+
+                // The manager's Select All highlights every part of the block's assemblies.
+                Ui.Click(form, "btnSelectAllAssemblies");
+                Assert.Equal(new[] { "plate1", "plate2", "stiff1" }, doc.Objects.GetSelectedObjects(false, false).Select(o => o.Name).OrderBy(n => n).ToArray());
+
+                // AS101 is now AS102's child, so AS102 can't become AS101's sub-assembly.
+                edit = OpenFromRow<LanneTo.View.Forms.FormAddEditAssembly>(form, "AS101", "btnEditAssembly");
+                Ui.WhenShown<LanneTo.View.Forms.FormSubAssemblySelection>(f =>
+                {
+                    offered = Rows(Ui.Find<ListView>(f, "lvSubassembly"));
+                    Ui.Click(f, "btnCancel");
+                });
+                Ui.Click(edit, "btnAddSubassembly");
+                Assert.Empty(offered);
+            }
+            finally { CloseAll(); }
+        }
+
+        [Fact]
+        public void AssemblyManager_removes_an_assembly_with_its_parts_and_the_model_tags()
+        {
+            var doc = OpenPartsModel();
+            int projectId = AddBlockProject();
+            var form = OpenForm<LanneTo.View.Forms.FormAssemblyManager>("ndAssemblyManager");
+            try
+            {
+                Ui.Find<ComboBox>(form, "cbBlock").SelectedItem = "B2";
+                AddAssembly(form, "plate1 plate2 Enter", "Deck");
+                Assert.Equal(2, doc.Objects.Count(o => o.Attributes.GetUserString("NDAssemblyName") == "AS101"));
+
+                Ui.CloseMessageBox();
+                OpenFromRow<Form>(form, "AS101", "btnRemoveAssembly");
+                // The question was closed without Yes, so nothing changed.
+                Assert.Single(AssemblyRows(projectId));
+                foreach (ListViewItem item in Ui.Find<ListView>(form, "lvAssemblies").Items) item.Selected = true;
+                AnswerYes();
+                Ui.Click(form, "btnRemoveAssembly");
+
+                Assert.Empty(AssemblyRows(projectId));
+                using (var db = new draftingEntities())
+                    Assert.Empty(db.AssemblyPart);
+                Assert.Empty(Ui.Find<ListView>(form, "lvAssemblies").Items);
+                Assert.DoesNotContain(doc.Objects, o => o.Attributes.GetUserString("NDAssemblyName") != null);
+            }
+            finally { CloseAll(); }
+        }
+
+        [Fact]
+        public void AssemblyManager_refuses_a_duplicate_name_and_drops_a_cancelled_new_assembly()
+        {
+            OpenPartsModel();
+            int projectId = AddBlockProject();
+            var form = OpenForm<LanneTo.View.Forms.FormAssemblyManager>("ndAssemblyManager");
+            try
+            {
+                Ui.Find<ComboBox>(form, "cbBlock").SelectedItem = "B1";
+                AddAssembly(form, "plate1 Enter", "");
+
+                // A new assembly whose form is closed, answering Yes to the cancel question, is deleted.
+                Ui.Click(form, "btnAddNewAssembly");
+                var edit = Application.OpenForms.OfType<LanneTo.View.Forms.FormAddEditAssembly>().Single();
+                Assert.Equal("AS102", Ui.Find<TextBox>(edit, "tbAssemblyName").Text);
+                AnswerYes();
+                edit.Close();
+                Assert.Equal(new[] { "AS101/B1/:P1=PartID=P1=Floor1" }, AssemblyRows(projectId));
+
+                // Renaming a second assembly to AS101 is refused and the form stays open.
+                AddAssembly(form, null, "Second");
+                edit = OpenFromRow<LanneTo.View.Forms.FormAddEditAssembly>(form, "AS102", "btnEditAssembly");
+                Ui.Type(edit, "tbAssemblyName", "AS101");
+                var captions = new List<string>();
+                Ui.CloseMessageBox(captions);
+                Ui.Click(edit, "btnAddEdit");
+                Assert.Single(captions);
+                Assert.True(edit.Visible);
+                Assert.Equal(new[] { "AS101/B1/:P1=PartID=P1=Floor1", "AS102/B1/Second:" }, AssemblyRows(projectId));
+                AnswerYes();
+            }
+            finally { CloseAll(); }
+        }
+
+        private static void CloseAll()
+        {
+            foreach (var f in Application.OpenForms.Cast<Form>().ToList())
+                f.Close();
+        }
     }
 }
