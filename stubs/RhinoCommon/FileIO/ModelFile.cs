@@ -99,6 +99,7 @@ namespace Rhino.FileIO
                 case "point": geometry = new Geometry.Point(ParsePoint(args[0])); break;
                 case "line": geometry = new LineCurve(ParsePoint(args[0]), ParsePoint(args[1])); break;
                 case "polyline": geometry = new PolylineCurve(args.Select(ParsePoint)); break;
+                case "box": geometry = Brep.CreateFromBox(new BoundingBox(ParsePoint(args[0]), ParsePoint(args[1]))); break;
                 case "clippingplane":
                     geometry = new ClippingPlaneSurface(new Plane(ParsePoint(args[0]), new Vector3d(ParsePoint(args[1]))),
                         double.Parse(args[2], inv), double.Parse(args[3], inv));
