@@ -44,7 +44,7 @@ CREATE TABLE PartList (
     PartID TEXT,
     BlockNo TEXT,
     ProjectID INTEGER,
-    Thickness REAL,
+    Thickness NUMERIC, -- NUMERIC, not REAL: a whole thickness is kept as an integer, so its text is "10" as SQL Server gives for a float, not SQLite's "10.0" (getPartObjectsOfBlocks parses it as an int)
     Weight REAL,
     lcgM REAL,
     tcgM REAL,

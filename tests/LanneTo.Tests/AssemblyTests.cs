@@ -328,6 +328,81 @@ namespace LanneTo.Tests
             finally { CloseAll(); }
         }
 
+        /// <summary>
+        /// Steeler parts of company Yard Co's project Hull_7: block B12 with parts 001-003 and block
+        /// B13 with 001; a model with B12's plates 001 and 002 drawn, 001 labeled by a text and 002
+        /// by a leader showing its number.
+        /// </summary>
+        private static RhinoDoc OpenLabeledPlates()
+        {
+            var doc = Host.Open(
+                "polyline 0,0,0 100,0,0 100,50,0 0,0,0 user:NDPartName=B12-001 user:NDLabel2=PL10\n" +
+                "polyline 200,0,0 300,0,0 300,50,0 200,0,0 user:NDPartName=B12-002 user:NDLabel2=PL8\n");
+            doc.Objects.AddText("B12-001", Rhino.Geometry.Plane.WorldXY, 10, "Arial", false, false);
+            doc.Objects.AddLeader("0 02", Rhino.Geometry.Plane.WorldXY, new[] { new Rhino.Geometry.Point2d(250, 20), new Rhino.Geometry.Point2d(300, 80) });
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                db.SaveChanges();
+            }
+            using (var db = new steelerEntities())
+            {
+                var other = db.SteelerCompany.Add(new SteelerCompany { Name = "Other Co" });
+                var c = db.SteelerCompany.Add(new SteelerCompany { Name = "Yard Co" });
+                db.SaveChanges();
+                var q = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_1", CompanyID = other.ID });
+                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7", CompanyID = c.ID });
+                db.SaveChanges();
+                db.PartList.Add(new PartList { PartID = "B12-001", BlockNo = "B12", Thickness = 10, ProjectID = q.ID });
+                db.PartList.Add(new PartList { PartID = "B12-001", BlockNo = "B12", Thickness = 10, ProjectID = p.ID });
+                db.PartList.Add(new PartList { PartID = "B12-002", BlockNo = "B12", Thickness = 8, ProjectID = p.ID });
+                db.PartList.Add(new PartList { PartID = "B12-003", BlockNo = "B12", Thickness = 12, ProjectID = p.ID });
+                db.PartList.Add(new PartList { PartID = "B13-001", BlockNo = "B13", Thickness = 10, ProjectID = p.ID });
+                db.SaveChanges();
+            }
+            Properties.Settings.Default.controlMissingPartsControlType = "AllParts";
+            Properties.Settings.Default.controlMissingPartsWithBlock = "No";
+            return doc;
+        }
+
+        [Fact]
+        public void ControlMissingParts_lists_the_block_parts_that_no_label_names()
+        {
+            OpenLabeledPlates();
+
+            var form = OpenForm<FormMissingParts>("ndControlMissingParts Enter");
+            try
+            {
+                Assert.Equal("Missing Parts (1)", form.Text);
+                Assert.Equal(new[] { "B12-003|B12|003|12" }, Rows(Ui.Find<ListView>(form, "lvParts")));
+                Assert.Equal(new[] { "Project : Hull_7", "Block(s) : B12" }, new[] { Ui.Find<Label>(form, "lblProject").Text, Ui.Find<Label>(form, "lblBlocks").Text });
+            }
+            finally { CloseAll(); }
+        }
+
+        [Fact]
+        public void ControlMissingParts_with_block_wants_block_and_number_and_drawing_parts_only_leave_undrawn_ones()
+        {
+            OpenLabeledPlates();
+
+            // SearchWithBlock toggles to Yes: the leader's bare number no longer labels B12-002.
+            var form = OpenForm<FormMissingParts>("ndControlMissingParts SearchWithBlock Enter");
+            try
+            {
+                Assert.Equal("Yes", Properties.Settings.Default.controlMissingPartsWithBlock);
+                Assert.Equal(new[] { "B12-002", "B12-003" }, Ui.Find<ListView>(form, "lvParts").Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(t => t).ToArray());
+            }
+            finally { CloseAll(); }
+
+            // Only the parts drawn in the document: both are, and both drawn ones are labeled without the block check.
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+            RhinoApp.RunScript("ndControlMissingParts SearchWithBlock ControlType Enter", false);
+            Assert.Equal("OnlyDrawingParts", Properties.Settings.Default.controlMissingPartsControlType);
+            Assert.Single(captions);
+            Assert.Empty(Application.OpenForms.OfType<FormMissingParts>());
+        }
+
         private static void CloseAll()
         {
             foreach (var f in Application.OpenForms.Cast<Form>().ToList())
