@@ -37,6 +37,7 @@ namespace Rhino.Runtime
 
         private static readonly Stack<Queue<Token>> scripts = new Stack<Queue<Token>>();
         private static readonly Queue<Token> typed = new Queue<Token>();
+        private static bool lastWordEndedLine;
 
         /// <summary>Where typed input comes from: the host sets standard input.</summary>
         public static TextReader Input { get; set; } = TextReader.Null;
@@ -95,6 +96,7 @@ namespace Rhino.Runtime
             if (q == null) return null;
             var t = q.Dequeue();
             endOfLine = t.EndOfLine;
+            lastWordEndedLine = q == typed && t.EndOfLine;
             return t.Text;
         }
 
@@ -102,6 +104,7 @@ namespace Rhino.Runtime
         internal static List<string> RestOfLine()
         {
             var words = new List<string>();
+            if (lastWordEndedLine && !scripts.Any(s => s.Count > 0)) return words;
             var q = Current();
             if (q == null) return words;
             while (q.Count > 0)
@@ -119,6 +122,8 @@ namespace Rhino.Runtime
         public static bool IsCancel(string word) => word == null || string.Equals(Clean(word), "Cancel", StringComparison.OrdinalIgnoreCase)
             || string.Equals(Clean(word), "Escape", StringComparison.OrdinalIgnoreCase);
 
+        private static int commandDepth;
+
         /// <summary>Runs one command by name: a plug-in command or one of Rhino's own.</summary>
         public static Result RunCommand(string name)
         {
@@ -128,6 +133,7 @@ namespace Rhino.Runtime
             if (cmd != null)
             {
                 var mode = scripts.Any(q => q.Count > 0) ? RunMode.Scripted : RunMode.Interactive;
+                commandDepth++;
                 try
                 {
                     var result = cmd.Run(doc, mode);
@@ -139,6 +145,7 @@ namespace Rhino.Runtime
                     Console.WriteLine("Command " + cmd.EnglishName + " failed: " + ex);
                     return Result.Failure;
                 }
+                finally { if (--commandDepth == 0) DocObjects.RhinoObject.DropUncommittedEdits(); }
             }
             if (BuiltInCommands.TryRun(clean, doc, out var builtIn)) return builtIn;
             if (!IsEnter(name)) Console.WriteLine("Unknown command: " + name);
@@ -155,6 +162,7 @@ namespace Rhino.Runtime
                 while (q.Count > 0)
                 {
                     var word = q.Dequeue().Text;
+                    lastWordEndedLine = false;
                     if (echo) Console.WriteLine("Command: " + word);
                     RunCommand(word);
                 }
