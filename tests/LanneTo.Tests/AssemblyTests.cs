@@ -403,6 +403,115 @@ namespace LanneTo.Tests
             Assert.Empty(Application.OpenForms.OfType<FormMissingParts>());
         }
 
+        /// <summary>
+        /// A frame section (text SECTION "FR 12") of two plates on layer Structure::Plate and one
+        /// bracket on Structure::Bracket, for project Hull 7 whose frame diagrams enable plates only.
+        /// </summary>
+        private static RhinoDoc OpenFrameSection()
+        {
+            var doc = Host.Open(
+                "layer Structure::Plate\nlayer Structure::Bracket\n" +
+                "line 0,0,0 1000,0,0 layer=Structure::Plate user:NDPartName=B12-001 user:NDLabel1=B12-001 user:NDLabel2=PL10 user:NDLabelMaterial=S355\n" +
+                "line 0,0,0 0,800,0 layer=Structure::Plate user:NDPartName=B12-002 user:NDLabel1=B12-002 user:NDLabel2=PL8\n" +
+                "line 1000,0,0 1000,800,0 layer=Structure::Plate user:NDPartName=B12-001 user:NDLabel1=B12-001 user:NDLabel2=PL10\n" +
+                "line 500,0,0 500,300,0 layer=Structure::Bracket user:NDPartName=B12-009 user:NDLabel1=B12-009 user:NDLabel2=PL6\n");
+            using (var db = new draftingEntities())
+            {
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                add("Layer", "NTL_REFERENCE", new Rhino.DocObjects.Layer { Name = "r" });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", DimensionScale = 25, TextHeight = 2.5 });
+                db.SaveChanges();
+            }
+            // The section text was written in the 1/25 style of the drawing.
+            doc.DimStyles.Add(new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", DimensionScale = 25, TextHeight = 2.5 }, false);
+            doc.DimStyles.SetCurrent(doc.DimStyles.FindName("NTL-DIM-1/25").Index, true);
+            doc.Objects.AddText("FR 12", new Rhino.Geometry.Plane(new Rhino.Geometry.Point3d(500, -300, 0), Rhino.Geometry.Vector3d.ZAxis), 10, "Arial", false, false,
+                Rhino.Geometry.TextJustification.None, new Rhino.DocObjects.ObjectAttributes { Name = "SECTION" });
+            int projectId = AddBlockProject();
+            using (var db = new draftingEntities())
+            {
+                var plate = db.ndStructureType.Add(new ndStructureType { Name = "Plate" });
+                db.ndStructureType.Add(new ndStructureType { Name = "Bracket" });
+                db.SaveChanges();
+                db.ndProjectDiagramType.Add(new ndProjectDiagramType { ProjectID = projectId, DiagramTypeID = 1, StructureTypeID = plate.ID });
+                db.SaveChanges();
+            }
+            var s = Properties.Settings.Default;
+            s.setPartInfoPlacement = "Auto";
+            s.setPartInfoScaleIndex = CmdSetPartInfo.scales.IndexOf("Auto");
+            s.setPartInfoAddBlockInfo = "No";
+            s.setPartInfoLabelInfo = "PartNumber";
+            s.partNameIncludeHidden = "Yes";
+            return doc;
+        }
+
+        private static byte[] Serialize(object o)
+        {
+            using (var ms = new System.IO.MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
+                return ms.ToArray();
+            }
+        }
+
+        private static string[] Annotations(RhinoDoc doc) =>
+            doc.Objects.OfType<Rhino.DocObjects.AnnotationObjectBase>().Select(o => o.GetType().Name + ":" + ((Rhino.Geometry.AnnotationBase)o.Geometry).PlainText).OrderBy(t => t).ToArray();
+
+        [Fact]
+        public void SetPartInfo_labels_each_enabled_part_once_with_a_leader_from_its_middle()
+        {
+            var doc = OpenFrameSection();
+
+            RhinoApp.RunScript("ndSetPartInfo all Enter", false);
+
+            // The bracket's type is not enabled for frame diagrams; B12-001's second curve shares its label.
+            Assert.Equal(new[] { "LeaderObject:001", "LeaderObject:002", "TextObject:FR 12", "TextObject:PL10", "TextObject:PL8" }, Annotations(doc));
+            var starts = doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().ToDictionary(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText, o => ((Rhino.Geometry.Leader)o.Geometry).Points3D[0]);
+            Assert.Equal(new Rhino.Geometry.Point3d(500, 0, 0), starts["001"]);
+            Assert.Equal(new Rhino.Geometry.Point3d(0, 400, 0), starts["002"]);
+            // Leaders point away from the middle of the labelled parts: 002 (left) to -X, 001 (bottom) to -Y.
+            Assert.True(doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().Single(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText == "002").Geometry.GetBoundingBox(true).Min.X < 0);
+            Assert.True(doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().Single(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText == "001").Geometry.GetBoundingBox(true).Min.Y < 0);
+            Assert.Empty(doc.Objects.OfType<Rhino.DocObjects.PointObject>());
+        }
+
+        [Fact]
+        public void SetPartInfo_placed_by_hand_puts_block_and_number_labels_at_the_typed_points()
+        {
+            var doc = OpenFrameSection();
+            var s = Properties.Settings.Default;
+            s.setPartInfoPlacement = "Manual";
+            s.setPartInfoWithLeader = "No";
+            s.setPartInfoAddBlockInfo = "Yes";
+            s.setPartInfoOrientation = "Horizontal";
+            s.LeaderColor = "Black";
+            s.manualStructureLeaderHeight = 2;
+
+            // Labels are asked from the lowest X: B12-002 (x 0) first, then B12-001; Enter skips one.
+            RhinoApp.RunScript("ndSetPartInfo all Enter 100,600,0 Enter", false);
+
+            Assert.Equal(new[] { "TextObject:B12-002", "TextObject:FR 12", "TextObject:PL8" }, Annotations(doc));
+            var texts = doc.Objects.OfType<Rhino.DocObjects.TextObject>().ToDictionary(o => o.TextGeometry.PlainText, o => o.TextGeometry.Plane.Origin);
+            Assert.Equal(new Rhino.Geometry.Point3d(100, 600, 0), texts["B12-002"]);
+            // The thickness goes under the number, in its frame.
+            Assert.True(texts["PL8"].Y < 600 && System.Math.Abs(texts["PL8"].X - 100) < 50);
+            Assert.Empty(doc.Objects.OfType<Rhino.DocObjects.PointObject>());
+        }
+
+        [Fact]
+        public void SetPartInfo_without_a_curve_in_the_pick_says_so_and_adds_nothing()
+        {
+            var doc = OpenFrameSection();
+            int before = doc.Objects.Count();
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+
+            RhinoApp.RunScript("ndSetPartInfo SECTION Enter", false);
+
+            Assert.Single(captions);
+            Assert.Equal(before, doc.Objects.Count());
+        }
+
         private static void CloseAll()
         {
             foreach (var f in Application.OpenForms.Cast<Form>().ToList())
