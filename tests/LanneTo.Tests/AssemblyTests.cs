@@ -512,6 +512,29 @@ namespace LanneTo.Tests
             Assert.Equal(before, doc.Objects.Count());
         }
 
+        [Fact]
+        public void AddPartNames_writes_each_curve_name_once_beside_it_with_a_leader()
+        {
+            var doc = OpenFrameSection();
+            foreach (var o in doc.Objects.OfType<Rhino.DocObjects.CurveObject>())
+            {
+                o.Attributes.Name = o.Attributes.GetUserString("NDPartName") == "B12-009" ? "" : "F" + o.Attributes.GetUserString("NDPartName").Substring(4);
+                o.CommitChanges();
+            }
+            Properties.Settings.Default.partNameAlgoIx = 0;
+
+            RhinoApp.RunScript("ndAddPartNames all Enter", false);
+
+            // The unnamed curve gets no name; F001's second curve shares the first one's leader.
+            Assert.Equal(new[] { "LeaderObject:F001", "LeaderObject:F002", "TextObject:FR 12" }, Annotations(doc));
+            var leaders = doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().ToDictionary(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText, o => ((Rhino.Geometry.Leader)o.Geometry).Points3D);
+            Assert.Equal(new Rhino.Geometry.Point3d(500, 0, 0), leaders["F001"][0]);
+            Assert.Equal(new Rhino.Geometry.Point3d(0, 400, 0), leaders["F002"][0]);
+            Assert.Equal(new Rhino.Geometry.Point3d(300, 700, 0), leaders["F002"][1]);
+            // The helper points and the text boxes used to keep the names apart are gone.
+            Assert.Empty(doc.Objects.Where(o => o is Rhino.DocObjects.PointObject || o is Rhino.DocObjects.BrepObject));
+        }
+
         private static void CloseAll()
         {
             foreach (var f in Application.OpenForms.Cast<Form>().ToList())
