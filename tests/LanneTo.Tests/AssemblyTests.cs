@@ -535,6 +535,67 @@ namespace LanneTo.Tests
             Assert.Empty(doc.Objects.Where(o => o is Rhino.DocObjects.PointObject || o is Rhino.DocObjects.BrepObject));
         }
 
+        [Fact]
+        public void AssemblyManager_creates_the_layout_of_an_assembly()
+        {
+            var doc = OpenPartsModel();
+            foreach (var o in doc.Objects.Where(o => o.Attributes.GetUserString("PartID") != null))
+            {
+                o.Attributes.SetUserString("PartType", "Plate");
+                o.CommitChanges();
+            }
+            AddBlockProject();
+            var form = OpenForm<LanneTo.View.Forms.FormAssemblyManager>("ndAssemblyManager");
+            try
+            {
+                Ui.Find<ComboBox>(form, "cbBlock").SelectedItem = "B1";
+                AddAssembly(form, "plate1 plate2 Enter", "Floor");
+                using (var db = new draftingEntities())
+                {
+                    void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                    add("Layer", "NTL_REFERENCE", new Rhino.DocObjects.Layer { Name = "r" });
+                    add("Layer", "NTL_DIMENSIONS", new Rhino.DocObjects.Layer { Name = "d" });
+                    add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", DimensionScale = 25, TextHeight = 2.5 });
+                    add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/30", DimensionScale = 1, TextHeight = 2.5 });
+                    // The A3 horizontal sheet: a border and the title texts the layout fills.
+                    var sheet = new Dictionary<Rhino.Geometry.GeometryBase, Rhino.DocObjects.ObjectAttributes>
+                    {
+                        { new Rhino.Geometry.PolylineCurve(new[] { new Rhino.Geometry.Point3d(0, 0, 0), new Rhino.Geometry.Point3d(420, 0, 0), new Rhino.Geometry.Point3d(420, 297, 0), new Rhino.Geometry.Point3d(0, 297, 0), new Rhino.Geometry.Point3d(0, 0, 0) }), new Rhino.DocObjects.ObjectAttributes { Name = "border" } },
+                    };
+                    double y = 10;
+                    foreach (var name in new[] { "Project", "Drawing", "Paper", "DrawnBy" })
+                        sheet.Add(new Rhino.Geometry.TextEntity { Text = "<" + name + ">", Plane = new Rhino.Geometry.Plane(new Rhino.Geometry.Point3d(300, y += 6, 0), Rhino.Geometry.Vector3d.ZAxis) }, new Rhino.DocObjects.ObjectAttributes { Name = name });
+                    sheet.Add(new Rhino.Geometry.TextEntity { Text = "1/25", Plane = new Rhino.Geometry.Plane(new Rhino.Geometry.Point3d(300, 40, 0), Rhino.Geometry.Vector3d.ZAxis) }, new Rhino.DocObjects.ObjectAttributes { Name = "Scale" });
+                    db.Serialized.Add(new Serialized { Name = "A3-YATAY", Standard = "Valvivel", Type = "Paper", Data = Serialize(sheet) });
+                    db.SaveChanges();
+                }
+                Properties.Settings.Default.assemblyLayoutSize = "A3";
+                using (var db = new steelerEntities())
+                {
+                    int p = db.ProjectList.Single(r => r.ProjectName == "Hull_7").ID;
+                    db.PartList.Add(new PartList { PartID = "P1", BlockNo = "B1", Thickness = 10, Weight = 39.25, lcgM = 39.25 * 50, tcgM = 39.25 * 5, vcgM = 39.25 * 250, ProjectID = p });
+                    db.PartList.Add(new PartList { PartID = "P2", BlockNo = "B1", Thickness = 10, Weight = 39.25, lcgM = 39.25 * 250, tcgM = 39.25 * 5, vcgM = 39.25 * 250, ProjectID = p });
+                    db.SaveChanges();
+                }
+                foreach (ListViewItem item in Ui.Find<ListView>(form, "lvAssemblies").Items) item.Selected = true;
+
+                // Enter takes the layout options as they are, then the camera of the perspective view.
+                ClickAndPick(form, "btnCreateLayouts", "Enter\nEnter\n");
+
+                Assert.Equal(new[] { "A3_1" }, doc.Views.GetPageViews().Select(p => p.PageName).ToArray());
+                Assert.Single(doc.Objects.OfType<Rhino.DocObjects.DetailViewObject>());
+                var texts = doc.Objects.OfType<Rhino.DocObjects.TextObject>().Select(o => o.TextGeometry.PlainText).ToList();
+                // The sheet's title texts, and the table of the assembly with its weight, centre of gravity and parts.
+                Assert.Subset(new HashSet<string>(texts), new HashSet<string> { "Hull_7", "B1_AS101", "A3", "AS101", "Floor", "78.50 Kg \nX:0.150 m, Y:0.005 m, Z:0.250 m", "Floor1", "P2" });
+                Assert.Contains(texts, t => t.StartsWith("1/") && t != "1/25");
+                // The 2D views of the parts are labelled with the parts' names.
+                Assert.Equal(new[] { "Floor1", "Floor1", "P2", "P2" }, doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().Select(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText).OrderBy(t => t).ToArray());
+                Assert.False(string.IsNullOrEmpty(doc.Strings.GetValue("NDAssemblyBottomY")));
+                Assert.True(Ui.Find<Button>(form, "btnCreateLayouts").Enabled);
+            }
+            finally { CloseAll(); }
+        }
+
         private static void CloseAll()
         {
             foreach (var f in Application.OpenForms.Cast<Form>().ToList())
