@@ -75,9 +75,10 @@ namespace LanneTo
                         Point3d midPt = crv.PointAtNormalizedLength(0.5);
                         Guid ptGuid = doc.Objects.AddPoint(midPt);
                         Rhino.DocObjects.RhinoObject ptObj = doc.Objects.FindId(ptGuid);
-                        // The leader code reads the label back from this user string, not from the
-                        // curve.
+                        // The leader code reads the label back from these user strings, not from
+                        // the curve: "Label" for the standard placement, "NDLabel1" for OutOfCenter.
                         ptObj.Attributes.SetUserString("Label", name);
+                        ptObj.Attributes.SetUserString("NDLabel1", name);
                         // The point takes the curve's layer so the "Hidden" layer filter can still
                         // act on it.
                         ptObj.Attributes.LayerIndex = rhObj.Attributes.LayerIndex;

@@ -536,6 +536,26 @@ namespace LanneTo.Tests
         }
 
         [Fact]
+        public void AddPartNames_out_of_center_labels_each_name_too()
+        {
+            var doc = OpenFrameSection();
+            foreach (var o in doc.Objects.OfType<Rhino.DocObjects.CurveObject>())
+            {
+                o.Attributes.Name = "F" + o.Attributes.GetUserString("NDPartName").Substring(4);
+                o.CommitChanges();
+            }
+            Properties.Settings.Default.partNameAlgoIx = 1;
+            Properties.Settings.Default.setPartInfoLabelInfo = "PartNumber";
+
+            RhinoApp.RunScript("ndAddPartNames all Enter", false);
+
+            // Labels that would overlap one already placed are left out, so at least the first stands.
+            var texts = doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().Select(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText.Split('\n')[0]).ToList();
+            Assert.Contains("F001", texts);
+            Assert.All(texts, t => Assert.Contains(t, new[] { "F001", "F002", "F009" }));
+        }
+
+        [Fact]
         public void AssemblyManager_creates_the_layout_of_an_assembly()
         {
             var doc = OpenPartsModel();
