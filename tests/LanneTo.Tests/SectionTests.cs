@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Rhino;
+using Rhino.Geometry;
+using Xunit;
+
+namespace LanneTo.Tests
+{
+    public class SectionTests : IDisposable
+    {
+        /// <summary>A box plate across X = 1200, a vertical stiffener line crossing it and a line far aft.</summary>
+        private const string Model =
+            "layer STRUCTURE::Plates color=Blue\n" +
+            "box 1000,-500,0 1400,500,800 layer=STRUCTURE::Plates name=plate\n" +
+            "line 0,200,300 2000,200,300 layer=STRUCTURE::Plates name=long user:PLK=1\n" +
+            "line 9000,0,0 9000,0,1000 layer=STRUCTURE::Plates name=far\n";
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "lanneto-section-" + Guid.NewGuid().ToString("N"));
+        private readonly Dictionary<string, object> saved = new Dictionary<string, object>();
+        private static readonly string[] Keep = { "configuration", "make2dPath", "Length", "Beam", "framePositions", "sectionSystem", "projectName", "projectUiName", "projectDbID" };
+
+        public SectionTests()
+        {
+            foreach (var k in Keep) saved[k] = Properties.Settings.Default[k];
+        }
+
+        public void Dispose()
+        {
+            foreach (var k in Keep) Properties.Settings.Default[k] = saved[k];
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void SaveSection_cuts_the_model_at_the_frame_and_exports_it_flat_by_frame_name()
+        {
+            var doc = Host.Open(Model);
+            AddStructureProject();
+            AddStandards();
+            Properties.Settings.Default.framePositions = "#0_0#1_600#2_1200#3_1800";
+            Properties.Settings.Default.sectionSystem = "Main Deck";
+            Ui.WhenShown<FormGetScaleDiagram>(diagram => { Ui.CloseMessageBox(); Ui.Click(diagram, "btnPlace"); });
+
+            RhinoApp.RunScript("ndSaveSection 1200,-100,0 1200,100,0", false);
+
+            // The document keeps only the model: cuts and the scale diagram are removed.
+            Assert.Equal(new[] { "far", "long", "plate" }, doc.Objects.Select(o => o.Attributes.Name).OrderBy(n => n));
+            var file = Path.Combine(folder, "Hull_7", "Main_Deck", "FR2.3dm");
+            Assert.True(File.Exists(file), "no " + file + " among " + string.Join(", ", Directory.GetFiles(folder, "*", SearchOption.AllDirectories)));
+            RhinoApp.RunScript("_-Open \"" + file + "\" _Enter", false);
+            var objs = RhinoDoc.ActiveDoc.Objects.ToList();
+            // The plate's cut is its rectangle at X = 1200, laid on XY looking forward: -Y is X, Z is Y.
+            var plate = objs.Single(o => o.Attributes.Name == "plate");
+            Assert.Equal(new[] { -500.0, 500.0, 0.0, 800.0 }, Box(((Curve)plate.Geometry).GetBoundingBox(true)));
+            // The line crossing the plane leaves one point, without the part's user strings.
+            var point = objs.Single(o => o.Attributes.Name == "long");
+            Assert.Equal(new Point3d(-200, 300, 0), Round(((Rhino.Geometry.Point)point.Geometry).Location));
+            Assert.Null(point.Attributes.GetUserString("PLK"));
+            Assert.DoesNotContain(objs, o => o.Attributes.Name == "far");
+            Assert.Contains("#LanneToDataStart#", RhinoDoc.ActiveDoc.Notes ?? "");
+        }
+
+        [Fact]
+        public void GetAllSections_saves_a_frame_section_for_each_generated_x_position()
+        {
+            var doc = Host.Open(Model);
+            AddStructureProject();
+            AddStandards();
+            Properties.Settings.Default.framePositions = "#0_0#1_600#2_1200#3_1800";
+            Properties.Settings.Default.sectionSystem = "Main Deck";
+
+            RhinoApp.RunScript("ndGetAllSections", false);
+
+            // The picker stays open after the command; it lists the company's systems, the saved one chosen.
+            var form = Application.OpenForms.OfType<FormGetAllSections>().Single();
+            Assert.Equal("Main Deck", Ui.Find<ComboBox>(form, "cbSecSys").Text);
+            Ui.Type(form, "tbStartX", "600");
+            Ui.Type(form, "tbSpaceX", "600");
+            Ui.Type(form, "tbSecnumX", "1");
+            Ui.Click(form, "btnGenXframes");
+            Assert.Equal(new[] { "600", "1200" }, Ui.Find<DataGridView>(form, "dgvXSecs").Rows.Cast<DataGridViewRow>()
+                .Where(r => !r.IsNewRow).Select(r => r.Cells["Position"].Value.ToString()));
+            Ui.Find<CheckBox>(form, "cbGetXSecs").Checked = true;
+            Ui.WhenShown<FormGetScaleDiagram>(diagram => { Ui.CloseMessageBox(); Ui.Click(diagram, "btnPlace"); });
+            Ui.Click(form, "btnGetSections");
+
+            Assert.False(form.Visible);
+            Assert.Equal(new[] { "far", "long", "plate" }, doc.Objects.Select(o => o.Attributes.Name).OrderBy(n => n));
+            var dir = Path.Combine(folder, "Hull_7", "Main_Deck");
+            Assert.Equal(new[] { "FR1.3dm", "FR2.3dm" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
+            // Only the Breps are cut: at frame 1 (X = 600) the plate is missed, at frame 2 its
+            // rectangle is drawn on the plate's layer, beside the frame's scale diagram.
+            RhinoApp.RunScript("_-Open \"" + Path.Combine(dir, "FR2.3dm") + "\" _Enter", false);
+            var cut = OnLayer("STRUCTURE::Plates");
+            Assert.Single(cut);
+            Assert.Equal(new[] { -500.0, 500.0, 0.0, 800.0 }, Box(((Curve)cut[0].Geometry).GetBoundingBox(true)));
+            Assert.Contains(RhinoDoc.ActiveDoc.Objects, o => o.Attributes.Name == "SECTION" && ((TextEntity)o.Geometry).PlainText == "FR2");
+            RhinoApp.RunScript("_-Open \"" + Path.Combine(dir, "FR1.3dm") + "\" _Enter", false);
+            Assert.Empty(OnLayer("STRUCTURE::Plates"));
+        }
+
+        private static List<Rhino.DocObjects.RhinoObject> OnLayer(string layer) =>
+            RhinoDoc.ActiveDoc.Objects.Where(o => RhinoDoc.ActiveDoc.Layers[o.Attributes.LayerIndex].FullPath == layer).ToList();
+
+        private static double[] Box(BoundingBox b) =>
+            new[] { Math.Round(b.Min.X, 6), Math.Round(b.Max.X, 6), Math.Round(b.Min.Y, 6), Math.Round(b.Max.Y, 6) };
+
+        private static Point3d Round(Point3d p) => new Point3d(Math.Round(p.X, 6), Math.Round(p.Y, 6), Math.Round(p.Z, 6));
+
+        private int AddStructureProject()
+        {
+            int projectId;
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                db.DrawingSystem.Add(new DrawingSystem { Name = "Structure", Code = "STR", AddedBy = 1 });
+                db.DrawingSystem.Add(new DrawingSystem { Name = "Main Deck", Code = "MD", AddedBy = 1 });
+                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
+                db.SaveChanges();
+                projectId = p.ID;
+            }
+            var s = Properties.Settings.Default;
+            s.projectDbID = projectId;
+            s.projectUiName = "Hull 7";
+            s.projectName = "Hull_7";
+            s.configuration = "Steeler";
+            s.make2dPath = folder;
+            return projectId;
+        }
+
+        /// <summary>The Valvivel standard the scale diagram draws with, at scale 1/25.</summary>
+        private static void AddStandards()
+        {
+            using (var db = new draftingEntities())
+            {
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                foreach (var linetype in new[] { "Continuous", "Center 1/25", "Hidden 1/25", "Center 1/50" })
+                    add("LineType", linetype, new Rhino.DocObjects.Linetype());
+                foreach (var layer in new[] { "NTL_REFERENCE", "NTL_CENTER", "NTL_TEXTS", "NTL_FRAMES" })
+                    add("Layer", layer, new Rhino.DocObjects.Layer { Name = layer });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5 });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/50", TextHeight = 2.5 });
+                db.SaveChanges();
+            }
+        }
+
+        private static byte[] Serialize(object o)
+        {
+            using (var ms = new MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
+                return ms.ToArray();
+            }
+        }
+    }
+}
