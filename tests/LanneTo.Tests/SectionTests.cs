@@ -101,6 +101,43 @@ namespace LanneTo.Tests
             Assert.Empty(OnLayer("STRUCTURE::Plates"));
         }
 
+        [Fact]
+        public void GetPartSections_isometric_single_part_exports_the_part_projected_on_top_view()
+        {
+            var doc = Host.Open(Model);
+            AddStructureProject();
+            var s = Properties.Settings.Default;
+            string type = s.getPartSectionsType, camera = s.getPartSectionsIsometricCameraView;
+            try
+            {
+                s.getPartSectionsType = "Isometric";
+                s.getPartSectionsIsometricCameraView = "SinglePart";
+                Directory.CreateDirectory(Path.Combine(folder, "Hull_7", "Structure"));
+
+                RhinoApp.RunScript("ndGetPartSections plate Enter", false);
+
+                var dir = Path.Combine(folder, "Hull_7", "Structure");
+                // The first custom view of the Structure system; the model is left as it was.
+                var file = Directory.GetFiles(dir).Single();
+                Assert.Equal("ISO_CUSTOM_1.3dm", Path.GetFileName(file).Trim());
+                Assert.Equal(new[] { "far", "long", "plate" }, doc.Objects.Select(o => o.Attributes.Name).OrderBy(n => n));
+                Assert.All(doc.Objects, o => Assert.Equal(Rhino.DocObjects.ObjectMode.Normal, o.Attributes.Mode));
+                // The part alone, seen from the top: its 400 x 1000 outline on the Make2D layer.
+                RhinoApp.RunScript("_-Open \"" + file + "\" _Enter", false);
+                var outline = OnLayer("Make2D::Visible::Curves::STRUCTURE::Plates");
+                Assert.All(outline, o => Assert.Equal("plate", o.Attributes.Name));
+                var box = BoundingBox.Empty;
+                foreach (var o in outline) box.Union(((Curve)o.Geometry).GetBoundingBox(true));
+                Assert.Equal(new[] { 1000.0, 1400.0, -500.0, 500.0 }, Box(box));
+                Assert.DoesNotContain(RhinoDoc.ActiveDoc.Objects, o => o.Attributes.Name == "far" || o.Attributes.Name == "long");
+            }
+            finally
+            {
+                s.getPartSectionsType = type;
+                s.getPartSectionsIsometricCameraView = camera;
+            }
+        }
+
         private static List<Rhino.DocObjects.RhinoObject> OnLayer(string layer) =>
             RhinoDoc.ActiveDoc.Objects.Where(o => RhinoDoc.ActiveDoc.Layers[o.Attributes.LayerIndex].FullPath == layer).ToList();
 
