@@ -116,5 +116,113 @@ namespace LanneTo.Tests
             Assert.Empty(doc.Objects.OfType<LinearDimensionObject>());
             Assert.Equal("FR", doc.Strings.GetValue("ManualDimRef"));
         }
+
+        /// <summary>A project with one scene whose saved points (PointList) are those given.</summary>
+        private static int AddScene(string name, params (Point3d at, string key, string value)[] points)
+        {
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
+                db.SaveChanges();
+                var dict = new Dictionary<Point, ObjectAttributes>();
+                foreach (var (at, key, value) in points)
+                {
+                    var a = new ObjectAttributes();
+                    a.SetUserString(key, value);
+                    dict.Add(new Point(at), a);
+                }
+                var scene = db.SaveScene.Add(new SaveScene { Name = name, Systems = "Structure, ", LookingTo = name.Substring(0, 3), ProjectID = p.ID, Date = DateTime.Now, BlockName = "B1", PointList = Serialize(dict), ModelPoints = Serialize(new Dictionary<Point, ObjectAttributes>()) });
+                db.SaveChanges();
+                return scene.ID;
+            }
+        }
+
+        private static Point3d[] Points(RhinoDoc doc) => doc.Objects.OfType<PointObject>().Select(o => ((Point)o.Geometry).Location).ToArray();
+
+        [Fact]
+        public void DimAuto_FramesView_DimensionsScenePointsToCentreAndReferenceLines()
+        {
+            var doc = OpenWithStandards("layer Hull\nline 2000,1500,0 -3000,2500,0 layer=Hull\n");
+            DiagramSettings();
+            Settings.Default.highlightDim = false;
+            Settings.Default.autoDimPenetrations = false;
+            Settings.Default.DimColor = "Black";
+            RhinoApp.RunScript("ndGetScaleDiagram", false);
+            Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
+            var id = AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", Guid.NewGuid().ToString()), (new Point3d(-3000, 2500, 0), "CurveGuid", Guid.NewGuid().ToString()));
+            // The section text as a scene's drawing carries it (ndMake2dAuto names it after the scene).
+            var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
+            section.TextGeometry.Text = "FRO_5000 VIEW";
+            section.Attributes.SetUserString("sceneRecID", id.ToString());
+            section.CommitChanges();
+
+            RhinoApp.RunScript("ndDimAuto", false);
+
+            var dims = doc.Objects.OfType<LinearDimensionObject>().ToArray();
+            Assert.All(dims, d => Assert.Equal("NTL_DRAFTING_::NTL_DIMENSIONS", Layer(doc, d)));
+            var values = dims.Select(d => Math.Round(d.LinearDimensionGeometry.NumericValue, 3)).OrderBy(v => v).ToArray();
+            // Across to the centre line (2000, 3000); up or down to the nearest line on the reference
+            // layer, which is the draught line at 3000 for both (1500, 500).
+            Assert.Equal(new[] { 500.0, 1500, 2000, 3000 }, values);
+            Assert.Empty(Points(doc));
+        }
+
+        [Fact]
+        public void DimAuto_WithoutCentreCircle_FailsWithMessageAndDrawsNothing()
+        {
+            var doc = OpenWithStandards("layer Hull\n");
+            DiagramSettings();
+            Settings.Default.highlightDim = false;
+            RhinoApp.RunScript("ndGetScaleDiagram", false);
+            Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
+            var id = AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", Guid.NewGuid().ToString()));
+            var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
+            section.TextGeometry.Text = "FRO_5000 VIEW";
+            section.Attributes.SetUserString("sceneRecID", id.ToString());
+            section.CommitChanges();
+            var circle = doc.Objects.Single(o => Layer(doc, o) == "NTL_DRAFTING_::NTL_TEXTS" && o.Geometry is Curve c && c.IsClosed);
+            doc.Objects.Delete(circle, true);
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+
+            RhinoApp.RunScript("ndDimAuto", false);
+
+            Assert.Single(captions);
+            Assert.Empty(doc.Objects.OfType<LinearDimensionObject>());
+        }
+
+        private const string SectionModel = "layer NTL_DRAFTING_\nlayer NTL_DRAFTING_::NTL_TEXTS\n";
+
+        [Fact]
+        public void ShowVertices_ImportsTheSavedPointsOfTheSectionsScene()
+        {
+            var doc = Host.Open(SectionModel + "text 0,5500,0 FRO_5000 2.5 name=SECTION layer=NTL_DRAFTING_::NTL_TEXTS user:sceneRecID=1\n");
+            Settings.Default.highlightDim = false;
+            // The first scene of the fresh database, the one the section text names.
+            Assert.Equal(1, AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", "a"), (new Point3d(-3000, 2500, 0), "Label", "PL10")));
+
+            RhinoApp.RunScript("ndShowVertices", false);
+
+            var points = doc.Objects.OfType<PointObject>().ToArray();
+            Assert.Equal(2, points.Length);
+            var labelled = points.Single(p => p.Attributes.GetUserString("Label") == "PL10");
+            Assert.Equal(new Point3d(-3000, 2500, 0), ((Point)labelled.Geometry).Location);
+            var other = points.Single(p => p.Attributes.GetUserString("CurveGuid") == "a");
+            Assert.Equal(new Point3d(2000, 1500, 0), ((Point)other.Geometry).Location);
+        }
+
+        [Fact]
+        public void ShowVertices_SceneDeleted_ShowsMessageAndAddsNothing()
+        {
+            var doc = Host.Open(SectionModel + "text 0,5500,0 FRO_5000 2.5 name=SECTION layer=NTL_DRAFTING_::NTL_TEXTS user:sceneRecID=7\n");
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+
+            RhinoApp.RunScript("ndShowVertices", false);
+
+            Assert.Single(captions);
+            Assert.Empty(doc.Objects.OfType<PointObject>());
+        }
     }
 }
