@@ -11,8 +11,19 @@ using Settings = LanneTo.Properties.Settings;
 
 namespace LanneTo.Tests
 {
-    public class DimensionTests
+    public class DimensionTests : IDisposable
     {
+        // The commands save the settings they take (diagram sizes, scale, drawing data): they are
+        // put back, and saved, after each test.
+        private readonly Dictionary<string, object> saved = Settings.Default.Properties.Cast<System.Configuration.SettingsProperty>()
+            .ToDictionary(p => p.Name, p => Settings.Default[p.Name]);
+
+        public void Dispose()
+        {
+            foreach (var kv in saved) Settings.Default[kv.Key] = kv.Value;
+            Settings.Default.Save();
+        }
+
         /// <summary>
         /// Opens the model with the drafting standards stored as the user's Serialized rows: the
         /// 1/25 linetypes and dimension style and the drafting layers.
@@ -54,6 +65,9 @@ namespace LanneTo.Tests
             s.FrameSpacing = 600; s.framePositions = ""; s.xMin = 0; s.zMin = 0;
             s.drawDraught = true; s.drawRefLine = true; s.drawPadding = true;
             s.configuration = "";
+            // As at the start of a session: a scene's clip height (left by ndMake2dAuto) would
+            // stand in for the typed height.
+            csScaleDiagGenerator.clipHeight = 0;
         }
 
         private static Form ModelessForm(string name) => Application.OpenForms.Cast<Form>().Single(f => f.Name == name || f.GetType().Name == name);
@@ -236,7 +250,6 @@ namespace LanneTo.Tests
             var dir = Path.Combine(Path.GetTempPath(), "lanneto-drawings-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             var s = Settings.Default;
-            var kept = new object[] { s.getPartSectionsType, s.Scale, s.getPartSectionsRefLine, s.getPartSectionsStiffenerNameFormat, s.sectionSystem };
             try
             {
                 File.WriteAllText(Path.Combine(dir, "FR2.3dm"), "notes \"" + DrawingNotes("Isometric", "1/20") + "\"\n");
@@ -267,8 +280,6 @@ namespace LanneTo.Tests
             }
             finally
             {
-                s.getPartSectionsType = (string)kept[0]; s.Scale = (string)kept[1]; s.getPartSectionsRefLine = (string)kept[2];
-                s.getPartSectionsStiffenerNameFormat = (string)kept[3]; s.sectionSystem = (string)kept[4];
                 Directory.Delete(dir, true);
             }
         }
