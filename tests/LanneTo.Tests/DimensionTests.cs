@@ -1,0 +1,287 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Rhino;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Xunit;
+using Settings = LanneTo.Properties.Settings;
+
+namespace LanneTo.Tests
+{
+    public class DimensionTests : IDisposable
+    {
+        // The commands save the settings they take (diagram sizes, scale, drawing data): they are
+        // put back, and saved, after each test.
+        private readonly Dictionary<string, object> saved = Settings.Default.Properties.Cast<System.Configuration.SettingsProperty>()
+            .ToDictionary(p => p.Name, p => Settings.Default[p.Name]);
+
+        public void Dispose()
+        {
+            foreach (var kv in saved) Settings.Default[kv.Key] = kv.Value;
+            Settings.Default.Save();
+        }
+
+        /// <summary>
+        /// Opens the model with the drafting standards stored as the user's Serialized rows: the
+        /// 1/25 linetypes and dimension style and the drafting layers.
+        /// </summary>
+        private static RhinoDoc OpenWithStandards(string model = "")
+        {
+            var doc = Host.Open(model);
+            using (var db = new draftingEntities())
+            {
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                add("LineType", "Center 1/25", new Linetype());
+                add("LineType", "Hidden 1/25", new Linetype());
+                foreach (var layer in new[] { "NTL_DIMENSIONS", "NTL_CENTER", "NTL_REFERENCE", "NTL_TEXTS", "NTL_FRAMES" })
+                    add("Layer", layer, new Layer { Name = "x" });
+                add("DimensionStyle", "", new DimensionStyle { Name = "NTL-DIM-1/25", DimensionScale = 25, TextHeight = 2.5 });
+                add("DimensionStyle", "", new DimensionStyle { Name = "NTL-DIM-1/50", DimensionScale = 50, TextHeight = 2.5 });
+                db.SaveChanges();
+            }
+            return doc;
+        }
+
+        private static byte[] Serialize(object o)
+        {
+            using (var ms = new MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
+                return ms.ToArray();
+            }
+        }
+
+        private static string Layer(RhinoDoc doc, RhinoObject o) => doc.Layers[o.Attributes.LayerIndex].FullPath;
+        private static string[] Texts(RhinoDoc doc) => doc.Objects.OfType<TextObject>().Select(t => t.TextGeometry.PlainText).ToArray();
+
+        private static void DiagramSettings()
+        {
+            var s = Settings.Default;
+            s.Scale = "1/25";
+            s.Length = 12000; s.Beam = 8000; s.Height = 5000; s.Draught = 3000; s.RefLineHeight = 4000; s.Padding = 500;
+            s.FrameSpacing = 600; s.framePositions = ""; s.xMin = 0; s.zMin = 0;
+            s.drawDraught = true; s.drawRefLine = true; s.drawPadding = true;
+            s.configuration = "";
+            // As at the start of a session: a scene's clip height (left by ndMake2dAuto) would
+            // stand in for the typed height.
+            csScaleDiagGenerator.clipHeight = 0;
+        }
+
+        private static Form ModelessForm(string name) => Application.OpenForms.Cast<Form>().Single(f => f.Name == name || f.GetType().Name == name);
+
+        [Fact]
+        public void GetScaleDiagram_PlaceFrames_DrawsCentreReferenceAndDraughtLines()
+        {
+            var doc = OpenWithStandards();
+            DiagramSettings();
+            RhinoApp.RunScript("ndGetScaleDiagram", false);
+            var form = ModelessForm("FormGetScaleDiagram");
+            Assert.Equal("Frames", Ui.Find<ComboBox>(form, "cbDiagram").Text);
+            Assert.Equal("8000", Ui.Find<TextBox>(form, "tbBeam").Text);
+            Ui.Click(form, "btnPlace");
+
+            Assert.False(form.Visible);
+            var lines = doc.Objects.OfType<CurveObject>().Where(o => o.CurveGeometry is LineCurve).ToArray();
+            var centre = lines.Single(o => o.Attributes.GetUserString("NDDrawingObjectType") == "CenterLine");
+            Assert.Equal("NTL_DRAFTING_::NTL_CENTER", Layer(doc, centre));
+            Assert.Equal(5000, centre.CurveGeometry.PointAtEnd.Y, 6);
+            var refLine = lines.Single(o => o.Attributes.GetUserString("NDDrawingObjectType") == "ReferenceLine");
+            Assert.Equal(new Point3d(-4500, 4000, 0), refLine.CurveGeometry.PointAtStart);
+            Assert.Equal(new Point3d(4500, 4000, 0), refLine.CurveGeometry.PointAtEnd);
+            Assert.Contains(lines, l => l.CurveGeometry.PointAtStart == new Point3d(-4500, 3000, 0));
+            Assert.Contains("Scale 1/25", Texts(doc));
+            Assert.Contains("4000 A.B.", Texts(doc));
+            Assert.Equal(8000, Settings.Default.Beam);
+            Assert.Equal("Frames", Settings.Default.Diagram);
+        }
+
+        private const string DraftLayers = "layer NTL_DRAFTING_\nlayer NTL_DRAFTING_::NTL_DIMENSIONS\nlayer NTL_DRAFTING_::NTL_CENTER\nlayer NTL_DRAFTING_::NTL_FRAMES\nlayer Hull\n";
+
+        [Fact]
+        public void ManuelDimension_ToCentreLine_DimensionsEachPickedPointOnDimensionsLayer()
+        {
+            var doc = Host.Open(DraftLayers + "line 0,-100,0 0,5000,0 layer=NTL_DRAFTING_::NTL_CENTER\n");
+            Settings.Default.disableOsnapAtMD = false;
+            Settings.Default.measurementSystem = "Metric";
+            var prior = doc.Layers.CurrentLayerIndex;
+            RhinoApp.RunScript("ndManuelDimension CL 1000,500,0 -300,2000,0 Cancel", false);
+
+            var dims = doc.Objects.OfType<LinearDimensionObject>().ToArray();
+            Assert.Equal(2, dims.Length);
+            Assert.All(dims, d => Assert.Equal("NTL_DRAFTING_::NTL_DIMENSIONS", Layer(doc, d)));
+            Assert.Equal(new[] { 300.0, 1000.0 }, dims.Select(d => Math.Round(((LinearDimension)d.AnnotationGeometry).NumericValue, 6)).OrderBy(v => v));
+            Assert.Equal("CL", doc.Strings.GetValue("ManualDimRef"));
+            Assert.Equal(prior, doc.Layers.CurrentLayerIndex);
+        }
+
+        [Fact]
+        public void ManuelDimension_FramesLayerWithoutCurves_CancelsWithMessage()
+        {
+            var doc = Host.Open(DraftLayers + "line 0,-100,0 0,5000,0 layer=NTL_DRAFTING_::NTL_CENTER\n");
+            doc.Strings.SetString("ManualDimRef", "FR");
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+            RhinoApp.RunScript("ndManuelDimension Enter 1000,500,0 Cancel", false);
+
+            Assert.Single(captions);
+            Assert.Empty(doc.Objects.OfType<LinearDimensionObject>());
+            Assert.Equal("FR", doc.Strings.GetValue("ManualDimRef"));
+        }
+
+        /// <summary>A project with one scene whose saved points (PointList) are those given.</summary>
+        private static int AddScene(string name, params (Point3d at, string key, string value)[] points)
+        {
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
+                db.SaveChanges();
+                var dict = new Dictionary<Point, ObjectAttributes>();
+                foreach (var (at, key, value) in points)
+                {
+                    var a = new ObjectAttributes();
+                    a.SetUserString(key, value);
+                    dict.Add(new Point(at), a);
+                }
+                var scene = db.SaveScene.Add(new SaveScene { Name = name, Systems = "Structure, ", LookingTo = name.Substring(0, 3), ProjectID = p.ID, Date = DateTime.Now, BlockName = "B1", PointList = Serialize(dict), ModelPoints = Serialize(new Dictionary<Point, ObjectAttributes>()) });
+                db.SaveChanges();
+                return scene.ID;
+            }
+        }
+
+        private static Point3d[] Points(RhinoDoc doc) => doc.Objects.OfType<PointObject>().Select(o => ((Point)o.Geometry).Location).ToArray();
+
+        [Fact]
+        public void DimAuto_FramesView_DimensionsScenePointsToCentreAndReferenceLines()
+        {
+            var doc = OpenWithStandards("layer Hull\nline 2000,1500,0 -3000,2500,0 layer=Hull\n");
+            DiagramSettings();
+            Settings.Default.highlightDim = false;
+            Settings.Default.autoDimPenetrations = false;
+            Settings.Default.DimColor = "Black";
+            RhinoApp.RunScript("ndGetScaleDiagram", false);
+            Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
+            var id = AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", Guid.NewGuid().ToString()), (new Point3d(-3000, 2500, 0), "CurveGuid", Guid.NewGuid().ToString()));
+            // The section text as a scene's drawing carries it (ndMake2dAuto names it after the scene).
+            var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
+            section.TextGeometry.Text = "FRO_5000 VIEW";
+            section.Attributes.SetUserString("sceneRecID", id.ToString());
+            section.CommitChanges();
+
+            RhinoApp.RunScript("ndDimAuto", false);
+
+            var dims = doc.Objects.OfType<LinearDimensionObject>().ToArray();
+            Assert.All(dims, d => Assert.Equal("NTL_DRAFTING_::NTL_DIMENSIONS", Layer(doc, d)));
+            var values = dims.Select(d => Math.Round(d.LinearDimensionGeometry.NumericValue, 3)).OrderBy(v => v).ToArray();
+            // Across to the centre line (2000, 3000); up or down to the nearest line on the reference
+            // layer, which is the draught line at 3000 for both (1500, 500).
+            Assert.Equal(new[] { 500.0, 1500, 2000, 3000 }, values);
+            Assert.Empty(Points(doc));
+        }
+
+        [Fact]
+        public void DimAuto_WithoutCentreCircle_FailsWithMessageAndDrawsNothing()
+        {
+            var doc = OpenWithStandards("layer Hull\n");
+            DiagramSettings();
+            Settings.Default.highlightDim = false;
+            RhinoApp.RunScript("ndGetScaleDiagram", false);
+            Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
+            var id = AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", Guid.NewGuid().ToString()));
+            var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
+            section.TextGeometry.Text = "FRO_5000 VIEW";
+            section.Attributes.SetUserString("sceneRecID", id.ToString());
+            section.CommitChanges();
+            var circle = doc.Objects.Single(o => Layer(doc, o) == "NTL_DRAFTING_::NTL_TEXTS" && o.Geometry is Curve c && c.IsClosed);
+            doc.Objects.Delete(circle, true);
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+
+            RhinoApp.RunScript("ndDimAuto", false);
+
+            Assert.Single(captions);
+            Assert.Empty(doc.Objects.OfType<LinearDimensionObject>());
+        }
+
+        private const string SectionModel = "layer NTL_DRAFTING_\nlayer NTL_DRAFTING_::NTL_TEXTS\n";
+
+        [Fact]
+        public void ShowVertices_ImportsTheSavedPointsOfTheSectionsScene()
+        {
+            var doc = Host.Open(SectionModel + "text 0,5500,0 FRO_5000 2.5 name=SECTION layer=NTL_DRAFTING_::NTL_TEXTS user:sceneRecID=1\n");
+            Settings.Default.highlightDim = false;
+            // The first scene of the fresh database, the one the section text names.
+            Assert.Equal(1, AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", "a"), (new Point3d(-3000, 2500, 0), "Label", "PL10")));
+
+            RhinoApp.RunScript("ndShowVertices", false);
+
+            var points = doc.Objects.OfType<PointObject>().ToArray();
+            Assert.Equal(2, points.Length);
+            var labelled = points.Single(p => p.Attributes.GetUserString("Label") == "PL10");
+            Assert.Equal(new Point3d(-3000, 2500, 0), ((Point)labelled.Geometry).Location);
+            var other = points.Single(p => p.Attributes.GetUserString("CurveGuid") == "a");
+            Assert.Equal(new Point3d(2000, 1500, 0), ((Point)other.Geometry).Location);
+        }
+
+        [Fact]
+        public void ShowVertices_SceneDeleted_ShowsMessageAndAddsNothing()
+        {
+            var doc = Host.Open(SectionModel + "text 0,5500,0 FRO_5000 2.5 name=SECTION layer=NTL_DRAFTING_::NTL_TEXTS user:sceneRecID=7\n");
+            var captions = new List<string>();
+            Ui.CloseMessageBox(captions);
+
+            RhinoApp.RunScript("ndShowVertices", false);
+
+            Assert.Single(captions);
+            Assert.Empty(doc.Objects.OfType<PointObject>());
+        }
+
+        private static string DrawingNotes(string type, string scale) =>
+            "older notes #LanneToDataStart#Padding=100~#~Type=" + type + "~#~SectionType=Auto~#~AddPartProjections=No~#~StiffenerNameFormat=Short~#~Scale=" + scale +
+            "~#~RefLineState=Manual~#~PlanarRefPartID=~#~PartIDs=P1~#~StiffenerIDs=~#~ProfileIDs=~#~AdditionalPartIDs=~#~AdditionalStiffenerIDs=#LanneToDataEnd#";
+
+        [Fact]
+        public void UpdateDrawings_ReadsTheDrawingDataOfEachChosenFile()
+        {
+            var doc = Host.Open("layer STRUCTURE::Plates\nbox 1000,-500,0 1400,500,800 layer=STRUCTURE::Plates name=plate user:PartID=P1\n");
+            var dir = Path.Combine(Path.GetTempPath(), "lanneto-drawings-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var s = Settings.Default;
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "FR2.3dm"), "notes \"" + DrawingNotes("Isometric", "1/20") + "\"\n");
+                File.WriteAllText(Path.Combine(dir, "FR3.3dm"), "notes \"" + DrawingNotes("Isometric", "1/10") + "\"\n");
+                File.WriteAllText(Path.Combine(dir, "FR3.3dmbak"), "");
+                var listed = new List<string>();
+                var captions = new List<string>();
+                Ui.WhenShown<FormSelectDrawings>(form =>
+                {
+                    Ui.Type(form, "tbPath", dir);
+                    var list = Ui.Find<CheckedListBox>(form, "clbDrawings");
+                    listed.AddRange(list.Items.Cast<string>());
+                    list.SetItemChecked(0, true);
+                    Ui.CloseMessageBox(captions);
+                    Ui.Click(form, "btnUpdate");
+                });
+
+                RhinoApp.RunScript("ndUpdateDrawings", false);
+
+                Assert.Equal(new[] { "FR2.3dm", "FR3.3dm" }, listed);
+                // FR2's data, between the markers, is taken over; its type is not one the command rebuilds.
+                Assert.Equal("1/20", s.Scale);
+                Assert.Equal("Manual", s.getPartSectionsRefLine);
+                Assert.Equal("Short", s.getPartSectionsStiffenerNameFormat);
+                Assert.Equal("Structure", s.sectionSystem);
+                Assert.Single(captions);
+                Assert.Equal(ObjectMode.Normal, doc.Objects.Single().Attributes.Mode);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
