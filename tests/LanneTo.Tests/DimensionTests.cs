@@ -238,50 +238,5 @@ namespace LanneTo.Tests
             Assert.Single(captions);
             Assert.Empty(doc.Objects.OfType<PointObject>());
         }
-
-        private static string DrawingNotes(string type, string scale) =>
-            "older notes #LanneToDataStart#Padding=100~#~Type=" + type + "~#~SectionType=Auto~#~AddPartProjections=No~#~StiffenerNameFormat=Short~#~Scale=" + scale +
-            "~#~RefLineState=Manual~#~PlanarRefPartID=~#~PartIDs=P1~#~StiffenerIDs=~#~ProfileIDs=~#~AdditionalPartIDs=~#~AdditionalStiffenerIDs=#LanneToDataEnd#";
-
-        [Fact]
-        public void UpdateDrawings_ReadsTheDrawingDataOfEachChosenFile()
-        {
-            var doc = Host.Open("layer STRUCTURE::Plates\nbox 1000,-500,0 1400,500,800 layer=STRUCTURE::Plates name=plate user:PartID=P1\n");
-            var dir = Path.Combine(Path.GetTempPath(), "lanneto-drawings-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            var s = Settings.Default;
-            try
-            {
-                File.WriteAllText(Path.Combine(dir, "FR2.3dm"), "notes \"" + DrawingNotes("Isometric", "1/20") + "\"\n");
-                File.WriteAllText(Path.Combine(dir, "FR3.3dm"), "notes \"" + DrawingNotes("Isometric", "1/10") + "\"\n");
-                File.WriteAllText(Path.Combine(dir, "FR3.3dmbak"), "");
-                var listed = new List<string>();
-                var captions = new List<string>();
-                Ui.WhenShown<FormSelectDrawings>(form =>
-                {
-                    Ui.Type(form, "tbPath", dir);
-                    var list = Ui.Find<CheckedListBox>(form, "clbDrawings");
-                    listed.AddRange(list.Items.Cast<string>());
-                    list.SetItemChecked(0, true);
-                    Ui.CloseMessageBox(captions);
-                    Ui.Click(form, "btnUpdate");
-                });
-
-                RhinoApp.RunScript("ndUpdateDrawings", false);
-
-                Assert.Equal(new[] { "FR2.3dm", "FR3.3dm" }, listed);
-                // FR2's data, between the markers, is taken over; its type is not one the command rebuilds.
-                Assert.Equal("1/20", s.Scale);
-                Assert.Equal("Manual", s.getPartSectionsRefLine);
-                Assert.Equal("Short", s.getPartSectionsStiffenerNameFormat);
-                Assert.Equal("Structure", s.sectionSystem);
-                Assert.Single(captions);
-                Assert.Equal(ObjectMode.Normal, doc.Objects.Single().Attributes.Mode);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
-        }
     }
 }

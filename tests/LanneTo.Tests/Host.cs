@@ -23,6 +23,7 @@ namespace LanneTo.Tests
         public static RhinoDoc Open(string model = "")
         {
             FreshDatabases();
+            Properties.Settings.Default.Reset();
             csDbConfig.CompanyID = 1;
             if (!loaded)
             {
