@@ -417,7 +417,7 @@ namespace LanneTo.Tests
                 "line 500,0,0 500,300,0 layer=Structure::Bracket user:NDPartName=B12-009 user:NDLabel1=B12-009 user:NDLabel2=PL6\n");
             using (var db = new draftingEntities())
             {
-                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = TestData.Serialize(o) });
                 add("Layer", "NTL_REFERENCE", new Rhino.DocObjects.Layer { Name = "r" });
                 add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", DimensionScale = 25, TextHeight = 2.5 });
                 db.SaveChanges();
@@ -443,15 +443,6 @@ namespace LanneTo.Tests
             s.setPartInfoLabelInfo = "PartNumber";
             s.partNameIncludeHidden = "Yes";
             return doc;
-        }
-
-        private static byte[] Serialize(object o)
-        {
-            using (var ms = new System.IO.MemoryStream())
-            {
-                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
-                return ms.ToArray();
-            }
         }
 
         private static string[] Annotations(RhinoDoc doc) =>
@@ -572,7 +563,7 @@ namespace LanneTo.Tests
                 AddAssembly(form, "plate1 plate2 Enter", "Floor");
                 using (var db = new draftingEntities())
                 {
-                    void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                    void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = TestData.Serialize(o) });
                     add("Layer", "NTL_REFERENCE", new Rhino.DocObjects.Layer { Name = "r" });
                     add("Layer", "NTL_DIMENSIONS", new Rhino.DocObjects.Layer { Name = "d" });
                     add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", DimensionScale = 25, TextHeight = 2.5 });
@@ -586,7 +577,7 @@ namespace LanneTo.Tests
                     foreach (var name in new[] { "Project", "Drawing", "Paper", "DrawnBy" })
                         sheet.Add(new Rhino.Geometry.TextEntity { Text = "<" + name + ">", Plane = new Rhino.Geometry.Plane(new Rhino.Geometry.Point3d(300, y += 6, 0), Rhino.Geometry.Vector3d.ZAxis) }, new Rhino.DocObjects.ObjectAttributes { Name = name });
                     sheet.Add(new Rhino.Geometry.TextEntity { Text = "1/25", Plane = new Rhino.Geometry.Plane(new Rhino.Geometry.Point3d(300, 40, 0), Rhino.Geometry.Vector3d.ZAxis) }, new Rhino.DocObjects.ObjectAttributes { Name = "Scale" });
-                    db.Serialized.Add(new Serialized { Name = "A3-YATAY", Standard = "Valvivel", Type = "Paper", Data = Serialize(sheet) });
+                    db.Serialized.Add(new Serialized { Name = "A3-YATAY", Standard = "Valvivel", Type = "Paper", Data = TestData.Serialize(sheet) });
                     db.SaveChanges();
                 }
                 Properties.Settings.Default.assemblyLayoutSize = "A3";

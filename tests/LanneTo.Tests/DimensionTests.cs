@@ -33,7 +33,7 @@ namespace LanneTo.Tests
             var doc = Host.Open(model);
             using (var db = new draftingEntities())
             {
-                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = TestData.Serialize(o) });
                 add("LineType", "Center 1/25", new Linetype());
                 add("LineType", "Hidden 1/25", new Linetype());
                 foreach (var layer in new[] { "NTL_DIMENSIONS", "NTL_CENTER", "NTL_REFERENCE", "NTL_TEXTS", "NTL_FRAMES" })
@@ -43,15 +43,6 @@ namespace LanneTo.Tests
                 db.SaveChanges();
             }
             return doc;
-        }
-
-        private static byte[] Serialize(object o)
-        {
-            using (var ms = new MemoryStream())
-            {
-                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
-                return ms.ToArray();
-            }
         }
 
         private static string Layer(RhinoDoc doc, RhinoObject o) => doc.Layers[o.Attributes.LayerIndex].FullPath;
@@ -146,7 +137,7 @@ namespace LanneTo.Tests
                     a.SetUserString(key, value);
                     dict.Add(new Point(at), a);
                 }
-                var scene = db.SaveScene.Add(new SaveScene { Name = name, Systems = "Structure, ", LookingTo = name.Substring(0, 3), ProjectID = p.ID, Date = DateTime.Now, BlockName = "B1", PointList = Serialize(dict), ModelPoints = Serialize(new Dictionary<Point, ObjectAttributes>()) });
+                var scene = db.SaveScene.Add(new SaveScene { Name = name, Systems = "Structure, ", LookingTo = name.Substring(0, 3), ProjectID = p.ID, Date = DateTime.Now, BlockName = "B1", PointList = TestData.Serialize(dict), ModelPoints = TestData.Serialize(new Dictionary<Point, ObjectAttributes>()) });
                 db.SaveChanges();
                 return scene.ID;
             }

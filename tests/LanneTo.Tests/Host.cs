@@ -23,6 +23,7 @@ namespace LanneTo.Tests
         public static RhinoDoc Open(string model = "")
         {
             FreshDatabases();
+            Ui.StopWaiting();
             Properties.Settings.Default.Reset();
             csDbConfig.CompanyID = 1;
             if (!loaded)
@@ -56,15 +57,26 @@ namespace LanneTo.Tests
         public static void CloseMessageBox(System.Collections.Generic.List<string> captions = null) =>
             WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, f => { captions?.Add(f.Text); f.Close(); });
 
+        private static readonly System.Collections.Generic.List<Timer> waiting = new System.Collections.Generic.List<Timer>();
+
+        /// <summary>Drops the waits a previous test left, so they can't act on this test's forms.</summary>
+        public static void StopWaiting()
+        {
+            foreach (var t in waiting) { t.Stop(); t.Dispose(); }
+            waiting.Clear();
+        }
+
         public static void WhenShown(Func<Form, bool> match, Action<Form> act)
         {
             var timer = new Timer { Interval = 50 };
+            waiting.Add(timer);
             timer.Tick += (s, e) =>
             {
                 var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
                 if (form == null) return;
                 timer.Stop();
                 timer.Dispose();
+                waiting.Remove(timer);
                 act(form);
             };
             timer.Start();
@@ -76,5 +88,35 @@ namespace LanneTo.Tests
         public static void Type(Control form, string name, string text) => Find<Control>(form, name).Text = text;
 
         public static void Click(Control form, string name) => Find<Button>(form, name).PerformClick();
+    }
+
+    /// <summary>Data that several jobs' tests put in the databases.</summary>
+    public static class TestData
+    {
+        /// <summary>A stand-in object as the Serialized table stores it (BinaryFormatter).</summary>
+        public static byte[] Serialize(object o)
+        {
+            using (var ms = new MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>The Valvivel standard the scale diagram draws with, at scale 1/25.</summary>
+        public static void AddStandards()
+        {
+            using (var db = new draftingEntities())
+            {
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                foreach (var linetype in new[] { "Continuous", "Center 1/25", "Hidden 1/25", "Center 1/50" })
+                    add("LineType", linetype, new Rhino.DocObjects.Linetype());
+                foreach (var layer in new[] { "NTL_REFERENCE", "NTL_CENTER", "NTL_TEXTS", "NTL_FRAMES" })
+                    add("Layer", layer, new Rhino.DocObjects.Layer { Name = layer });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5 });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/50", TextHeight = 2.5 });
+                db.SaveChanges();
+            }
+        }
     }
 }

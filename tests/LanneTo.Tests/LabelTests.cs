@@ -21,7 +21,7 @@ namespace LanneTo.Tests
             var doc = Host.Open(model);
             using (var db = new draftingEntities())
             {
-                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = TestData.Serialize(o) });
                 add("LineType", "Center 1/25", new Linetype());
                 add("Layer", "NTL_DIMENSIONS", new Layer { Name = "d" });
                 add("Layer", "NTL_CENTER", new Layer { Name = "c" });
@@ -39,15 +39,6 @@ namespace LanneTo.Tests
             s.setPartInfoLabelInfo = "PartNumber";
             s.LeaderColor = "Black";
             return doc;
-        }
-
-        private static byte[] Serialize(object o)
-        {
-            using (var ms = new System.IO.MemoryStream())
-            {
-                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
-                return ms.ToArray();
-            }
         }
 
         private const string PlateModel = "layer Plates\nline 0,0,0 400,0,0 layer=Plates name=plate user:NDLabel1=B12-105 user:NDLabel2=PL10\n";
@@ -317,7 +308,7 @@ namespace LanneTo.Tests
                 {
                     { new LineCurve(new Point3d(0, 0, 0), new Point3d(20, 0, 0)), new ObjectAttributes { Name = "tick" } },
                 };
-                db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = "Icon", Name = "BlockIntSeamPoint", Data = Serialize(icon) });
+                db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = "Icon", Name = "BlockIntSeamPoint", Data = TestData.Serialize(icon) });
                 db.SaveChanges();
             }
             Settings.Default.blockIntExtValue = 50;

@@ -12,14 +12,6 @@ namespace LanneTo.Tests
 {
     public class LayoutTests
     {
-        private static byte[] Serialize(object obj)
-        {
-            using (var ms = new MemoryStream())
-            {
-                new BinaryFormatter().Serialize(ms, obj);
-                return ms.ToArray();
-            }
-        }
 
         private static TextEntity Text(string text, double x, double y) =>
             new TextEntity { Text = text, Plane = new Plane(new Point3d(x, y, 0), Vector3d.ZAxis) };
@@ -40,9 +32,9 @@ namespace LanneTo.Tests
             sheet.Add(Text("VALVIVEL", 300, 5), new ObjectAttributes { Name = "logo" });
             using (var db = new draftingEntities())
             {
-                db.Serialized.Add(new Serialized { Name = "NTL_LAYOUT", Standard = "Valvivel", Type = "Layer", Data = Serialize(new Layer { Name = "NTL_LAYOUT" }) });
-                db.Serialized.Add(new Serialized { Name = "NTL-DIM-1/30", Standard = "Valvivel", Type = "DimensionStyle", Data = Serialize(new DimensionStyle { Name = "NTL-DIM-1/30", TextHeight = 2.5 }) });
-                db.Serialized.Add(new Serialized { Name = "A3-YATAY", Standard = standard, Type = "Paper", Data = Serialize(sheet) });
+                db.Serialized.Add(new Serialized { Name = "NTL_LAYOUT", Standard = "Valvivel", Type = "Layer", Data = TestData.Serialize(new Layer { Name = "NTL_LAYOUT" }) });
+                db.Serialized.Add(new Serialized { Name = "NTL-DIM-1/30", Standard = "Valvivel", Type = "DimensionStyle", Data = TestData.Serialize(new DimensionStyle { Name = "NTL-DIM-1/30", TextHeight = 2.5 }) });
+                db.Serialized.Add(new Serialized { Name = "A3-YATAY", Standard = standard, Type = "Paper", Data = TestData.Serialize(sheet) });
                 db.DrawingType.Add(new DrawingType { Name = "Deck Plan", ParentName = "Structure", AddedBy = 1 });
                 db.SaveChanges();
             }

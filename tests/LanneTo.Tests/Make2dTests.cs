@@ -44,7 +44,7 @@ namespace LanneTo.Tests
         {
             var doc = Host.Open(ClippingBox + Model);
             int projectId = AddStructureProject();
-            AddStandards();
+            TestData.AddStandards();
             AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
             var captions = new List<string>();
             Ui.WhenShown<FormSceneMonitor>(form =>
@@ -83,7 +83,7 @@ namespace LanneTo.Tests
         {
             var doc = Host.Open(ClippingBox + Model);
             int projectId = AddStructureProject();
-            AddStandards();
+            TestData.AddStandards();
             AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
             var messages = new List<string>();
             Ui.WhenShown<FormSceneMonitor>(form =>
@@ -112,7 +112,7 @@ namespace LanneTo.Tests
         {
             var doc = Host.Open(ClippingBox + Model);
             int projectId = AddStructureProject();
-            AddStandards();
+            TestData.AddStandards();
             AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
             Ui.WhenShown<FormSceneMonitor>(form =>
             {
@@ -134,7 +134,7 @@ namespace LanneTo.Tests
         {
             var doc = Host.Open(Model);
             int projectId = AddStructureProject();
-            AddStandards();
+            TestData.AddStandards();
             AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
             var messages = new List<string>();
             Ui.WhenShown<FormSceneMonitor>(form =>
@@ -157,7 +157,7 @@ namespace LanneTo.Tests
         {
             var doc = Host.Open();
             AddStructureProject();
-            AddStandards();
+            TestData.AddStandards();
             Properties.Settings.Default.Length = 10000;
             Properties.Settings.Default.Beam = 9250;
             var sections = Path.Combine(folder, "Hull_7", "Structure");
@@ -230,31 +230,6 @@ namespace LanneTo.Tests
             {
                 db.SaveScene.Add(new SaveScene { Name = name, Systems = "Structure, ", LookingTo = name.Substring(0, 3), ProjectID = projectId, Date = DateTime.Now, x1 = x1, x2 = x2, y1 = y1, y2 = y2, z1 = z1, z2 = z2, BlockName = "B1" });
                 db.SaveChanges();
-            }
-        }
-
-        /// <summary>The Valvivel standard the scale diagram draws with, at scale 1/25.</summary>
-        private static void AddStandards()
-        {
-            using (var db = new draftingEntities())
-            {
-                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
-                foreach (var linetype in new[] { "Continuous", "Center 1/25", "Hidden 1/25", "Center 1/50" })
-                    add("LineType", linetype, new Rhino.DocObjects.Linetype());
-                foreach (var layer in new[] { "NTL_REFERENCE", "NTL_CENTER", "NTL_TEXTS", "NTL_FRAMES" })
-                    add("Layer", layer, new Rhino.DocObjects.Layer { Name = layer });
-                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5 });
-                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/50", TextHeight = 2.5 });
-                db.SaveChanges();
-            }
-        }
-
-        private static byte[] Serialize(object o)
-        {
-            using (var ms = new MemoryStream())
-            {
-                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
-                return ms.ToArray();
             }
         }
     }

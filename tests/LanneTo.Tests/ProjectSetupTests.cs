@@ -252,27 +252,18 @@ namespace LanneTo.Tests
                 Assert.Empty(db.DraftingProject);
         }
 
-        private static byte[] Serialize(object o)
-        {
-            using (var ms = new System.IO.MemoryStream())
-            {
-                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
-                return ms.ToArray();
-            }
-        }
-
         [Fact]
         public void ImportStandards_creates_the_standard_linetypes_layers_and_dimension_styles()
         {
             var doc = Host.Open();
             using (var db = new draftingEntities())
             {
-                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
+                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = TestData.Serialize(o) });
                 add("LineType", "Center 1/25", new Rhino.DocObjects.Linetype());
                 add("Layer", "NTL_CENTER", new Rhino.DocObjects.Layer { Name = "x", Color = System.Drawing.Color.Red });
                 add("Layer", "Plates", new Rhino.DocObjects.Layer { Name = "y" });
                 add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25" });
-                db.Serialized.Add(new Serialized { Standard = "Other", Type = "Layer", Name = "Foreign", Data = Serialize(new Rhino.DocObjects.Layer { Name = "z" }) });
+                db.Serialized.Add(new Serialized { Standard = "Other", Type = "Layer", Name = "Foreign", Data = TestData.Serialize(new Rhino.DocObjects.Layer { Name = "z" }) });
                 db.SaveChanges();
             }
 

@@ -38,7 +38,7 @@ namespace LanneTo.Tests
         {
             var doc = Host.Open(Model);
             AddStructureProject();
-            AddStandards();
+            TestData.AddStandards();
             Properties.Settings.Default.framePositions = "#0_0#1_600#2_1200#3_1800";
             Properties.Settings.Default.sectionSystem = "Main Deck";
             Ui.WhenShown<FormGetScaleDiagram>(diagram => { Ui.CloseMessageBox(); Ui.Click(diagram, "btnPlace"); });
@@ -67,7 +67,7 @@ namespace LanneTo.Tests
         {
             var doc = Host.Open(Model);
             AddStructureProject();
-            AddStandards();
+            TestData.AddStandards();
             Properties.Settings.Default.framePositions = "#0_0#1_600#2_1200#3_1800";
             Properties.Settings.Default.sectionSystem = "Main Deck";
 
@@ -165,31 +165,6 @@ namespace LanneTo.Tests
             s.configuration = "Steeler";
             s.make2dPath = folder;
             return projectId;
-        }
-
-        /// <summary>The Valvivel standard the scale diagram draws with, at scale 1/25.</summary>
-        private static void AddStandards()
-        {
-            using (var db = new draftingEntities())
-            {
-                void add(string type, string name, object o) => db.Serialized.Add(new Serialized { Standard = "Valvivel", Type = type, Name = name, Data = Serialize(o) });
-                foreach (var linetype in new[] { "Continuous", "Center 1/25", "Hidden 1/25", "Center 1/50" })
-                    add("LineType", linetype, new Rhino.DocObjects.Linetype());
-                foreach (var layer in new[] { "NTL_REFERENCE", "NTL_CENTER", "NTL_TEXTS", "NTL_FRAMES" })
-                    add("Layer", layer, new Rhino.DocObjects.Layer { Name = layer });
-                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5 });
-                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/50", TextHeight = 2.5 });
-                db.SaveChanges();
-            }
-        }
-
-        private static byte[] Serialize(object o)
-        {
-            using (var ms = new MemoryStream())
-            {
-                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, o);
-                return ms.ToArray();
-            }
         }
     }
 }
