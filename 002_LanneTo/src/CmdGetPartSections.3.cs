@@ -359,7 +359,7 @@ namespace LanneTo
         /// </summary>
         internal static string getIsoCustomViewName(string filePath)
         {
-            string directoryPath = filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + "\\";
+            string directoryPath = filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + Path.DirectorySeparatorChar;
             string[] paths = Directory.GetFiles(directoryPath);
             int num = 0;
             string lastPath = paths.Select(r => Path.GetFileName(r))
@@ -588,7 +588,7 @@ namespace LanneTo
 
             CmdMake2dAuto.XYMapObjs(pln, viewName, doc, ref m2dObjsArray);
 
-            string directoryPath = filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + "\\";
+            string directoryPath = filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + Path.DirectorySeparatorChar;
             doc.Objects.UnselectAll();
 
             // Switches to the top view so the exported sheet is seen flat.

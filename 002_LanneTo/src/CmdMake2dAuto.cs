@@ -834,7 +834,7 @@ namespace LanneTo
                 {
                     RhinoDoc.ActiveDoc.Notes = "#LanneToDataStart#" + drawingData + "#LanneToDataEnd#";
                     bool exportScriptResponse = RhinoApp.RunScript(
-                        $"_-Export SaveNotes=Yes \"{filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + @"\" + sceneName + @".3dm "}\" Enter",
+                        $"_-Export SaveNotes=Yes \"{filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + sceneName + @".3dm "}\" Enter",
                         false);
                 }
             }
@@ -853,7 +853,7 @@ namespace LanneTo
         private static bool RunExportScript(string sceneName)
         {
             return RhinoApp.RunScript(
-                $"_-Export \"{filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + @"\" + sceneName + @".3dm "}\"",
+                $"_-Export \"{filePath + FormSceneMonitor.selectedSystemName.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + sceneName + @".3dm "}\"",
                 false);
         }
 
@@ -1009,10 +1009,10 @@ namespace LanneTo
             var shipyardID2 = Settings.Default.shipyardServerID;
             var projName2 = Settings.Default.projectName;
             var projectID = Settings.Default.projectServerID;
-            var directory = projName2 + "\\";
+            var directory = projName2 + System.IO.Path.DirectorySeparatorChar;
             if (csDbConfig.CompanyID == 0)
-                directory = shipyardID2 + "-" + shipyardName + "\\" + projName2 + "\\";
-            string DirectoryPath = Settings.Default.make2dPath + "\\" + directory;
+                directory = shipyardID2 + "-" + shipyardName + System.IO.Path.DirectorySeparatorChar + projName2 + System.IO.Path.DirectorySeparatorChar;
+            string DirectoryPath = Settings.Default.make2dPath + System.IO.Path.DirectorySeparatorChar + directory;
             try
             {
                 System.IO.Directory.CreateDirectory(DirectoryPath);
@@ -1044,7 +1044,7 @@ namespace LanneTo
                 // One folder is made for each drawing system of the company, with spaces turned
                 // into '_' to match the export path in RunExportScript.
                 foreach (var sys in entities.DrawingSystem.Where(r => r.AddedBy == csDbConfig.CompanyID).ToList())
-                    System.IO.Directory.CreateDirectory(directory + sys.Name.Replace(" ","_") + "\\");
+                    System.IO.Directory.CreateDirectory(directory + sys.Name.Replace(" ","_") + System.IO.Path.DirectorySeparatorChar);
             }
         }
     }

@@ -131,13 +131,13 @@ namespace LanneTo
                 RhinoDoc.ActiveDoc.Notes = "#LanneToDataStart#" + drawingData.ToString() + "#LanneToDataEnd#";
                 // Spaces in the section system name become underscores in the folder name. For
                 // example, "Main Deck" gives dir + "Main_Deck\" + filename + ".3dm".
-                ok = RhinoApp.RunScript(string.Format("_-Export SaveNotes=Yes \"{0}\" Enter", dir + sectionSystem.Replace(" ", "_") + @"\" + filename + ".3dm"), true);
+                ok = RhinoApp.RunScript(string.Format("_-Export SaveNotes=Yes \"{0}\" Enter", dir + sectionSystem.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + filename + ".3dm"), true);
             } 
             catch
             {
                 // If setting the notes or the first export throws, the file is exported again
                 // without saved notes.
-                ok = RhinoApp.RunScript(string.Format("_-Export \"{0}\"", dir + sectionSystem.Replace(" ", "_") + @"\" + filename + ".3dm"), true);
+                ok = RhinoApp.RunScript(string.Format("_-Export \"{0}\"", dir + sectionSystem.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + filename + ".3dm"), true);
             }
             finally
             {

@@ -219,15 +219,15 @@ namespace LanneTo
             {
                 // Spaces become underscores to match folder names, e.g. project "Hull A" maps to
                 // folder "Hull_A".
-                assemblyPath = Properties.Settings.Default.make2dPath + "\\" + shipyardID.ToString() + "-" + cbShipyard.Text.Replace(" ","_") + "\\" + cbProject.Text.Replace(" ", "_") + "\\" + cbSystem.Text.Replace(" ", "_") + "\\";
+                assemblyPath = Properties.Settings.Default.make2dPath + System.IO.Path.DirectorySeparatorChar + shipyardID.ToString() + "-" + cbShipyard.Text.Replace(" ","_") + System.IO.Path.DirectorySeparatorChar + cbProject.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + cbSystem.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar;
                 // Fallback root, used only when the configured make2d folder is missing.
-                currentPath = @"D:\SEC\" + shipyardID.ToString() + "-" + cbShipyard.Text.Replace(" ", "_") + @"\" + cbProject.Text.Replace(" ", "_") + @"\" + cbSystem.Text.Replace(" ", "_") + @"\";
+                currentPath = @"D:\SEC\" + shipyardID.ToString() + "-" + cbShipyard.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + cbProject.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + cbSystem.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar;
 
             }
             else
             {
-                assemblyPath = Properties.Settings.Default.make2dPath + "\\"  + cbProject.Text.Replace(" ", "_") + "\\" + cbSystem.Text.Replace(" ", "_") + "\\";
-                currentPath = @"D:\SEC\"  + cbProject.Text.Replace(" ", "_") + @"\" + cbSystem.Text.Replace(" ", "_") + @"\";
+                assemblyPath = Properties.Settings.Default.make2dPath + System.IO.Path.DirectorySeparatorChar  + cbProject.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + cbSystem.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar;
+                currentPath = @"D:\SEC\"  + cbProject.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar + cbSystem.Text.Replace(" ", "_") + System.IO.Path.DirectorySeparatorChar;
 
             }
 

@@ -13,15 +13,12 @@ namespace Rhino
 {
     internal static partial class BuiltInCommands
     {
-        /// <summary>Paths typed with backslashes work on this machine; trailing spaces of the file name
-        /// are dropped, as Windows drops them.</summary>
-        internal static string LocalPath(string path) => Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/').TrimEnd(' ') : path;
-
         private static string FileArgument(List<string> args, out Dictionary<string, string> options)
         {
             options = args.Where(a => a.Contains('=')).ToDictionary(a => a.Substring(0, a.IndexOf('=')).TrimStart('_'), a => a.Substring(a.IndexOf('=') + 1), StringComparer.OrdinalIgnoreCase);
             var path = args.FirstOrDefault(a => !a.Contains('=') && a.Length > 1);
-            return path == null ? null : LocalPath(path);
+            // Trailing spaces of the file name are dropped, as Windows drops them.
+            return path?.TrimEnd(' ');
         }
 
         internal static bool TryRun(string name, RhinoDoc doc, out Result result)

@@ -112,14 +112,14 @@ namespace LanneTo.Tests
             {
                 s.getPartSectionsType = "Isometric";
                 s.getPartSectionsIsometricCameraView = "SinglePart";
-                Directory.CreateDirectory(Path.Combine(folder, "Hull_7", "Structure"));
 
                 RhinoApp.RunScript("ndGetPartSections plate Enter", false);
+                RhinoApp.RunScript("ndGetPartSections plate Enter", false);
 
-                var dir = Path.Combine(folder, "Hull_7", "Structure");
-                // The first custom view of the Structure system; the model is left as it was.
-                var file = Directory.GetFiles(dir).Single();
-                Assert.Equal("ISO_CUSTOM_1.3dm", Path.GetFileName(file).Trim());
+                // The custom views of the Structure system in its own folder, numbered on; the model is left as it was.
+                var files = Directory.GetFiles(Path.Combine(folder, "Hull_7", "Structure")).OrderBy(f => f).ToArray();
+                Assert.Equal(new[] { "ISO_CUSTOM_1.3dm", "ISO_CUSTOM_2.3dm" }, files.Select(Path.GetFileName));
+                var file = files[0];
                 Assert.Equal(new[] { "far", "long", "plate" }, doc.Objects.Select(o => o.Attributes.Name).OrderBy(n => n));
                 Assert.All(doc.Objects, o => Assert.Equal(Rhino.DocObjects.ObjectMode.Normal, o.Attributes.Mode));
                 // The part alone, seen from the top: its 400 x 1000 outline on the Make2D layer.

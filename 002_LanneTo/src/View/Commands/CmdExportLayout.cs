@@ -130,7 +130,7 @@ namespace LanneTo.View.Commands
 
                         layoutDwgName = SetFileNameFormat(layoutDwgName, pageView.PageName);
 
-                        path += "\\" + layoutDwgName + ".pdf";
+                        path += Path.DirectorySeparatorChar + layoutDwgName + ".pdf";
                         pdf.Write(path);
 
                         // Only PDFs that were written reach the merge list, so a sheet whose file
@@ -154,7 +154,7 @@ namespace LanneTo.View.Commands
 
                 // The merged file sits next to the single-sheet PDFs, in the order they were
                 // exported.
-                MergeMultiplePDF(multiplePDFs.ToArray(), path + "\\" + mergedPDFName + ".pdf");
+                MergeMultiplePDF(multiplePDFs.ToArray(), path + Path.DirectorySeparatorChar + mergedPDFName + ".pdf");
 
                 csLogger.log("Merged PDF saved to '" + path + "'.");
             }
@@ -454,7 +454,7 @@ namespace LanneTo.View.Commands
                         layoutDwgName = SetFileNameFormat(layoutDwgName, rhinoPageName);
                         // Double quotes are removed from the title because the path is wrapped in
                         // quotes inside the export script below.
-                        path += "\\" + layoutDwgName.Replace("\"", "") + ".dwg";
+                        path += Path.DirectorySeparatorChar + layoutDwgName.Replace("\"", "") + ".dwg";
                     }
                     catch (Exception ex)
                     {
