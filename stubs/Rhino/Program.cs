@@ -109,18 +109,18 @@ namespace RhinoHost
         }
 
         /// <summary>
-        /// As .NET does and Mono doesn't, the host config's userSettings section gives the
-        /// defaults of the plug-in's user settings that the user hasn't changed.
+        /// The host config's appSettings "class.setting" give the defaults of the plug-in's user
+        /// settings that the user hasn't changed. (Mono's provider never saves the user's value of a
+        /// setting that the config lists under userSettings, as .NET would have it.)
         /// </summary>
         private static void ApplyConfigDefaults(ApplicationSettingsBase settings)
         {
-            var section = ConfigurationManager.GetSection("userSettings/" + settings.GetType().FullName) as ClientSettingsSection;
-            if (section == null) return;
-            foreach (SettingElement element in section.Settings)
+            var prefix = settings.GetType().FullName + ".";
+            foreach (var key in ConfigurationManager.AppSettings.AllKeys.Where(k => k.StartsWith(prefix)))
             {
-                var property = settings.Properties[element.Name];
-                if (property != null && Equals(Convert.ToString(settings[element.Name]), property.DefaultValue))
-                    settings[element.Name] = Convert.ChangeType(element.Value.ValueXml.InnerText, property.PropertyType);
+                var property = settings.Properties[key.Substring(prefix.Length)];
+                if (property != null && Equals(Convert.ToString(settings[property.Name]), property.DefaultValue))
+                    settings[property.Name] = Convert.ChangeType(ConfigurationManager.AppSettings[key], property.PropertyType);
             }
         }
 
