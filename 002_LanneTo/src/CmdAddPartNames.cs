@@ -76,9 +76,11 @@ namespace LanneTo
                         Guid ptGuid = doc.Objects.AddPoint(midPt);
                         Rhino.DocObjects.RhinoObject ptObj = doc.Objects.FindId(ptGuid);
                         // The leader code reads the label back from these user strings, not from
-                        // the curve: "Label" for the standard placement, "NDLabel1" for OutOfCenter.
+                        // the curve: "Label" for the standard placement, "NDLabel1" and "NDLabel2"
+                        // (its second line, a single space: the name alone) for OutOfCenter.
                         ptObj.Attributes.SetUserString("Label", name);
                         ptObj.Attributes.SetUserString("NDLabel1", name);
+                        ptObj.Attributes.SetUserString("NDLabel2", " ");
                         // The point takes the curve's layer so the "Hidden" layer filter can still
                         // act on it.
                         ptObj.Attributes.LayerIndex = rhObj.Attributes.LayerIndex;

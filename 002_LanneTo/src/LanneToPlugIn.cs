@@ -1,5 +1,6 @@
 using LanneTo.DataAccessLayer;
 using Rhino.PlugIns;
+using System.Windows.Forms;
 
 namespace LanneTo
 {
@@ -26,12 +27,19 @@ namespace LanneTo
         public static string licenseType = "";
 
         /// <summary>
-        /// Start-up work: checks for a newer version and resolves the company of this installation.
+        /// Start-up work: checks for a newer version and resolves the company of this installation,
+        /// then shows the newer version found; the user may decline that version for good.
         /// </summary>
         protected override LoadReturnCode OnLoad(ref string errorMessage)
         {
             csAppConfig.ControlVersion();
             repoCompany.getCompanyCode();
+            if (version != "" && MessageBox.Show("LanneTo " + version + " is available.\n\n" + versionInfo + "\n\nShow this version again at the next start?",
+                    "LanneTo", MessageBoxButtons.YesNo) == DialogResult.No)
+            {
+                Properties.Settings.Default.dontShowVersion = version;
+                Properties.Settings.Default.Save();
+            }
             return LoadReturnCode.Success;
         }
     }

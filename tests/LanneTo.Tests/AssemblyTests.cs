@@ -527,7 +527,7 @@ namespace LanneTo.Tests
         }
 
         [Fact]
-        public void AddPartNames_out_of_center_labels_each_name_too()
+        public void AddPartNames_out_of_center_labels_each_name_once()
         {
             var doc = OpenFrameSection();
             foreach (var o in doc.Objects.OfType<Rhino.DocObjects.CurveObject>())
@@ -540,10 +540,9 @@ namespace LanneTo.Tests
 
             RhinoApp.RunScript("ndAddPartNames all Enter", false);
 
-            // Labels that would overlap one already placed are left out, so at least the first stands.
-            var texts = doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().Select(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText.Split('\n')[0]).ToList();
-            Assert.Contains("F001", texts);
-            Assert.All(texts, t => Assert.Contains(t, new[] { "F001", "F002", "F009" }));
+            var texts = doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().Select(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText).OrderBy(t => t);
+            Assert.Equal(new[] { "F001", "F002", "F009" }, texts);
+            Assert.Empty(doc.Objects.OfType<Rhino.DocObjects.PointObject>());
         }
 
         [Fact]

@@ -44,6 +44,37 @@ namespace LanneTo.Tests
         }
 
         [Fact]
+        public void Load_shows_a_newer_version_with_its_notes_until_the_user_declines_it()
+        {
+            Host.Open();
+            using (var db = new draftingEntities())
+            {
+                db.DraftingParameter.Add(new DraftingParameter { Name = "FixedVersion", Value = "99.1", Info = @"Faster labels\nNew layouts" });
+                db.SaveChanges();
+            }
+            string shown = null;
+            Ui.WhenShown(f => f.Text == "LanneTo", f =>
+            {
+                shown = (string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+                f.Controls.OfType<Button>().Single(b => b.Text == "No").PerformClick();
+            });
+            string message = "";
+
+            LanneToPlugIn.Instance.Load(ref message);
+
+            Assert.Contains("99.1", shown);
+            Assert.Contains("Faster labels\nNew layouts", shown);
+            Assert.Equal("99.1", Properties.Settings.Default.dontShowVersion);
+            // The next start finds the declined version and shows nothing.
+            LanneToPlugIn.version = "";
+            var again = new System.Collections.Generic.List<string>();
+            Ui.CloseMessageBox(again);
+            LanneToPlugIn.Instance.Load(ref message);
+            Ui.StopWaiting();
+            Assert.Empty(again);
+        }
+
+        [Fact]
         public void GetCompanyCode_keeps_company_unset_without_a_matching_record()
         {
             Host.FreshDatabases();
