@@ -55,7 +55,7 @@ namespace LanneTo.Tests
             string shown = null;
             Ui.WhenShown(f => f.Text == "LanneTo", f =>
             {
-                shown = (string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+                shown = Ui.MessageText(f);
                 f.Controls.OfType<Button>().Single(b => b.Text == "No").PerformClick();
             });
             string message = "";

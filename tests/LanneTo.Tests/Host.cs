@@ -57,6 +57,10 @@ namespace LanneTo.Tests
         public static void CloseMessageBox(System.Collections.Generic.List<string> captions = null) =>
             WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, f => { captions?.Add(f.Text); f.Close(); });
 
+        /// <summary>The text of a message box (Mono keeps it in a field of its message box form).</summary>
+        public static string MessageText(Form box) =>
+            box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box) as string ?? box.Text;
+
         private static readonly System.Collections.Generic.List<Timer> waiting = new System.Collections.Generic.List<Timer>();
 
         /// <summary>Drops the waits a previous test left, so they can't act on this test's forms.</summary>

@@ -91,7 +91,7 @@ namespace LanneTo.Tests
                 Ui.Find<ListView>(form, "lvView").Items.Cast<ListViewItem>().ToList().ForEach(i => i.Checked = true);
                 Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, box =>
                 {
-                    messages.Add(MessageText(box));
+                    messages.Add(Ui.MessageText(box));
                     box.Close();
                     Assert.True(form.Visible);
                     form.Close();
@@ -141,7 +141,7 @@ namespace LanneTo.Tests
             {
                 Ui.Find<ListView>(form, "lvSystems").Items[0].Selected = true;
                 Ui.Find<ListView>(form, "lvView").Items[0].Checked = true;
-                Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, box => { messages.Add(MessageText(box)); box.Close(); });
+                Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, box => { messages.Add(Ui.MessageText(box)); box.Close(); });
                 Ui.Click(form, "btnMake2D");
             });
 
@@ -186,9 +186,6 @@ namespace LanneTo.Tests
         }
 
         /// <summary>The text of a message box (Mono's message box form keeps it in a field).</summary>
-        private static string MessageText(Form box) =>
-            box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box) as string ?? box.Text;
-
         private static Point3d[] Points(Curve curve)
         {
             Assert.True(curve.TryGetPolyline(out Polyline polyline));
