@@ -320,21 +320,27 @@ namespace LanneTo
         }
 
         /// <summary>
-        /// Adds a point object, hidden or not, at each vertex of the document's polyline curves,
-        /// with the curve's attributes, so shown vertices go through make2d with the curves.
+        /// Adds a point object, hidden or not, at each vertex of the document's polyline curves and
+        /// where they cross the clip planes, inside the scene's box, with the curve's attributes and
+        /// its id as CurveGuid; a point on the X or Y of an earlier point of the same curve is left out.
         /// Returns the added points with their attributes; a scene keeps them as its model points.
         /// </summary>
         internal static Dictionary<Point, ObjectAttributes> PolylineVertices(RhinoDoc doc, bool hidden)
         {
             var vertices = new Dictionary<Point, ObjectAttributes>();
+            List<Plane> cpPlanes = GetClipPlanePlanes();
             foreach (RhinoObject crvObj in doc.Objects.FindByObjectType(ObjectType.Curve))
             {
                 if (!(crvObj.Geometry is Curve crv) || !crv.TryGetPolyline(out Polyline pl))
                     continue;
-                foreach (Point3d vertex in pl.IsClosed ? pl.Take(pl.Count - 1) : pl)
+                string curveGuid = crvObj.Id.ToString();
+                foreach (Point3d vertex in pl.Concat(GetCPIntPts(cpPlanes, pl)))
                 {
+                    if (!PtIsInsideClipPlanes(vertex) || ptAxisMatch(vertices, vertex, curveGuid))
+                        continue;
                     ObjectAttributes attributes = crvObj.Attributes.Duplicate();
                     attributes.Visible = !hidden;
+                    attributes.SetUserString("CurveGuid", curveGuid);
                     RhinoObject ptObj = new ObjRef(doc.Objects.AddPoint(vertex, attributes)).Object();
                     vertices.Add(ptObj.Geometry as Point, ptObj.Attributes);
                 }

@@ -146,20 +146,30 @@ namespace LanneTo.Tests
         private static Point3d[] Points(RhinoDoc doc) => doc.Objects.OfType<PointObject>().Select(o => ((Point)o.Geometry).Location).ToArray();
 
         [Fact]
-        public void DimAuto_FramesView_DimensionsScenePointsToCentreAndReferenceLines()
+        public void DimAuto_FramesView_DimensionsThePointsMake2dAutoStoredForTheScene()
         {
-            var doc = OpenWithStandards("layer Hull\nline 2000,1500,0 -3000,2500,0 layer=Hull\n");
+            // A web inside the scene's box (its first vertex kept: the others share its X) and a deck
+            // beyond both sides, kept where it crosses the box; the box is above the diagram that
+            // ndMake2dAuto places at z 0, whose curves would give points too.
+            OpenWithStandards(Make2dTests.ClippingBox +
+                "layer Hull\npolyline 500,-500,1000 500,500,1000 500,500,2000 layer=Hull\nline 1000,-2000,2500 1000,2000,2500 layer=Hull\n");
+            var folder = Path.Combine(Path.GetTempPath(), "lanneto-dim-" + Guid.NewGuid().ToString("N"));
+            Make2dTests.AddScene(Make2dTests.AddStructureProject(folder), "FRO_100_2300", 100, 2300, -900, 900, 500, 3000);
+            Make2dTests.Make2dAuto();
+            Directory.Delete(folder, true);
+            // The drawing's scale diagram (the exported one keeps no text dimension style yet), its
+            // section text naming the scene (the first of the database) as ndMake2dAuto's does.
+            RhinoApp.RunScript("-_New", false);
             DiagramSettings();
             Settings.Default.highlightDim = false;
             Settings.Default.autoDimPenetrations = false;
             Settings.Default.DimColor = "Black";
             RhinoApp.RunScript("ndGetScaleDiagram", false);
             Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
-            var id = AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", Guid.NewGuid().ToString()), (new Point3d(-3000, 2500, 0), "CurveGuid", Guid.NewGuid().ToString()));
-            // The section text as a scene's drawing carries it (ndMake2dAuto names it after the scene).
+            var doc = RhinoDoc.ActiveDoc;
             var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
-            section.TextGeometry.Text = "FRO_5000 VIEW";
-            section.Attributes.SetUserString("sceneRecID", id.ToString());
+            section.TextGeometry.Text = "FRO_100_2300 VIEW";
+            section.Attributes.SetUserString("sceneRecID", "1");
             section.CommitChanges();
 
             RhinoApp.RunScript("ndDimAuto", false);
@@ -167,9 +177,10 @@ namespace LanneTo.Tests
             var dims = doc.Objects.OfType<LinearDimensionObject>().ToArray();
             Assert.All(dims, d => Assert.Equal("NTL_DRAFTING_::NTL_DIMENSIONS", Layer(doc, d)));
             var values = dims.Select(d => Math.Round(d.LinearDimensionGeometry.NumericValue, 3)).OrderBy(v => v).ToArray();
-            // Across to the centre line (2000, 3000); up or down to the nearest line on the reference
-            // layer, which is the draught line at 3000 for both (1500, 500).
-            Assert.Equal(new[] { 500.0, 1500, 2000, 3000 }, values);
+            // Looking forward the web's (500,-500,1000) is drawn at (500,1000), the deck's crossing
+            // (1000,900,2500) at (-900,2500): across to the centre line, and to the nearest line on the
+            // reference layer (the baseline for the web, the draught line at 3000 for the deck).
+            Assert.Equal(new[] { 500.0, 500, 900, 1000 }, values);
             Assert.Empty(Points(doc));
         }
 
@@ -181,7 +192,7 @@ namespace LanneTo.Tests
             Settings.Default.highlightDim = false;
             RhinoApp.RunScript("ndGetScaleDiagram", false);
             Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
-            var id = AddScene("FRO_5000", (new Point3d(2000, 1500, 0), "CurveGuid", Guid.NewGuid().ToString()));
+            var id = AddScene("FRO_5000");
             var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
             section.TextGeometry.Text = "FRO_5000 VIEW";
             section.Attributes.SetUserString("sceneRecID", id.ToString());

@@ -11,7 +11,7 @@ namespace LanneTo.Tests
 {
     public class Make2dTests : IDisposable
     {
-        private const string ClippingBox =
+        internal const string ClippingBox =
             "clippingplane 100,0,0 1,0,0 100 100 user:CP=x11 mode=locked\n" +
             "clippingplane 2300,0,0 -1,0,0 100 100 user:CP=x22 mode=locked\n" +
             "clippingplane 0,-900,0 0,1,0 100 100 user:CP=y11 mode=locked\n" +
@@ -47,19 +47,8 @@ namespace LanneTo.Tests
             TestData.AddStandards();
             AddScene(projectId, "FRO_100_2300", 100, 2300, -900, 900, -50, 3000);
             var captions = new List<string>();
-            Ui.WhenShown<FormSceneMonitor>(form =>
-            {
-                Ui.Find<ListView>(form, "lvSystems").Items[0].Selected = true;
-                Ui.Find<ListView>(form, "lvView").Items[0].Checked = true;
-                Ui.WhenShown<FormGetScaleDiagram>(diagram =>
-                {
-                    Ui.CloseMessageBox(captions);
-                    Ui.Click(diagram, "btnPlace");
-                });
-                Ui.Click(form, "btnMake2D");
-            });
 
-            RhinoApp.RunScript("ndMake2dAuto", false);
+            Make2dAuto(captions);
 
             Assert.Equal(new[] { "LanneTo" }, captions);
             // The document is left as it was: no projections, scale diagram or clipping planes.
@@ -76,6 +65,23 @@ namespace LanneTo.Tests
             Assert.DoesNotContain(curves, o => o.Attributes.Name == "far");
             // The scene's scale diagram goes with it.
             Assert.Contains(curves, o => o.Attributes.GetUserString("NDDrawingObjectType") == "CenterLine");
+        }
+
+        /// <summary>ndMake2dAuto on the first view of the first system, its scale diagram placed as shown.</summary>
+        internal static void Make2dAuto(List<string> captions = null)
+        {
+            Ui.WhenShown<FormSceneMonitor>(form =>
+            {
+                Ui.Find<ListView>(form, "lvSystems").Items[0].Selected = true;
+                Ui.Find<ListView>(form, "lvView").Items[0].Checked = true;
+                Ui.WhenShown<FormGetScaleDiagram>(diagram =>
+                {
+                    Ui.CloseMessageBox(captions);
+                    Ui.Click(diagram, "btnPlace");
+                });
+                Ui.Click(form, "btnMake2D");
+            });
+            RhinoApp.RunScript("ndMake2dAuto", false);
         }
 
         [Fact]
@@ -195,7 +201,9 @@ namespace LanneTo.Tests
             return polyline.Select(p => new Point3d(Math.Round(p.X, 6), Math.Round(p.Y, 6), Math.Round(p.Z, 6))).ToArray();
         }
 
-        private int AddStructureProject()
+        private int AddStructureProject() => AddStructureProject(folder);
+
+        internal static int AddStructureProject(string folder)
         {
             int projectId;
             using (var db = new draftingEntities())
@@ -224,7 +232,7 @@ namespace LanneTo.Tests
             return projectId;
         }
 
-        private static void AddScene(int projectId, string name, double x1, double x2, double y1, double y2, double z1, double z2)
+        internal static void AddScene(int projectId, string name, double x1, double x2, double y1, double y2, double z1, double z2)
         {
             using (var db = new draftingEntities())
             {
