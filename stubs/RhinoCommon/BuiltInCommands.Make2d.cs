@@ -28,11 +28,11 @@ namespace Rhino
             foreach (var obj in sources)
             {
                 var output = new List<GeometryBase>();
-                if (obj.Geometry is Geometry.Point point)
+                if (obj.DocumentGeometry is Geometry.Point point)
                     output.Add(new Geometry.Point(projection * point.Location));
-                else if (obj.Geometry is Curve curve)
+                else if (obj.DocumentGeometry is Curve curve)
                     output.Add(Curve.ProjectToPlane(curve, plane));
-                else if (!(obj.Geometry is ClippingPlaneSurface) && Brep.TryConvertBrep(obj.Geometry) is Brep brep)
+                else if (!(obj.DocumentGeometry is ClippingPlaneSurface) && Brep.TryConvertBrep(obj.DocumentGeometry) is Brep brep)
                 {
                     var lines = new List<Line>();
                     foreach (var edge in brep.EdgeLines())
@@ -47,8 +47,8 @@ namespace Rhino
                 {
                     if (g is Curve c && c.GetLength() <= tol) continue;
                     var kind = g is Geometry.Point ? "Points" : "Curves";
-                    var attributes = obj.Attributes.Duplicate();
-                    attributes.LayerIndex = Make2dLayer(doc, (string.IsNullOrEmpty(root) ? "Make2D" : root) + "::Visible::" + kind, sourceLayers ? doc.Layers[obj.Attributes.LayerIndex] : null);
+                    var attributes = obj.committedAttributes.Duplicate();
+                    attributes.LayerIndex = Make2dLayer(doc, (string.IsNullOrEmpty(root) ? "Make2D" : root) + "::Visible::" + kind, sourceLayers ? doc.Layers[attributes.LayerIndex] : null);
                     added.Add(doc.Objects.Add(g, attributes));
                 }
             }

@@ -50,8 +50,8 @@ namespace Rhino
         private static void ZoomExtents(RhinoDoc doc, RhinoViewport viewport)
         {
             var box = BoundingBox.Empty;
-            foreach (var o in doc.Objects.Where(o => !o.IsHidden && o.Attributes.ViewportId == Guid.Empty))
-                box.Union(o.Geometry.GetBoundingBox(true));
+            foreach (var o in doc.Objects.Where(o => !o.IsHidden && o.committedAttributes.ViewportId == Guid.Empty))
+                box.Union(o.DocumentGeometry.GetBoundingBox(true));
             viewport.ZoomBoundingBox(box);
         }
     }

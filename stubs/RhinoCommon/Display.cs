@@ -31,10 +31,10 @@ namespace Rhino.Display
         }
         public Guid Id { get; } = Guid.NewGuid();
         public string Name { get; set; }
-        public Point3d CameraLocation { get; private set; }
-        public Point3d CameraTarget { get; private set; }
+        public Point3d CameraLocation { get; internal set; }
+        public Point3d CameraTarget { get; internal set; }
         public Vector3d CameraDirection => CameraTarget - CameraLocation;
-        public Vector3d CameraUp { get; private set; } = Vector3d.YAxis;
+        public Vector3d CameraUp { get; internal set; } = Vector3d.YAxis;
         public Vector3d CameraX { get { var x = Vector3d.CrossProduct(CameraDirection, CameraUp); x.Unitize(); return x; } }
         public Vector3d CameraY { get { var y = Vector3d.CrossProduct(CameraX, CameraDirection); y.Unitize(); return y; } }
         public Vector3d CameraZ { get { var z = -CameraDirection; z.Unitize(); return z; } }

@@ -123,39 +123,48 @@ namespace Rhino.Runtime
             || string.Equals(Clean(word), "Escape", StringComparison.OrdinalIgnoreCase);
 
         private static int commandDepth;
+        /// <summary>Whether a command (plug-in or Rhino's own) is running.</summary>
+        internal static bool InCommand => commandDepth > 0;
 
-        /// <summary>Runs one command by name: a plug-in command or one of Rhino's own.</summary>
+        /// <summary>
+        /// Runs one command by name: a plug-in command or one of Rhino's own. An error in either is
+        /// reported and the command fails; the program goes on.
+        /// </summary>
         public static Result RunCommand(string name)
         {
             var doc = RhinoDoc.ActiveDoc ?? RhinoDoc.New();
             var clean = Clean(name);
             var cmd = Command.Find(clean);
-            if (cmd != null)
+            var mode = scripts.Any(q => q.Count > 0) ? RunMode.Scripted : RunMode.Interactive;
+            if (cmd != null) commandDepth++;
+            try
             {
-                var mode = scripts.Any(q => q.Count > 0) ? RunMode.Scripted : RunMode.Interactive;
-                commandDepth++;
-                try
+                if (cmd != null)
                 {
                     var result = cmd.Run(doc, mode);
                     Console.WriteLine("Command " + cmd.EnglishName + ": " + result);
                     return result;
                 }
-                catch (Exception ex)
-                {
-                    Console.WriteLine("Command " + cmd.EnglishName + " failed: " + ex);
-                    return Result.Failure;
-                }
-                finally { if (--commandDepth == 0) DocObjects.RhinoObject.DropUncommittedEdits(); }
+                if (BuiltInCommands.TryRun(clean, doc, out var builtIn)) return builtIn;
+                if (!IsEnter(name)) Console.WriteLine("Unknown command: " + name);
+                return Result.UnknownCommand;
             }
-            if (BuiltInCommands.TryRun(clean, doc, out var builtIn)) return builtIn;
-            if (!IsEnter(name)) Console.WriteLine("Unknown command: " + name);
-            return Result.UnknownCommand;
+            catch (Exception ex)
+            {
+                Console.WriteLine("Command " + (cmd?.EnglishName ?? clean) + " failed: " + ex);
+                return Result.Failure;
+            }
+            finally { if (cmd != null && --commandDepth == 0) DocObjects.RhinoObject.DropUncommittedEdits(); }
         }
 
-        /// <summary>Runs the commands of a script; prompts of those commands read the script's words first.</summary>
+        /// <summary>
+        /// Runs the commands of a script; prompts of those commands read the script's words first.
+        /// False when a command of the script is cancelled or fails, as in Rhino.
+        /// </summary>
         public static bool RunScript(string script, bool echo)
         {
             var q = Tokens(script);
+            bool ok = true;
             scripts.Push(q);
             try
             {
@@ -164,11 +173,12 @@ namespace Rhino.Runtime
                     var word = q.Dequeue().Text;
                     lastWordEndedLine = false;
                     if (echo) Console.WriteLine("Command: " + word);
-                    RunCommand(word);
+                    var result = RunCommand(word);
+                    if (result == Result.Cancel || result == Result.Failure) ok = false;
                 }
             }
             finally { scripts.Pop(); }
-            return true;
+            return ok;
         }
 
         /// <summary>Runs typed commands until input ends.</summary>

@@ -52,15 +52,17 @@ namespace Rhino.DocObjects.Tables
         internal ObjectTable(RhinoDoc doc) { this.doc = doc; }
         public int Count => objects.Count(o => !o.IsDeleted);
 
-        public IEnumerator<RhinoObject> GetEnumerator() => objects.Where(o => !o.IsDeleted).ToList().GetEnumerator();
+        public IEnumerator<RhinoObject> GetEnumerator() => objects.Where(o => !o.IsDeleted).Select(o => o.LookedUp()).ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-        /// <summary>Adds an object made by the caller (or by the file reader) and returns its id.</summary>
+        /// <summary>Adds an object made by the caller (or by the file reader) and returns its id. As in Rhino,
+        /// a layer index that names no layer of the document puts the object on the current layer.</summary>
         public Guid AddRhinoObject(RhinoObject obj)
         {
             obj.Id = Guid.NewGuid();
             obj.Attributes.ObjectId = obj.Id;
             obj.Attributes.PlaceInActiveSpace(doc);
+            if (!doc.Layers.IsLayer(obj.Attributes.LayerIndex)) obj.Attributes.LayerIndex = doc.Layers.CurrentLayerIndex;
             obj.committedAttributes = obj.Attributes.Duplicate();
             obj.Document = doc;
             objects.Add(obj);
@@ -82,16 +84,16 @@ namespace Rhino.DocObjects.Tables
         public Guid AddPoint(Point3d point) => Add(new Geometry.Point(point));
         public Guid AddPoint(Point3d point, ObjectAttributes attributes) => Add(new Geometry.Point(point), attributes);
 
-        public RhinoObject Find(Guid id) => objects.FirstOrDefault(o => o.Id == id && !o.IsDeleted);
+        public RhinoObject Find(Guid id) => objects.FirstOrDefault(o => o.Id == id && !o.IsDeleted)?.LookedUp();
         public RhinoObject FindId(Guid id) => Find(id);
         public RhinoObject[] FindByObjectType(ObjectType filter) => FindByFilter(new ObjectEnumeratorSettings { ObjectTypeFilter = filter });
-        public RhinoObject[] FindByFilter(ObjectEnumeratorSettings filter) => objects.Where(filter.Accepts).ToArray();
+        public RhinoObject[] FindByFilter(ObjectEnumeratorSettings filter) => objects.Where(filter.Accepts).Select(o => o.LookedUp()).ToArray();
         public IEnumerable<RhinoObject> GetObjectList(ObjectEnumeratorSettings settings) => FindByFilter(settings);
         public IEnumerable<RhinoObject> GetObjectList(ObjectType typeFilter) => FindByObjectType(typeFilter);
         public RhinoObject[] FindByUserString(string key, string value, bool caseSensitive, bool searchGeometry, bool searchAttributes, ObjectEnumeratorSettings filter)
         {
             var cmp = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
-            return objects.Where(o => filter.Accepts(o) && searchAttributes && string.Equals(o.committedAttributes.GetUserString(key), value, cmp)).ToArray();
+            return objects.Where(o => filter.Accepts(o) && searchAttributes && string.Equals(o.committedAttributes.GetUserString(key), value, cmp)).Select(o => o.LookedUp()).ToArray();
         }
         public RhinoObject[] FindByUserString(string key, string value, bool caseSensitive) =>
             FindByUserString(key, value, caseSensitive, true, true, new ObjectEnumeratorSettings());
@@ -101,7 +103,7 @@ namespace Rhino.DocObjects.Tables
             var layer = doc.Layers.FindName(layerName);
             return layer == null ? null : FindByLayer(layer);
         }
-        public IEnumerable<RhinoObject> GetSelectedObjects(bool includeLights, bool includeGrips) => objects.Where(o => !o.IsDeleted && selected.Contains(o.Id)).ToList();
+        public IEnumerable<RhinoObject> GetSelectedObjects(bool includeLights, bool includeGrips) => objects.Where(o => !o.IsDeleted && selected.Contains(o.Id)).Select(o => o.LookedUp()).ToList();
 
         public bool Delete(RhinoObject obj, bool quiet) => Delete(obj, quiet, false);
         public bool Delete(RhinoObject obj, bool quiet, bool ignoreModes)
@@ -152,6 +154,7 @@ namespace Rhino.DocObjects.Tables
             CurrentLayerIndex = layerIndex;
             return true;
         }
+        internal bool IsLayer(int index) => index >= 0 && index < layers.Count && !layers[index].IsDeleted;
         public IEnumerator<Layer> GetEnumerator() => layers.Where(l => !l.IsDeleted).ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         /// <summary>Adds a copy of the layer; -1 when a sibling of the same name exists.</summary>

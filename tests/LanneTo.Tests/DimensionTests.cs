@@ -109,6 +109,20 @@ namespace LanneTo.Tests
         }
 
         [Fact]
+        public void ManuelDimension_None_RepeatsDimUntilItIsCancelled()
+        {
+            var doc = Host.Open(DraftLayers);
+            Settings.Default.disableOsnapAtMD = false;
+
+            // The words after the cancel are the next command's: SelAll selects the two dimensions.
+            RhinoApp.RunScript("ndManuelDimension none 0,0,0 1000,0,0 0,0,0 0,400,0 Cancel SelAll", false);
+
+            var dims = doc.Objects.OfType<LinearDimensionObject>().ToArray();
+            Assert.Equal(new[] { 400.0, 1000.0 }, dims.Select(d => Math.Round(((LinearDimension)d.AnnotationGeometry).NumericValue, 6)).OrderBy(v => v));
+            Assert.All(dims, d => Assert.True(d.IsSelected(false)));
+        }
+
+        [Fact]
         public void ManuelDimension_FramesLayerWithoutCurves_CancelsWithMessage()
         {
             var doc = Host.Open(DraftLayers + "line 0,-100,0 0,5000,0 layer=NTL_DRAFTING_::NTL_CENTER\n");
@@ -133,7 +147,8 @@ namespace LanneTo.Tests
                 var dict = new Dictionary<Point, ObjectAttributes>();
                 foreach (var (at, key, value) in points)
                 {
-                    var a = new ObjectAttributes();
+                    // On a layer of the Make2D document the points were taken from.
+                    var a = new ObjectAttributes { LayerIndex = 40 };
                     a.SetUserString(key, value);
                     dict.Add(new Point(at), a);
                 }
@@ -215,6 +230,8 @@ namespace LanneTo.Tests
             Assert.Equal(new Point3d(-3000, 2500, 0), ((Point)labelled.Geometry).Location);
             var other = points.Single(p => p.Attributes.GetUserString("CurveGuid") == "a");
             Assert.Equal(new Point3d(2000, 1500, 0), ((Point)other.Geometry).Location);
+            // Their layer index names no layer of this model: they go on the current layer.
+            Assert.All(points, p => Assert.Equal(doc.Layers.CurrentLayerIndex, p.Attributes.LayerIndex));
         }
 
         [Fact]

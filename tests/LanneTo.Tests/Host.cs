@@ -113,8 +113,8 @@ namespace LanneTo.Tests
                     add("LineType", linetype, new Rhino.DocObjects.Linetype());
                 foreach (var layer in new[] { "NTL_REFERENCE", "NTL_CENTER", "NTL_TEXTS", "NTL_FRAMES" })
                     add("Layer", layer, new Rhino.DocObjects.Layer { Name = layer });
-                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5 });
-                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/50", TextHeight = 2.5 });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/25", TextHeight = 2.5, DimensionScale = 25 });
+                add("DimensionStyle", "", new Rhino.DocObjects.DimensionStyle { Name = "NTL-DIM-1/50", TextHeight = 2.5, DimensionScale = 50 });
                 db.SaveChanges();
             }
         }

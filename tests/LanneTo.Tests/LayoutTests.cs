@@ -186,16 +186,26 @@ namespace LanneTo.Tests
             var captions = new List<string>();
             Ui.CloseMessageBox(captions);
             Ui.Click(form, "btnAddNew");
+            var secondBorders = doc.Objects.Where(o => o.Name == "revBcrvA3").Select(o => o.Id).ToList();
+            // The form stays open: a second Add New puts its row above the first one's.
+            Ui.Type(form, "tbRevNo", "D");
+            Ui.CloseMessageBox(captions);
+            Ui.Click(form, "btnAddNew");
             form.Close();
 
-            Assert.Single(captions);
+            Assert.Equal(2, captions.Count);
+            Assert.Equal(new[] { "D", "Deck openings moved", "01.02.2025", "Ayse K", "Ayse K" }, RowTexts(doc, 29));
             Assert.Equal(new[] { "C", "Deck openings moved", "01.02.2025", "Ayse K", "Ayse K" }, RowTexts(doc, 25));
             Assert.Equal(new[] { "B", "B revModification", "B revDate", "B revModBy", "B revChkBy" }, RowTexts(doc, 21));
             Assert.All(doc.Objects.Where(o => o.Name.StartsWith("rev") && o.Name.EndsWith("A3")), o => Assert.Equal(page.MainViewport.Id, o.Attributes.ViewportId));
-            // The five borders of the newest row are copied 4 up (A3): the copies' tops are 24 and 28.
+            // The five borders of the newest row are copied 4 up (A3) each time: the first copies'
+            // tops are 24 and 28, the second's 28 and 32; the sheet's own borders stay.
+            double[] tops(IEnumerable<RhinoObject> objects) => objects.Select(o => o.Geometry.GetBoundingBox(true).Max.Y).OrderBy(y => y).ToArray();
             var borders = doc.Objects.Where(o => o.Name == "revBcrvA3").ToList();
-            Assert.Equal(10, borders.Count);
-            Assert.Equal(new[] { 24.0, 28, 28, 28, 28 }, borders.Where(o => !firstBorders.Contains(o.Id)).Select(o => o.Geometry.GetBoundingBox(true).Max.Y).OrderBy(y => y));
+            Assert.Equal(15, borders.Count);
+            Assert.Equal(new[] { 20.0, 24, 24, 24, 24 }, tops(borders.Where(o => firstBorders.Contains(o.Id))));
+            Assert.Equal(new[] { 24.0, 28, 28, 28, 28 }, tops(borders.Where(o => secondBorders.Contains(o.Id) && !firstBorders.Contains(o.Id))));
+            Assert.Equal(new[] { 28.0, 32, 32, 32, 32 }, tops(borders.Where(o => !secondBorders.Contains(o.Id))));
             Assert.Equal("no table", ((TextObject)doc.Objects.Single(o => o.Name == "revNoA4")).TextGeometry.Text);
         }
 
@@ -303,6 +313,32 @@ namespace LanneTo.Tests
             Assert.True(File.Exists(Path.Combine(folder, "2_Deck_Stiffener_Diagram_12.pdf")));
             // Widths: 1_Hull_Vertical A0 upright, 2_Deck A0 landscape, A4-Vertical A4 upright.
             Assert.Equal(new[] { 2383.2, 3369.6, 597.6 }, PageWidths(Path.Combine(folder, "Hull7.pdf")));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void ExportLayout_dwg_reopens_the_original_whole_afterwards()
+        {
+            var doc = Host.Open("line 0,0,0 1000,500,0 name=deck\n");
+            var folder = ExportFolder();
+            Properties.Settings.Default.exportLayoutType = "DWG";
+            var original = Path.Combine(folder, "Hull7.3dm");
+            RhinoApp.RunScript("-_Save \"" + original + "\"", false);
+            var page = AddPage(doc, "A3-Horizontal", (Text("Deck Plan", 300, 20), "Drawing"));
+            page.SetPageAsActive();
+            doc.Views.ActiveView = page;
+            page.AddDetailView("frame0", new Point2d(0, 0), new Point2d(200, 100), Rhino.Display.DefinedViewportProjection.Top);
+            Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly && f.Controls.OfType<Button>().Any(b => b.Text.Contains("Yes")),
+                box => box.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
+
+            ExportChecked("A3-Horizontal");
+
+            var dwg = RhinoDoc.ActiveDoc;
+            Assert.Equal(original, dwg.Path);
+            var reopened = dwg.Views.GetPageViews().Single();
+            Assert.Equal("A3-Horizontal", reopened.PageName);
+            Assert.Equal(new[] { "Drawing", "frame0" }, dwg.Objects.Where(o => o.Attributes.ViewportId == reopened.MainViewport.Id).Select(o => o.Name).OrderBy(n => n));
+            Assert.Equal("deck", dwg.Objects.Single(o => o.Attributes.ViewportId == System.Guid.Empty).Name);
             Directory.Delete(folder, true);
         }
 

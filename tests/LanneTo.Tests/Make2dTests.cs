@@ -74,8 +74,9 @@ namespace LanneTo.Tests
                 Points((Curve)web.Geometry));
             Assert.StartsWith("Make2D::Visible::Curves::STRUCTURE::Plates", RhinoDoc.ActiveDoc.Layers[web.Attributes.LayerIndex].FullPath);
             Assert.DoesNotContain(curves, o => o.Attributes.Name == "far");
-            // The scene's scale diagram goes with it.
+            // The scene's scale diagram goes with it, its section text in the 1/25 style.
             Assert.Contains(curves, o => o.Attributes.GetUserString("NDDrawingObjectType") == "CenterLine");
+            Assert.Equal(("NTL-DIM-1/25", 25.0), StyleAndScale(RhinoDoc.ActiveDoc, "SECTION"));
         }
 
         [Fact]
@@ -162,8 +163,9 @@ namespace LanneTo.Tests
             Properties.Settings.Default.Beam = 9250;
             var sections = Path.Combine(folder, "Hull_7", "Structure");
             Directory.CreateDirectory(sections);
-            File.WriteAllText(Path.Combine(sections, "FRO_100_2300.3dm"),
-                "polyline 500,0,0 -500,0,0 -500,1000,0 layer=Make2D::Visible::Curves::STRUCTURE::Plates name=web user:VIEW=FRO_100_2300\n");
+            File.WriteAllText(Path.Combine(sections, "FRO_100_2300.3dm"), "dimstyle NTL-DIM-1/25 2.5 25\n" +
+                "polyline 500,0,0 -500,0,0 -500,1000,0 layer=Make2D::Visible::Curves::STRUCTURE::Plates name=web user:VIEW=FRO_100_2300\n" +
+                "text 0,1450,0 \"FRO_100_2300 VIEW\" 4 style=NTL-DIM-1/25 scale=25 name=SECTION\n");
             Ui.WhenShown<FormInsertSections>(form =>
             {
                 var files = Ui.Find<CheckedListBox>(form, "clb");
@@ -183,6 +185,17 @@ namespace LanneTo.Tests
             Assert.NotEmpty(letterLines);
             Assert.Contains(letterLines, o => Points((Curve)o.Geometry).SequenceEqual(new[] { new Point3d(100, 40000 - 4625, 0), new Point3d(100, 40000 + 4625, 0) }));
             Assert.Equal(new[] { "1", "30000" }, new[] { doc.Strings.GetValue("kesitno"), doc.Strings.GetValue("movex") });
+            // Saved and opened again, the drawing keeps its section text's style and scale (the view's scale).
+            var drawing = Path.Combine(folder, "drawing.3dm");
+            RhinoApp.RunScript("-_Save \"" + drawing + "\"", false);
+            RhinoApp.RunScript("-_Open \"" + drawing + "\"", false);
+            Assert.Equal(("NTL-DIM-1/25", 25.0), StyleAndScale(RhinoDoc.ActiveDoc, "SECTION"));
+        }
+
+        private static (string, double) StyleAndScale(RhinoDoc doc, string name)
+        {
+            var text = ((Rhino.DocObjects.TextObject)doc.Objects.Single(o => o.Name == name)).TextGeometry;
+            return (doc.DimStyles.Single(s => s.Id == text.DimensionStyleId).Name, text.DimensionScale);
         }
 
         /// <summary>The text of a message box (Mono's message box form keeps it in a field).</summary>

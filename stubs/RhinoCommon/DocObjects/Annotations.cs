@@ -156,7 +156,7 @@ namespace Rhino.DocObjects.Tables
 
     public partial class ObjectTable
     {
-        public RhinoObject Find(uint runtimeSerialNumber) => objects.FirstOrDefault(o => o.RuntimeSerialNumber == runtimeSerialNumber && !o.IsDeleted);
+        public RhinoObject Find(uint runtimeSerialNumber) => objects.FirstOrDefault(o => o.RuntimeSerialNumber == runtimeSerialNumber && !o.IsDeleted)?.LookedUp();
 
         public Guid AddText(string text, Plane plane, double height, string fontName, bool bold, bool italic) =>
             AddText(text, plane, height, fontName, bold, italic, TextJustification.None, null);

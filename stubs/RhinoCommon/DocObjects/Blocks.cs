@@ -90,6 +90,7 @@ namespace Rhino.DocObjects.Tables
                 var copy = g.Duplicate();
                 copy.Transform(toOrigin);
                 var a = i < attrs.Count && attrs[i] != null ? attrs[i].Duplicate() : new ObjectAttributes { LayerIndex = doc.Layers.CurrentLayerIndex };
+                if (!doc.Layers.IsLayer(a.LayerIndex)) a.LayerIndex = doc.Layers.CurrentLayerIndex;
                 idef.objects.Add((copy, a));
                 i++;
             }

@@ -85,7 +85,7 @@ namespace Rhino.DocObjects.Tables
         /// <summary>The objects in the group, or null when there are none.</summary>
         public RhinoObject[] FindByGroup(int groupIndex)
         {
-            var found = this.Where(o => o.Attributes.GetGroupList()?.Contains(groupIndex) == true).ToArray();
+            var found = objects.Where(o => !o.IsDeleted && o.committedAttributes.GetGroupList()?.Contains(groupIndex) == true).Select(o => o.LookedUp()).ToArray();
             return found.Length == 0 ? null : found;
         }
     }

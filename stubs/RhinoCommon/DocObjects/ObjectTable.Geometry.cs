@@ -31,9 +31,9 @@ namespace Rhino.DocObjects.Tables
         public Guid Transform(RhinoObject obj, Transform xform, bool deleteOriginal)
         {
             if (obj == null || obj.IsDeleted || obj.Document != doc) return Guid.Empty;
-            var geometry = obj.Geometry.Duplicate();
+            var geometry = obj.DocumentGeometry.Duplicate();
             if (!geometry.Transform(xform)) return Guid.Empty;
-            if (!deleteOriginal) return Add(geometry, obj.Attributes);
+            if (!deleteOriginal) return Add(geometry, obj.committedAttributes);
             return ReplaceGeometry(obj, geometry, true) ? obj.Id : Guid.Empty;
         }
 

@@ -142,7 +142,7 @@ namespace Rhino.Geometry
     [Serializable]
     public abstract partial class Dimension : AnnotationBase
     {
-        private string textOverride;
+        internal string textOverride;
         public abstract double NumericValue { get; }
         public override string Text
         {

@@ -279,10 +279,10 @@ namespace Rhino.Input.Custom
             var candidates = doc.Objects.FindByFilter(new ObjectEnumeratorSettings { LockedObjects = false });
             if (string.Equals(word, "all", StringComparison.OrdinalIgnoreCase)) return candidates;
             if (Guid.TryParse(word, out var id)) return candidates.Where(o => o.Id == id);
-            var byName = candidates.Where(o => string.Equals(o.Attributes.Name, word, StringComparison.OrdinalIgnoreCase)).ToList();
+            var byName = candidates.Where(o => string.Equals(o.committedAttributes.Name, word, StringComparison.OrdinalIgnoreCase)).ToList();
             if (byName.Count > 0) return byName;
-            return candidates.Where(o => string.Equals(doc.Layers[o.Attributes.LayerIndex].FullPath, word, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(doc.Layers[o.Attributes.LayerIndex].Name, word, StringComparison.OrdinalIgnoreCase));
+            return candidates.Where(o => string.Equals(doc.Layers[o.committedAttributes.LayerIndex].FullPath, word, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(doc.Layers[o.committedAttributes.LayerIndex].Name, word, StringComparison.OrdinalIgnoreCase));
         }
     }
 }
