@@ -81,7 +81,7 @@ namespace Rhino.FileIO
         {
             var style = doc.DimStyles.FirstOrDefault(s => s.Id == a.DimensionStyleId);
             var line = (style == null ? "" : " " + Quote("style=" + style.Name)) + " scale=" + D(a.DimensionScale) + " " + Quote("font=" + FontWord(a.Font));
-            if (a.Plane.XAxis != Vector3d.XAxis || a.Plane.YAxis != Vector3d.YAxis) line += " xaxis=" + a.Plane.XAxis + " yaxis=" + a.Plane.YAxis;
+            if (a.Plane.XAxis != Vector3d.XAxis || a.Plane.YAxis != Vector3d.YAxis) line += " xaxis=" + P(new Point3d(a.Plane.XAxis)) + " yaxis=" + P(new Point3d(a.Plane.YAxis));
             return line;
         }
 

@@ -49,7 +49,7 @@ namespace Rhino.FileIO
         private static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
         internal static string Quote(string s) => s.Length == 0 || s.Any(c => char.IsWhiteSpace(c) || c == '#') ? "\"" + s + "\"" : s;
-        private static string P(Point3d p) => p.ToString();
+        private static string P(Point3d p) => D(p.X) + "," + D(p.Y) + "," + D(p.Z);
         private static string D(double d) => d.ToString("R", inv);
         private static string C(Color c) => c.R + "," + c.G + "," + c.B;
 
