@@ -138,6 +138,59 @@ namespace LanneTo.Tests
             }
         }
 
+        [Fact]
+        public void UpdateDrawings_rebuilds_an_exported_part_section_from_its_notes_on_the_revised_model()
+        {
+            const string model = "layer STRUCTURE::Plates\nlayer STRUCTURE::Frames\n" +
+                "box 1000,-500,0 1400,500,{0} layer=STRUCTURE::Plates name=plate user:PartID=B1-101 user:PartType=Plate user:Project=Hull_7\n" +
+                "brep face 1200,-500,0 1200,500,0 1200,500,800 1200,-500,800 layer=STRUCTURE::Frames name=frame user:PartID=B1-201 user:PartType=Curve user:Project=Hull_7\n";
+            Host.Open(string.Format(model, 800));
+            AddStructureProject();
+            TestData.AddStandards();
+            using (var db = new steelerEntities())
+            {
+                // The frame's outline as the steeler database keeps it: its plane is the section's.
+                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7" });
+                db.SaveChanges();
+                db.CurveTable.Add(new CurveTable { PartID = "B1-201", ProjectID = p.ID, CurveData = TestData.Serialize(new PolylineCurve(new[] {
+                    new Point3d(1200, -500, 0), new Point3d(1200, 500, 0), new Point3d(1200, 500, 800), new Point3d(1200, -500, 800), new Point3d(1200, -500, 0) })) });
+                db.SaveChanges();
+            }
+            var s = Properties.Settings.Default;
+            s.framePositions = "#0_0#1_600#2_1200#3_1800";
+            s.getPartSectionsType = "Section";
+            s.getPartSectionsSectionType = "Auto";
+            s.getPartSectionsAddPartProjections = "No";
+            Ui.WhenShown<FormGetScaleDiagram>(diagram => Ui.Click(diagram, "btnPlace"));
+            RhinoApp.RunScript("ndGetPartSections plate Enter frame Enter", false);
+            var dir = Path.Combine(folder, "Hull_7", "Structure");
+            var revised = Path.Combine(folder, "revised.3dm");
+            File.WriteAllText(revised, string.Format(model, 1000));
+            RhinoApp.RunScript("_-Open \"" + revised + "\" _Enter", false);
+            var listed = new List<string>();
+            Ui.WhenShown<FormSelectDrawings>(form =>
+            {
+                Ui.Type(form, "tbPath", dir);
+                var list = Ui.Find<CheckedListBox>(form, "clbDrawings");
+                listed.AddRange(list.Items.Cast<string>());
+                list.SetItemChecked(0, true);
+                Ui.Click(form, "btnUpdate");
+            });
+
+            RhinoApp.RunScript("ndUpdateDrawings", false);
+
+            Assert.Equal(new[] { "FR2.3dm" }, listed);
+            // The model keeps its parts, shown, and none of the cut copies.
+            Assert.Equal(new[] { "frame", "plate" }, RhinoDoc.ActiveDoc.Objects.Select(o => o.Attributes.Name).OrderBy(n => n));
+            Assert.All(RhinoDoc.ActiveDoc.Objects, o => Assert.Equal(Rhino.DocObjects.ObjectMode.Normal, o.Attributes.Mode));
+            // The parts named in the drawing's notes are cut again at the frame: the plate now 1000 high.
+            RhinoApp.RunScript("_-Open \"" + Path.Combine(dir, "FR2.3dm") + "\" _Enter", false);
+            var cut = OnLayer("STRUCTURE::Plates");
+            Assert.Equal("B1-101", cut.Single().Attributes.Name);
+            Assert.Equal(new[] { -500.0, 500.0, 0.0, 1000.0 }, Box(((Curve)cut[0].Geometry).GetBoundingBox(true)));
+            Assert.Contains("PartIDs=B1-101~", RhinoDoc.ActiveDoc.Notes);
+        }
+
         private static List<Rhino.DocObjects.RhinoObject> OnLayer(string layer) =>
             RhinoDoc.ActiveDoc.Objects.Where(o => RhinoDoc.ActiveDoc.Layers[o.Attributes.LayerIndex].FullPath == layer).ToList();
 
