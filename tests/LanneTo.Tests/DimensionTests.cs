@@ -171,32 +171,27 @@ namespace LanneTo.Tests
             var folder = Path.Combine(Path.GetTempPath(), "lanneto-dim-" + Guid.NewGuid().ToString("N"));
             Make2dTests.AddScene(Make2dTests.AddStructureProject(folder), "FRO_100_2300", 100, 2300, -900, 900, 500, 3000);
             Make2dTests.Make2dAuto();
-            Directory.Delete(folder, true);
-            // The drawing's scale diagram (the exported one keeps no text dimension style yet), its
-            // section text naming the scene (the first of the database) as ndMake2dAuto's does.
+            // The drawing ndMake2dAuto wrote, inserted in a new document as the user does.
             RhinoApp.RunScript("-_New", false);
-            DiagramSettings();
-            Settings.Default.highlightDim = false;
-            Settings.Default.autoDimPenetrations = false;
-            Settings.Default.DimColor = "Black";
-            RhinoApp.RunScript("ndGetScaleDiagram", false);
-            Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
+            Make2dTests.InsertSections();
+            Directory.Delete(folder, true);
             var doc = RhinoDoc.ActiveDoc;
-            var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
-            section.TextGeometry.Text = "FRO_100_2300 VIEW";
-            section.Attributes.SetUserString("sceneRecID", "1");
-            section.CommitChanges();
+            var drawn = Points(doc);
 
             RhinoApp.RunScript("ndDimAuto", false);
 
             var dims = doc.Objects.OfType<LinearDimensionObject>().ToArray();
             Assert.All(dims, d => Assert.Equal("NTL_DRAFTING_::NTL_DIMENSIONS", Layer(doc, d)));
+            // In the style of the section text's scale.
+            Assert.All(dims, d => Assert.Equal("NTL-DIM-1/25", doc.DimStyles.Single(s => s.Id == d.LinearDimensionGeometry.DimensionStyleId).Name));
             var values = dims.Select(d => Math.Round(d.LinearDimensionGeometry.NumericValue, 3)).OrderBy(v => v).ToArray();
             // Looking forward the web's (500,-500,1000) is drawn at (500,1000), the deck's crossing
             // (1000,900,2500) at (-900,2500): across to the centre line, and to the nearest line on the
-            // reference layer (the baseline for the web, the draught line at 3000 for the deck).
-            Assert.Equal(new[] { 500.0, 500, 900, 1000 }, values);
-            Assert.Empty(Points(doc));
+            // reference layer of the diagram ndMake2dAuto placed (the baseline for the web, for the deck
+            // the draught line at 2170, the form's default draught).
+            Assert.Equal(new[] { 330.0, 500, 900, 1000 }, values);
+            // The scene's points it placed are gone; the drawing's own projected points stay.
+            Assert.Equal(drawn, Points(doc));
         }
 
         [Fact]

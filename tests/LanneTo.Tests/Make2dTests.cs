@@ -172,15 +172,8 @@ namespace LanneTo.Tests
             File.WriteAllText(Path.Combine(sections, "FRO_100_2300.3dm"), "dimstyle NTL-DIM-1/25 2.5 25\n" +
                 "polyline 500,0,0 -500,0,0 -500,1000,0 layer=Make2D::Visible::Curves::STRUCTURE::Plates name=web user:VIEW=FRO_100_2300\n" +
                 "text 0,1450,0 \"FRO_100_2300 VIEW\" 4 style=NTL-DIM-1/25 scale=25 name=SECTION\n");
-            Ui.WhenShown<FormInsertSections>(form =>
-            {
-                var files = Ui.Find<CheckedListBox>(form, "clb");
-                Assert.Equal(new[] { "FRO_100_2300.3dm" }, files.Items.Cast<string>());
-                files.SetItemChecked(0, true);
-                Ui.Click(form, "btnDone");
-            });
 
-            RhinoApp.RunScript("ndInsertSections", false);
+            Assert.Equal(new[] { "FRO_100_2300.3dm" }, InsertSections());
 
             // The drawing's lower left corner goes to the first place of the frame row.
             var web = doc.Objects.Single(o => o.Attributes.Name == "web");
@@ -196,6 +189,21 @@ namespace LanneTo.Tests
             RhinoApp.RunScript("-_Save \"" + drawing + "\"", false);
             RhinoApp.RunScript("-_Open \"" + drawing + "\"", false);
             Assert.Equal(("NTL-DIM-1/25", 25.0), StyleAndScale(RhinoDoc.ActiveDoc, "SECTION"));
+        }
+
+        /// <summary>ndInsertSections of the first section file its form lists; gives the files listed.</summary>
+        internal static string[] InsertSections()
+        {
+            string[] listed = null;
+            Ui.WhenShown<FormInsertSections>(form =>
+            {
+                var files = Ui.Find<CheckedListBox>(form, "clb");
+                listed = files.Items.Cast<string>().ToArray();
+                files.SetItemChecked(0, true);
+                Ui.Click(form, "btnDone");
+            });
+            RhinoApp.RunScript("ndInsertSections", false);
+            return listed;
         }
 
         private static (string, double) StyleAndScale(RhinoDoc doc, string name)

@@ -185,7 +185,13 @@ namespace Rhino.DocObjects.Tables
         public Guid AddLeader(Leader leader) => Add(leader.Duplicate(), null);
 
         public Guid AddLinearDimension(LinearDimension dimension) => AddLinearDimension(dimension, null);
-        public Guid AddLinearDimension(LinearDimension dimension, ObjectAttributes attributes) => Add(dimension.Duplicate(), attributes);
+        public Guid AddLinearDimension(LinearDimension dimension, ObjectAttributes attributes)
+        {
+            var copy = (LinearDimension)dimension.Duplicate();
+            // As in Rhino, a dimension naming no style of the document takes the current style.
+            if (doc.DimStyles.All(s => s.Id != copy.DimensionStyleId)) copy.ApplyStyle(doc.DimStyles.Current);
+            return Add(copy, attributes);
+        }
 
         public Guid AddTextDot(string text, Point3d location, ObjectAttributes attributes) => Add(new TextDot(text, location), attributes);
 
