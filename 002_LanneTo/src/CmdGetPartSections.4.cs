@@ -531,7 +531,9 @@ namespace LanneTo
                     Number = r.Number,
                     partBlock = r.PartList.BlockNo,
                     profile = r.ProfileType,
-                    partID = r.PartList.PartID
+                    partID = r.PartList.PartID,
+                    MaterialName = r.PartList.nsMaterial.Name,
+                    CustomName = r.CustomName
                 }).ToList();
             }
         }

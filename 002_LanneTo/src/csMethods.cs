@@ -103,6 +103,7 @@ namespace LanneTo
             if (FormGetScaleDiagram.diagCache.Keys.Contains(diagram))
             {
                 FormGetScaleDiagram.DiagramCache d = FormGetScaleDiagram.diagCache[diagram];
+                Properties.Settings.Default.Diagram = diagram;
                 string padding = "0";
                 if (d.drawPadding) padding = d.Padding;
                 switch (diagram)

@@ -64,9 +64,9 @@ namespace LanneTo.Logic.Handlers
                 case "Bottom":
                     return new Plane(new Point3d(0, 0, (bBoxVals[4] + bBoxVals[5]) / 2), Vector3d.XAxis, -Vector3d.YAxis);
                 case "Side":
-                    return new Plane(new Point3d(0, (bBoxVals[2] + bBoxVals[3]) / 2, 0), Vector3d.XAxis, Vector3d.YAxis);
+                    return new Plane(new Point3d(0, (bBoxVals[2] + bBoxVals[3]) / 2, 0), Vector3d.XAxis, Vector3d.ZAxis);
                 case "Side Reverse":
-                    return new Plane(new Point3d(0, (bBoxVals[2] + bBoxVals[3]) / 2, 0), Vector3d.XAxis, Vector3d.YAxis);
+                    return new Plane(new Point3d(0, (bBoxVals[2] + bBoxVals[3]) / 2, 0), Vector3d.XAxis, Vector3d.ZAxis);
                 default:
                     return Plane.Unset;
 
