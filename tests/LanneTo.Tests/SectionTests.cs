@@ -147,15 +147,7 @@ namespace LanneTo.Tests
             Host.Open(string.Format(model, 800));
             AddStructureProject();
             TestData.AddStandards();
-            using (var db = new steelerEntities())
-            {
-                // The frame's outline as the steeler database keeps it: its plane is the section's.
-                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7" });
-                db.SaveChanges();
-                db.CurveTable.Add(new CurveTable { PartID = "B1-201", ProjectID = p.ID, CurveData = TestData.Serialize(new PolylineCurve(new[] {
-                    new Point3d(1200, -500, 0), new Point3d(1200, 500, 0), new Point3d(1200, 500, 800), new Point3d(1200, -500, 800), new Point3d(1200, -500, 0) })) });
-                db.SaveChanges();
-            }
+            AddSteelerParts();
             var s = Properties.Settings.Default;
             s.framePositions = "#0_0#1_600#2_1200#3_1800";
             s.getPartSectionsType = "Section";
@@ -189,6 +181,146 @@ namespace LanneTo.Tests
             Assert.Equal("B1-101", cut.Single().Attributes.Name);
             Assert.Equal(new[] { -500.0, 500.0, 0.0, 1000.0 }, Box(((Curve)cut[0].Geometry).GetBoundingBox(true)));
             Assert.Contains("PartIDs=B1-101~", RhinoDoc.ActiveDoc.Notes);
+        }
+
+        /// <summary>Steeler-defined parts: a deck (its surface in the steeler database) and a frame
+        /// web at X = 1200 (its outline there), with the deck's flat bar named L7 in the database.</summary>
+        private const string Defined =
+            "layer STRUCTURE::Decks\nlayer STRUCTURE::Frames\nlayer STRUCTURE::FB-100x10\n" +
+            "box 0,-500,800 2400,500,810 layer=STRUCTURE::Decks name=deck user:PartID=B1-101 user:PartType=Plate user:Project=Hull_7 user:Thickness=10 user:Material=AH36\n" +
+            "box 1195,-500,0 1205,500,800 layer=STRUCTURE::Frames name=frame user:PartID=B1-201 user:PartType=Curve user:Project=Hull_7 user:Thickness=8 user:Material=AH36\n" +
+            "box 0,195,710 2400,205,800 layer=STRUCTURE::FB-100x10 name=stf user:StiffenerID=1\n";
+
+        [Fact]
+        public void GetPartSections_scene_exports_the_parts_seen_square_to_each_reference_plate()
+        {
+            OpenDefined();
+
+            RhinoApp.RunScript("ndGetPartSections Type deck frame Enter deck Enter", false);
+
+            // The deck's surface lies in Z: a top scene over its thickness and the padding (50).
+            var parts = OpenExported("TOP_750_860.3dm");
+            Assert.Contains("Type=Scene~#~", RhinoDoc.ActiveDoc.Notes);
+            Assert.Contains("PlanarRefPartID=B1-101~#~PartIDs=B1-101,B1-201~#~", RhinoDoc.ActiveDoc.Notes);
+            Assert.Equal(new[] { 0.0, 2400.0, -500.0, 500.0 }, Box(parts["Decks"]));
+            Assert.Equal(new[] { 1195.0, 1205.0, -500.0, 500.0 }, Box(parts["Frames"]));
+        }
+
+        [Fact]
+        public void GetPartSections_manual_curve_cuts_the_parts_under_the_drawn_line_and_labels_them_from_steeler()
+        {
+            OpenDefined("line 600,-600,0 600,600,0 name=cut\n");
+            Properties.Settings.Default.framePositions = "#0_0#1_600#2_1200#3_1800";
+
+            RhinoApp.RunScript("ndGetPartSections SectionType deck stf Enter cut Enter", false);
+
+            // Cut at X = 600 (frame 1) looking forward, laid flat: -Y is X, Z is Y.
+            RhinoApp.RunScript("_-Open \"" + Path.Combine(folder, "Hull_7", "Structure", "FR1.3dm") + "\" _Enter", false);
+            Assert.Contains("SectionType=ManualCurve~#~", RhinoDoc.ActiveDoc.Notes);
+            var deck = OnLayer("STRUCTURE::Decks").Single();
+            Assert.Equal("B1-101", deck.Attributes.Name);
+            Assert.Equal(new[] { -500.0, 500.0, 800.0, 810.0 }, Box(deck.Geometry.GetBoundingBox(true)));
+            var stiffener = OnLayer("STRUCTURE::FB-100x10").Single();
+            Assert.Equal(new[] { -205.0, -195.0, 710.0, 800.0 }, Box(stiffener.Geometry.GetBoundingBox(true)));
+            Assert.Equal("B1-L7", stiffener.Attributes.GetUserString("NDLabel1"));
+            Assert.Equal("AH36", stiffener.Attributes.GetUserString("NDLabelMaterial"));
+        }
+
+        [Fact]
+        public void GetPartSections_scene_project_draws_the_steeler_outlines_and_the_plates_cut_at_the_mid_of_the_clipping_box()
+        {
+            // A girder, not defined in steeler, and a clipping box thinnest in Y around it.
+            OpenDefined("layer STRUCTURE::Girders\nbox 0,295,0 2400,305,800 layer=STRUCTURE::Girders name=girder\n" + ClipBox(-100, 2500, 200, 400, -100, 900));
+
+            RhinoApp.RunScript("ndGetPartSections Type Type Type AddSectionOfPlates deck frame girder Enter", false);
+
+            // Seen from port: X is X, Z is Y. The deck's surface edge-on and the frame's outline,
+            // each with the cut of its plate at Y = 300; the girder only by its cut.
+            var parts = OpenExported("POR_200_400.3dm");
+            Assert.Equal(new[] { 0.0, 2400.0, 800.0, 810.0 }, Box(parts["Decks"]));
+            Assert.Equal(new[] { 1195.0, 1205.0, 0.0, 800.0 }, Box(parts["Frames"]));
+            Assert.Equal(new[] { 0.0, 2400.0, 0.0, 800.0 }, Box(parts["Girders"]));
+        }
+
+        [Fact]
+        public void GetPartSections_plate_scene_project_draws_the_plate_with_the_parts_marked_on_it()
+        {
+            int project = OpenDefined(ClipBox(-100, 2500, -600, 600, 700, 900));
+            using (var db = new steelerEntities())
+            {
+                db.Marker.Add(new Marker { markingPartID = "1", containerPartID = "B1-101", fromStiffener = true, ProjectID = project });
+                db.Marker.Add(new Marker { markingPartID = "B1-201", containerPartID = "B1-101", ProjectID = project });
+                db.SaveChanges();
+            }
+
+            RhinoApp.RunScript("ndGetPartSections Type Type Type Type deck Enter", false);
+
+            // Only the model is left: the curves made for the drawing are deleted.
+            Assert.Equal(new[] { "deck", "frame", "stf" }, RhinoDoc.ActiveDoc.Objects.Where(o => o.Geometry is Brep).Select(o => o.Attributes.Name).OrderBy(n => n));
+            // From the top: the deck, its stiffener between its ends (300, 2100) and the frame's mark.
+            var parts = OpenExported("TOP_700_900.3dm");
+            Assert.Equal(new[] { 0.0, 2400.0, -500.0, 500.0 }, Box(parts["Decks"]));
+            Assert.Equal(new[] { 1195.0, 1205.0, -500.0, 500.0 }, Box(parts["Frames"]));
+            var stiffener = RhinoDoc.ActiveDoc.Objects.Single(o => o.Attributes.GetUserString("NDLabel2") == "FB-100x10");
+            Assert.Equal("B1-L7", stiffener.Attributes.GetUserString("NDLabel1"));
+            Assert.Equal(new[] { 300.0, 2100.0, 200.0, 200.0 }, Box(stiffener.Geometry.GetBoundingBox(true)));
+        }
+
+        /// <summary>The Defined model with more, its project, standards and steeler records; the
+        /// scale diagram placed as it comes. Returns the steeler project's ID.</summary>
+        private int OpenDefined(string more = "")
+        {
+            Host.Open(Defined + more);
+            AddStructureProject();
+            TestData.AddStandards();
+            Ui.WhenShown<FormGetScaleDiagram>(diagram => Ui.Click(diagram, "btnPlace"));
+            return AddSteelerParts();
+        }
+
+        /// <summary>Opens a scene the job exported to the Structure folder; the box of its Make2D
+        /// curves by the last part of their source layer.</summary>
+        private Dictionary<string, BoundingBox> OpenExported(string name)
+        {
+            RhinoApp.RunScript("_-Open \"" + Path.Combine(folder, "Hull_7", "Structure", name) + "\" _Enter", false);
+            var doc = RhinoDoc.ActiveDoc;
+            return doc.Objects.Where(o => doc.Layers[o.Attributes.LayerIndex].FullPath.StartsWith("Make2D::Visible::Curves::STRUCTURE::"))
+                .GroupBy(o => doc.Layers[o.Attributes.LayerIndex].Name)
+                .ToDictionary(g => g.Key, g => { var b = BoundingBox.Empty; foreach (var o in g) b.Union(o.Geometry.GetBoundingBox(true)); return b; });
+        }
+
+        /// <summary>Clipping planes as the clipper leaves them in a model: six locked planes tagged
+        /// x11 ... z22 and their positions in the document strings.</summary>
+        private static string ClipBox(params int[] v)
+        {
+            var keys = new[] { "x11", "x22", "y11", "y22", "z11", "z22" };
+            return string.Concat(keys.Select((k, i) =>
+            {
+                var axis = new int[3];
+                axis[i / 2] = i % 2 == 0 ? 1 : -1;
+                var origin = new int[3];
+                origin[i / 2] = v[i];
+                return $"string cpp{k} {v[i]}\nclippingplane {string.Join(",", origin)} {string.Join(",", axis)} 100 100 mode=locked user:CP={k}\n";
+            }));
+        }
+
+        /// <summary>The steeler records of the Defined parts in project Hull_7: the frame's outline,
+        /// the deck's surface and its flat bar (ID 1, number 5, custom name L7, AH36).</summary>
+        private static int AddSteelerParts()
+        {
+            using (var db = new steelerEntities())
+            {
+                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7" });
+                var part = db.PartList.Add(new PartList { PartID = "B1-101", BlockNo = "B1", ProjectList = p, nsMaterial = new nsMaterial { Name = "AH36" } });
+                db.SaveChanges();
+                db.CurveTable.Add(new CurveTable { PartID = "B1-201", ProjectID = p.ID, CurveData = TestData.Serialize(new PolylineCurve(new[] {
+                    new Point3d(1200, -500, 0), new Point3d(1200, 500, 0), new Point3d(1200, 500, 800), new Point3d(1200, -500, 800), new Point3d(1200, -500, 0) })) });
+                db.SurfaceTable.Add(new SurfaceTable { PartID = "B1-101", ProjectID = p.ID, SurfaceData = TestData.Serialize(Brep.CreatePlanarBreps(new PolylineCurve(new[] {
+                    new Point3d(0, -500, 800), new Point3d(2400, -500, 800), new Point3d(2400, 500, 800), new Point3d(0, 500, 800), new Point3d(0, -500, 800) }), 0.01)[0]) });
+                db.SeparateStiffenerTable.Add(new SeparateStiffenerTable { PartID = "B1-101", ProfileType = "FB-100x10", PartListID = part.ID, ProjectID = p.ID, onSweepLine = true, Number = 5, CustomName = "L7",
+                    refCurve = TestData.Serialize(new LineCurve(new Point3d(0, 200, 810), new Point3d(2400, 200, 810))), StartPos = 300, EndPos = 2100, RefCrvAxis = "X" });
+                db.SaveChanges();
+                return p.ID;
+            }
         }
 
         private static List<Rhino.DocObjects.RhinoObject> OnLayer(string layer) =>
