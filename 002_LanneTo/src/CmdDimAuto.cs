@@ -256,7 +256,7 @@ namespace LanneTo
 
                 // Any other code is read from the NDViewName of a text object named SECTION, up to
                 // the first underscore: "FR12_A" gives "FR12".
-                if (!new[] {"FRO", "BAC", "TOP", "BTM", "POR", "STB"}.Contains(viewCode))
+                if (!new[] {"FRO", "BAC", "TOP", "BOT", "POR", "STB"}.Contains(viewCode))
                 {
                     var blocks = objects.Where(r => r.Name == "SECTION").ToArray();
                     var blockLabel = blocks.FirstOrDefault(r => r is TextObject);
@@ -278,7 +278,7 @@ namespace LanneTo
                         csMethods.DimTop(_1Pt_PtsWithGuid_POS, ptPtsR2L, _2Pt_PtsWithGuid_POS, ptPtsL2R, centObjects,
                             framObjects, refObjects, doc);
                         break;
-                    case "BTM":
+                    case "BOT":
                         csMethods.DimTop(_1Pt_PtsWithGuid_POS, ptPtsR2L, _2Pt_PtsWithGuid_POS, ptPtsL2R, centObjects,
                             framObjects, refObjects, doc);
                         break;

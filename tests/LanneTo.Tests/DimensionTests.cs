@@ -160,22 +160,33 @@ namespace LanneTo.Tests
 
         private static Point3d[] Points(RhinoDoc doc) => doc.Objects.OfType<PointObject>().Select(o => ((Point)o.Geometry).Location).ToArray();
 
-        [Fact]
-        public void DimAuto_FramesView_DimensionsThePointsMake2dAutoStoredForTheScene()
+        /// <summary>
+        /// ndDimAuto's document: the drawing ndMake2dAuto wrote for the scene, inserted in a new
+        /// document as the user does. A web inside the scene's box (its first vertex kept: the others
+        /// share its X or Y) and a deck beyond both sides, kept where it crosses the box; the box is
+        /// above the diagram that ndMake2dAuto places at z 0, whose curves would give points too.
+        /// </summary>
+        private static RhinoDoc Make2dDrawing(string scene, string configuration)
         {
-            // A web inside the scene's box (its first vertex kept: the others share its X) and a deck
-            // beyond both sides, kept where it crosses the box; the box is above the diagram that
-            // ndMake2dAuto places at z 0, whose curves would give points too.
             OpenWithStandards(Make2dTests.ClippingBox +
                 "layer Hull\npolyline 500,-500,1000 500,500,1000 500,500,2000 layer=Hull\nline 1000,-2000,2500 1000,2000,2500 layer=Hull\n");
             var folder = Path.Combine(Path.GetTempPath(), "lanneto-dim-" + Guid.NewGuid().ToString("N"));
-            Make2dTests.AddScene(Make2dTests.AddStructureProject(folder), "FRO_100_2300", 100, 2300, -900, 900, 500, 3000);
+            Make2dTests.AddScene(Make2dTests.AddStructureProject(folder), scene, 100, 2300, -900, 900, 500, 3000);
+            Settings.Default.configuration = configuration;
             Make2dTests.Make2dAuto();
-            // The drawing ndMake2dAuto wrote, inserted in a new document as the user does.
             RhinoApp.RunScript("-_New", false);
             Make2dTests.InsertSections();
             Directory.Delete(folder, true);
-            var doc = RhinoDoc.ActiveDoc;
+            return RhinoDoc.ActiveDoc;
+        }
+
+        private static double[] DimensionValues(RhinoDoc doc) =>
+            doc.Objects.OfType<LinearDimensionObject>().Select(d => Math.Round(d.LinearDimensionGeometry.NumericValue, 3)).OrderBy(v => v).ToArray();
+
+        [Fact]
+        public void DimAuto_FramesView_DimensionsThePointsMake2dAutoStoredForTheScene()
+        {
+            var doc = Make2dDrawing("FRO_100_2300", "Steeler");
             var drawn = Points(doc);
 
             RhinoApp.RunScript("ndDimAuto", false);
@@ -184,14 +195,43 @@ namespace LanneTo.Tests
             Assert.All(dims, d => Assert.Equal("NTL_DRAFTING_::NTL_DIMENSIONS", Layer(doc, d)));
             // In the style of the section text's scale.
             Assert.All(dims, d => Assert.Equal("NTL-DIM-1/25", doc.DimStyles.Single(s => s.Id == d.LinearDimensionGeometry.DimensionStyleId).Name));
-            var values = dims.Select(d => Math.Round(d.LinearDimensionGeometry.NumericValue, 3)).OrderBy(v => v).ToArray();
             // Looking forward the web's (500,-500,1000) is drawn at (500,1000), the deck's crossing
             // (1000,900,2500) at (-900,2500): across to the centre line, and to the nearest line on the
             // reference layer of the diagram ndMake2dAuto placed (the baseline for the web, for the deck
             // the draught line at 2170, the form's default draught).
-            Assert.Equal(new[] { 330.0, 500, 900, 1000 }, values);
+            Assert.Equal(new[] { 330.0, 500, 900, 1000 }, DimensionValues(doc));
             // The scene's points it placed are gone; the drawing's own projected points stay.
             Assert.Equal(drawn, Points(doc));
+        }
+
+        // Side and top views are dimensioned to the diagram's frame lines, which the diagrams
+        // draw on NTL_FRAMES in the Piping configuration.
+        [Fact]
+        public void DimAuto_SideView_DimensionsToTheFrameAndReferenceLines()
+        {
+            var doc = Make2dDrawing("POR_-900_900", "Piping");
+
+            RhinoApp.RunScript("ndDimAuto", false);
+
+            // Looking to port the web's (500,-500,1000) is drawn at (500,1000), the deck's crossing
+            // at (1000,2500): along to the nearest frame line the diagram keeps in the box (frame 1 at
+            // 750), and up or down to the nearest reference line (the fitted one at 250, the draught at 2170).
+            Assert.Equal(new[] { 250.0, 250, 330, 750 }, DimensionValues(doc));
+        }
+
+        // A bottom view, titled "BOTTOM VIEW", is drawn mirrored and dimensioned as a top view.
+        [Theory]
+        [InlineData("TOP_3000_500")]
+        [InlineData("BTM_500_3000")]
+        public void DimAuto_TopView_DimensionsToTheFrameAndCentreLines(string scene)
+        {
+            var doc = Make2dDrawing(scene, "Piping");
+
+            RhinoApp.RunScript("ndDimAuto", false);
+
+            // From above the web is drawn at (500,-500), the deck's crossing at (1000,900): along
+            // to frame 1 at 750, and across to the centre line.
+            Assert.Equal(new[] { 250.0, 250, 500, 900 }, DimensionValues(doc));
         }
 
         [Fact]
