@@ -201,6 +201,27 @@ namespace LanneTo.Tests
             finally { CloseAll(); }
         }
 
+        [Fact]
+        public void AssemblyManager_adds_an_assembly_of_each_group_of_the_picked_parts()
+        {
+            var doc = OpenPartsModel();
+            int projectId = AddBlockProject();
+            doc.Groups.Add(doc.Objects.Where(o => o.Name != "plate2").Select(o => o.Id));
+            doc.Groups.Add(doc.Objects.Where(o => o.Name == "plate2").Select(o => o.Id));
+            var form = OpenForm<LanneTo.View.Forms.FormAssemblyManager>("ndAssemblyManager");
+            try
+            {
+                Ui.Find<ComboBox>(form, "cbBlock").SelectedItem = "B1";
+
+                // Two picks in one group give one assembly, of all the group's parts.
+                ClickAndPick(form, "btnAddFromGroups", "stiff1 plate2 plate1 Enter");
+
+                Assert.Equal(new[] { "AS101/B1/:P1=PartID=P1=Floor1,12_FB100x10=NSStiffenerNumber=12=", "AS102/B1/:P2=PartID=P2=" }, AssemblyRows(projectId));
+                Assert.Equal(new[] { "AS101|", "AS102|" }, Rows(Ui.Find<ListView>(form, "lvAssemblies")).Select(r => r.Substring(r.IndexOf('|') + 1)).ToArray());
+            }
+            finally { CloseAll(); }
+        }
+
         private static T OpenFromRow<T>(Form manager, string assemblyName, string button) where T : Form
         {
             var list = Ui.Find<ListView>(manager, "lvAssemblies");
