@@ -101,32 +101,7 @@ namespace LanneTo.Tests
         }
 
         /// <summary>Company 1's selected project Hull 7 with steeler blocks B1 and B2; returns its ID.</summary>
-        private static int AddBlockProject()
-        {
-            int projectId;
-            using (var db = new draftingEntities())
-            {
-                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
-                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
-                db.SaveChanges();
-                projectId = p.ID;
-            }
-            using (var db = new steelerEntities())
-            {
-                var c = db.SteelerCompany.Add(new SteelerCompany { Name = "Yard Co" });
-                db.SaveChanges();
-                var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7", CompanyID = c.ID });
-                db.SaveChanges();
-                db.nsBlock.Add(new nsBlock { Name = "B1", ProjectID = p.ID });
-                db.nsBlock.Add(new nsBlock { Name = "B2", ProjectID = p.ID });
-                db.SaveChanges();
-            }
-            var s = Properties.Settings.Default;
-            s.projectDbID = projectId;
-            s.projectUiName = "Hull 7";
-            s.projectName = "Hull_7";
-            return projectId;
-        }
+        private static int AddBlockProject() => TestData.AddProject(new (string, string)[0], "B1", "B2");
 
         /// <summary>A box Brep named as given, with the user strings given as key=value.</summary>
         private static System.Guid AddPart(RhinoDoc doc, string name, double x, params string[] userStrings)

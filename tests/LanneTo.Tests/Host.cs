@@ -122,5 +122,39 @@ namespace LanneTo.Tests
                 db.SaveChanges();
             }
         }
+
+        /// <summary>
+        /// Company 1's selected project Hull 7 with the given drawing systems and, when blocks are
+        /// given, its steeler project with those blocks; returns its ID.
+        /// </summary>
+        public static int AddProject((string name, string code)[] systems, params string[] blocks)
+        {
+            int projectId;
+            using (var db = new draftingEntities())
+            {
+                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
+                foreach (var (name, code) in systems)
+                    db.DrawingSystem.Add(new DrawingSystem { Name = name, Code = code, AddedBy = 1 });
+                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
+                db.SaveChanges();
+                projectId = p.ID;
+            }
+            if (blocks.Length > 0)
+                using (var db = new steelerEntities())
+                {
+                    var c = db.SteelerCompany.Add(new SteelerCompany { Name = "Yard Co" });
+                    db.SaveChanges();
+                    var p = db.ProjectList.Add(new ProjectList { ProjectName = "Hull_7", CompanyID = c.ID });
+                    db.SaveChanges();
+                    foreach (var block in blocks)
+                        db.nsBlock.Add(new nsBlock { Name = block, ProjectID = p.ID });
+                    db.SaveChanges();
+                }
+            var s = Properties.Settings.Default;
+            s.projectDbID = projectId;
+            s.projectUiName = "Hull 7";
+            s.projectName = "Hull_7";
+            return projectId;
+        }
     }
 }

@@ -333,22 +333,9 @@ namespace LanneTo.Tests
 
         private int AddStructureProject()
         {
-            int projectId;
-            using (var db = new draftingEntities())
-            {
-                db.DraftingCompany.Add(new DraftingCompany { ID = 1, Name = "Yard Co" });
-                db.DrawingSystem.Add(new DrawingSystem { Name = "Structure", Code = "STR", AddedBy = 1 });
-                db.DrawingSystem.Add(new DrawingSystem { Name = "Main Deck", Code = "MD", AddedBy = 1 });
-                var p = db.DraftingProject.Add(new DraftingProject { Name = "Hull_7", UiName = "Hull 7", AddedBy = 1, Length = 1, Beam = 1, Draught = 1, Mastori = 1, zMin = 0 });
-                db.SaveChanges();
-                projectId = p.ID;
-            }
-            var s = Properties.Settings.Default;
-            s.projectDbID = projectId;
-            s.projectUiName = "Hull 7";
-            s.projectName = "Hull_7";
-            s.configuration = "Steeler";
-            s.make2dPath = folder;
+            int projectId = TestData.AddProject(new[] { ("Structure", "STR"), ("Main Deck", "MD") });
+            Properties.Settings.Default.configuration = "Steeler";
+            Properties.Settings.Default.make2dPath = folder;
             return projectId;
         }
     }
