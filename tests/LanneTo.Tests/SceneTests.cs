@@ -7,13 +7,7 @@ namespace LanneTo.Tests
 {
     public class SceneTests
     {
-        private const string ClippingBox =
-            "clippingplane 100,0,0 1,0,0 100 100 user:CP=x11 mode=locked\n" +
-            "clippingplane 2300,0,0 -1,0,0 100 100 user:CP=x22 mode=locked\n" +
-            "clippingplane 0,-900,0 0,1,0 100 100 user:CP=y11 mode=locked\n" +
-            "clippingplane 0,900,0 0,-1,0 100 100 user:CP=y22 mode=locked\n" +
-            "clippingplane 0,0,-50 0,0,1 100 100 user:CP=z11 mode=locked\n" +
-            "clippingplane 0,0,3000 0,0,-1 100 100 user:CP=z22 mode=locked\n";
+        private const string ClippingBox = Make2dTests.ClippingBox;
 
         [Fact]
         public void SaveScene_stores_the_scene_of_the_clipping_box_and_tags_the_planes()
