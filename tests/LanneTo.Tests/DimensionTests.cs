@@ -147,8 +147,8 @@ namespace LanneTo.Tests
                 var dict = new Dictionary<Point, ObjectAttributes>();
                 foreach (var (at, key, value) in points)
                 {
-                    // On a layer of the Make2D document the points were taken from.
-                    var a = new ObjectAttributes { LayerIndex = 40 };
+                    // On a layer and with a linetype of the Make2D document the points were taken from.
+                    var a = new ObjectAttributes { LayerIndex = 40, LinetypeSource = ObjectLinetypeSource.LinetypeFromObject, LinetypeIndex = 20 };
                     a.SetUserString(key, value);
                     dict.Add(new Point(at), a);
                 }
@@ -278,6 +278,11 @@ namespace LanneTo.Tests
             Assert.Equal(new Point3d(2000, 1500, 0), ((Point)other.Geometry).Location);
             // Their layer index names no layer of this model: they go on the current layer.
             Assert.All(points, p => Assert.Equal(doc.Layers.CurrentLayerIndex, p.Attributes.LayerIndex));
+            // Their linetype index names none either: the model is still saved.
+            var saved = Path.Combine(Path.GetTempPath(), "showvertices-" + Guid.NewGuid() + ".3dm");
+            Assert.True(RhinoApp.RunScript("-_Save " + saved, false));
+            Assert.Equal(2, File.ReadAllLines(saved).Count(l => l.StartsWith("point ")));
+            File.Delete(saved);
         }
 
         [Fact]

@@ -132,7 +132,8 @@ namespace Rhino.DocObjects.Tables
         }
         public double LinetypeScale { get; set; } = 1;
         public int Count => linetypes.Count;
-        public Linetype this[int index] => index < 0 ? continuous : linetypes[index];
+        /// <summary>An index that names no linetype of the document gives Continuous, as in Rhino.</summary>
+        public Linetype this[int index] => index < 0 || index >= linetypes.Count ? continuous : linetypes[index];
         public IEnumerator<Linetype> GetEnumerator() => linetypes.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         /// <summary>The linetype of that name; Continuous, or an unnamed one of index -1 when there is none.</summary>
