@@ -77,10 +77,12 @@ namespace LanneTo
                         Rhino.DocObjects.RhinoObject ptObj = doc.Objects.FindId(ptGuid);
                         // The leader code reads the label back from these user strings, not from
                         // the curve: "Label" for the standard placement, "NDLabel1" and "NDLabel2"
-                        // (its second line, a single space: the name alone) for OutOfCenter.
+                        // (its second line, a single space: the name alone) for OutOfCenter; no
+                        // NDLabel2 for OnlyThickness, as a name has no thickness.
                         ptObj.Attributes.SetUserString("Label", name);
                         ptObj.Attributes.SetUserString("NDLabel1", name);
-                        ptObj.Attributes.SetUserString("NDLabel2", " ");
+                        if (Properties.Settings.Default.setPartInfoLabelInfo != "OnlyThickness")
+                            ptObj.Attributes.SetUserString("NDLabel2", " ");
                         // The point takes the curve's layer so the "Hidden" layer filter can still
                         // act on it.
                         ptObj.Attributes.LayerIndex = rhObj.Attributes.LayerIndex;

@@ -321,9 +321,10 @@ namespace LanneTo
         }
 
         /// <summary>
-        /// Adds a point object, hidden or not, at each vertex of the document's polyline curves and
-        /// where they cross the clip planes, inside the scene's box, with the curve's attributes and
-        /// its id as CurveGuid; a point on the X or Y of an earlier point of the same curve is left out.
+        /// Adds a point object, hidden or not, at each vertex of the model's polyline curves (not the
+        /// program's own drawing objects on the NTL_ layers) and where they cross the clip planes,
+        /// inside the scene's box, with the curve's attributes and its id as CurveGuid; a point on
+        /// the X or Y of an earlier point of the same curve is left out.
         /// Returns the added points with their attributes; a scene keeps them as its model points.
         /// </summary>
         internal static Dictionary<Point, ObjectAttributes> PolylineVertices(RhinoDoc doc, bool hidden)
@@ -332,7 +333,7 @@ namespace LanneTo
             List<Plane> cpPlanes = GetClipPlanePlanes();
             foreach (RhinoObject crvObj in doc.Objects.FindByObjectType(ObjectType.Curve))
             {
-                if (!(crvObj.Geometry is Curve crv) || !crv.TryGetPolyline(out Polyline pl))
+                if (!(crvObj.Geometry is Curve crv) || !crv.TryGetPolyline(out Polyline pl) || doc.Layers[crvObj.Attributes.LayerIndex].FullPath.Contains("NTL_"))
                     continue;
                 string curveGuid = crvObj.Id.ToString();
                 foreach (Point3d vertex in pl.Concat(GetCPIntPts(cpPlanes, pl)))

@@ -542,6 +542,29 @@ namespace LanneTo.Tests
         }
 
         [Fact]
+        public void AddPartNames_out_of_center_with_only_thickness_skips_each_name_as_it_has_none()
+        {
+            var doc = OpenFrameSection();
+            foreach (var o in doc.Objects.OfType<Rhino.DocObjects.CurveObject>())
+            {
+                o.Attributes.Name = "F" + o.Attributes.GetUserString("NDPartName").Substring(4);
+                o.CommitChanges();
+            }
+            Properties.Settings.Default.partNameAlgoIx = 1;
+            Properties.Settings.Default.setPartInfoLabelInfo = "OnlyThickness";
+            int before = doc.Objects.Count();
+            var console = System.Console.Out;
+            var log = new System.IO.StringWriter();
+            System.Console.SetOut(log);
+            try { RhinoApp.RunScript("ndAddPartNames all Enter", false); }
+            finally { System.Console.SetOut(console); }
+
+            // No label, frame or helper point is left; the command history tells of each name.
+            Assert.Equal(before, doc.Objects.Count());
+            Assert.Equal(3, log.ToString().Split('\n').Count(l => l.Contains("There is no information for label type 'OnlyThickness'")));
+        }
+
+        [Fact]
         public void AssemblyManager_creates_the_layout_of_an_assembly()
         {
             var doc = OpenPartsModel();

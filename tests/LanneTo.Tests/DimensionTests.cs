@@ -163,15 +163,15 @@ namespace LanneTo.Tests
         /// <summary>
         /// ndDimAuto's document: the drawing ndMake2dAuto wrote for the scene, inserted in a new
         /// document as the user does. A web inside the scene's box (its first vertex kept: the others
-        /// share its X or Y) and a deck beyond both sides, kept where it crosses the box; the box is
-        /// above the diagram that ndMake2dAuto places at z 0, whose curves would give points too.
+        /// share its X or Y) and a deck beyond both sides, kept where it crosses the box; the box holds
+        /// the diagram that ndMake2dAuto places at z 0, whose curves give no points.
         /// </summary>
         private static RhinoDoc Make2dDrawing(string scene, string configuration)
         {
             OpenWithStandards(Make2dTests.ClippingBox +
                 "layer Hull\npolyline 500,-500,1000 500,500,1000 500,500,2000 layer=Hull\nline 1000,-2000,2500 1000,2000,2500 layer=Hull\n");
             var folder = Path.Combine(Path.GetTempPath(), "lanneto-dim-" + Guid.NewGuid().ToString("N"));
-            Make2dTests.AddScene(Make2dTests.AddStructureProject(folder), scene, 100, 2300, -900, 900, 500, 3000);
+            Make2dTests.AddScene(Make2dTests.AddStructureProject(folder), scene, 100, 2300, -900, 900, 0, 3000);
             Settings.Default.configuration = configuration;
             Make2dTests.Make2dAuto();
             RhinoApp.RunScript("-_New", false);
@@ -215,14 +215,15 @@ namespace LanneTo.Tests
 
             // Looking to port the web's (500,-500,1000) is drawn at (500,1000), the deck's crossing
             // at (1000,2500): along to the nearest frame line the diagram keeps in the box (frame 1 at
-            // 750), and up or down to the nearest reference line (the fitted one at 250, the draught at 2170).
-            Assert.Equal(new[] { 250.0, 250, 330, 750 }, DimensionValues(doc));
+            // 750), and up or down to the nearest reference line (the fitted one, at 0 for a box from
+            // z 0, the draught at 2170); the diagram's own lines in the box give no points.
+            Assert.Equal(new[] { 250.0, 250, 330, 1000 }, DimensionValues(doc));
         }
 
         // A bottom view, titled "BOTTOM VIEW", is drawn mirrored and dimensioned as a top view.
         [Theory]
-        [InlineData("TOP_3000_500")]
-        [InlineData("BTM_500_3000")]
+        [InlineData("TOP_3000_0")]
+        [InlineData("BTM_0_3000")]
         public void DimAuto_TopView_DimensionsToTheFrameAndCentreLines(string scene)
         {
             var doc = Make2dDrawing(scene, "Piping");
