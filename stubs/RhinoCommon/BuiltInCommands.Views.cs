@@ -1,4 +1,5 @@
-// Part of the stand-in for the Rhino host: Rhino's own view commands that the plug-in scripts, _SetView and -_Isometric, acting on the active viewport.
+// Part of the stand-in for the Rhino host: Rhino's own view commands that the plug-in scripts, _SetView and -_Isometric, acting on the active viewport,
+// and -_SetActiveView, for typed input, which makes a model view or page active by name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,6 +45,22 @@ namespace Rhino
             }
             doc.Views.ActiveView.ActiveViewport.SetCamera(new Vector3d(x, y, 1), Vector3d.ZAxis);
             RhinoApp.WriteLine("isometric: looks from " + corner.ToUpperInvariant());
+            return Result.Success;
+        }
+
+        /// <summary>-_SetActiveView name: the model view or page of that name becomes the active view.</summary>
+        private static Result SetActiveView(RhinoDoc doc)
+        {
+            var name = ScriptEngine.NextWord();
+            if (ScriptEngine.IsCancel(name)) return Result.Cancel;
+            var view = doc.Views.Find(name, false);
+            if (view == null)
+            {
+                RhinoApp.WriteLine("setactiveview " + name + ": no such view");
+                return Result.Failure;
+            }
+            doc.Views.ActiveView = view;
+            RhinoApp.WriteLine("setactiveview: " + view.MainViewport.Name + " is active");
             return Result.Success;
         }
 

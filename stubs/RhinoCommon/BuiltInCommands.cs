@@ -76,6 +76,9 @@ namespace Rhino
                 case "setview":
                     result = SetView(doc);
                     return true;
+                case "setactiveview":
+                    result = SetActiveView(doc);
+                    return true;
                 case "isometric":
                     result = Isometric(doc);
                     return true;

@@ -204,12 +204,19 @@ namespace Rhino.DocObjects
     }
 
     /// <summary>
-    /// Gives the page views' objects their page: new attributes (not copied from a document object) added while a page,
-    /// not one of its details, is active put the object on that page, unless they name a view of this document.
+    /// Gives the page views' objects their page: new attributes (not copied from a document object) or a Transform
+    /// copy's, added while a page, not one of its details, is active put the object on that page, unless they name a
+    /// view of this document.
     /// </summary>
     public partial class ObjectAttributes
     {
         [NonSerialized] private bool placed;
+        internal ObjectAttributes Unplaced()
+        {
+            var copy = Duplicate();
+            copy.placed = false;
+            return copy;
+        }
         internal void PlaceInActiveSpace(RhinoDoc doc)
         {
             if (!placed && doc.Views.ActiveView is Display.RhinoPageView page && page.ActiveViewport == page.MainViewport

@@ -317,7 +317,7 @@ namespace LanneTo.Tests
         }
 
         [Fact]
-        public void ExportLayout_dwg_reopens_the_original_whole_afterwards()
+        public void ExportLayout_dwg_writes_the_sheet_with_the_details_objects_at_model_scale_and_reopens_the_original()
         {
             var doc = Host.Open("line 0,0,0 1000,500,0 name=deck\n");
             var folder = ExportFolder();
@@ -327,7 +327,9 @@ namespace LanneTo.Tests
             var page = AddPage(doc, "A3-Horizontal", (Text("Deck Plan", 300, 20), "Drawing"));
             page.SetPageAsActive();
             doc.Views.ActiveView = page;
-            page.AddDetailView("frame0", new Point2d(0, 0), new Point2d(200, 100), Rhino.Display.DefinedViewportProjection.Top);
+            // The detail shows the deck at 1/5: 1000 model units on its 200 page units.
+            page.AddDetailView("frame0", new Point2d(0, 0), new Point2d(200, 100), Rhino.Display.DefinedViewportProjection.Top)
+                .Viewport.ZoomBoundingBox(new BoundingBox(0, 0, 0, 1000, 500, 0));
             Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly && f.Controls.OfType<Button>().Any(b => b.Text.Contains("Yes")),
                 box => box.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
 
@@ -339,6 +341,12 @@ namespace LanneTo.Tests
             Assert.Equal("A3-Horizontal", reopened.PageName);
             Assert.Equal(new[] { "Drawing", "frame0" }, dwg.Objects.Where(o => o.Attributes.ViewportId == reopened.MainViewport.Id).Select(o => o.Name).OrderBy(n => n));
             Assert.Equal("deck", dwg.Objects.Single(o => o.Attributes.ViewportId == System.Guid.Empty).Name);
+            // The written file holds the sheet's title and the deck the detail shows, back at model scale.
+            RhinoApp.RunScript("-_Open \"" + Path.Combine(folder, "Deck Plan.dwg") + "\"", false);
+            var written = RhinoDoc.ActiveDoc.Objects.ToList();
+            Assert.Equal(new[] { "deck", "Drawing" }, written.Select(o => o.Name).OrderBy(n => n));
+            var deck = (Curve)written.Single(o => o.Name == "deck").Geometry;
+            Assert.Equal(new[] { 0.0, 0, 1000, 500 }, new[] { deck.PointAtStart.X, deck.PointAtStart.Y, deck.PointAtEnd.X, deck.PointAtEnd.Y }.Select(v => System.Math.Round(v, 6)));
             Directory.Delete(folder, true);
         }
 

@@ -25,7 +25,8 @@ namespace Rhino.DocObjects.Tables
         }
 
         /// <summary>Transforms the object's geometry: in place (same id) when deleteOriginal, else
-        /// into a new object with a copy of its attributes. Returns the resulting id, or Guid.Empty.</summary>
+        /// into a new object with a copy of its attributes, placed as a new object is (on the page
+        /// when a page is active). Returns the resulting id, or Guid.Empty.</summary>
         public Guid Transform(Guid objectId, Transform xform, bool deleteOriginal) => Transform(Find(objectId), xform, deleteOriginal);
         public Guid Transform(ObjRef objref, Transform xform, bool deleteOriginal) => Transform(objref?.Object(), xform, deleteOriginal);
         public Guid Transform(RhinoObject obj, Transform xform, bool deleteOriginal)
@@ -33,7 +34,7 @@ namespace Rhino.DocObjects.Tables
             if (obj == null || obj.IsDeleted || obj.Document != doc) return Guid.Empty;
             var geometry = obj.DocumentGeometry.Duplicate();
             if (!geometry.Transform(xform)) return Guid.Empty;
-            if (!deleteOriginal) return Add(geometry, obj.committedAttributes);
+            if (!deleteOriginal) return Add(geometry, obj.committedAttributes.Unplaced());
             return ReplaceGeometry(obj, geometry, true) ? obj.Id : Guid.Empty;
         }
 
