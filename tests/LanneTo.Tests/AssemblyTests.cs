@@ -522,8 +522,8 @@ namespace LanneTo.Tests
             Assert.Empty(doc.Objects.Where(o => o is Rhino.DocObjects.PointObject || o is Rhino.DocObjects.BrepObject));
         }
 
-        [Fact]
-        public void AddPartNames_out_of_center_labels_each_name_once()
+        /// <summary>The frame section with each curve named after its part, for OutOfCenter.</summary>
+        private static RhinoDoc OpenOutOfCenterSection()
         {
             var doc = OpenFrameSection();
             foreach (var o in doc.Objects.OfType<Rhino.DocObjects.CurveObject>())
@@ -532,6 +532,13 @@ namespace LanneTo.Tests
                 o.CommitChanges();
             }
             Properties.Settings.Default.partNameAlgoIx = 1;
+            return doc;
+        }
+
+        [Fact]
+        public void AddPartNames_out_of_center_labels_each_name_once()
+        {
+            var doc = OpenOutOfCenterSection();
             Properties.Settings.Default.setPartInfoLabelInfo = "PartNumber";
 
             RhinoApp.RunScript("ndAddPartNames all Enter", false);
@@ -544,13 +551,7 @@ namespace LanneTo.Tests
         [Fact]
         public void AddPartNames_out_of_center_with_only_thickness_skips_each_name_as_it_has_none()
         {
-            var doc = OpenFrameSection();
-            foreach (var o in doc.Objects.OfType<Rhino.DocObjects.CurveObject>())
-            {
-                o.Attributes.Name = "F" + o.Attributes.GetUserString("NDPartName").Substring(4);
-                o.CommitChanges();
-            }
-            Properties.Settings.Default.partNameAlgoIx = 1;
+            var doc = OpenOutOfCenterSection();
             Properties.Settings.Default.setPartInfoLabelInfo = "OnlyThickness";
             int before = doc.Objects.Count();
             var console = System.Console.Out;
