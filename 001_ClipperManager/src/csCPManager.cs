@@ -45,8 +45,8 @@ namespace ClipperManager
             else return false;
         }
         /// <summary>
-        /// Unions the bounding boxes of every object, clipping planes included, so the planes' own
-        /// positions widen the box they are fitted to.
+        /// Unions the bounding boxes of every object except clipping planes, so the planes' own
+        /// positions do not widen the box they are fitted to.
         /// </summary>
         public static void ResizeClipPlanes(bool applyToAll, bool fromClosing = false)
         {
@@ -57,7 +57,7 @@ namespace ClipperManager
             settings.NormalObjects = true;
             settings.LockedObjects = true;
             settings.HiddenObjects = true; // Gizli objeleri sorgu işlemine dahil et 
-            RhinoObject[] objs = doc.Objects.FindByFilter(settings);
+            RhinoObject[] objs = doc.Objects.FindByFilter(settings).Where(o => o.ObjectType != ObjectType.ClippingPlane).ToArray();
             // With no objects there is no first box to start the union from, so it logs and leaves
             // the planes as they are.
             if (objs.Count() == 0) {
