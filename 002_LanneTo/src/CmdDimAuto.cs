@@ -108,6 +108,8 @@ namespace LanneTo
                 // Failure ends the whole command; groups already processed keep what was drawn.
                 if (centerObj == null)
                 {
+                    foreach (var guid in importPts)
+                        doc.Objects.Delete(guid, true);
                     csLogger.msgBox("Failed to find center circle object!");
                     return Result.Failure;
                 }
@@ -187,7 +189,8 @@ namespace LanneTo
                         var newid = doc.Objects.AddPoint(rObj.Geometry.GetBoundingBox(true).Center);
                         var newobj = new ObjRef(newid).Object();
                         newobj.Attributes.SetUserString("Label", layername);
-                        labelPts.Add(newobj);
+                        newobj.CommitChanges();
+                        labelPts.Add(new ObjRef(newid).Object());
                     }
                 }
 
@@ -306,7 +309,7 @@ namespace LanneTo
                         framObjects, refObjects, doc);
 
                 // Delete points
-                foreach (var o in importPtRhObj)
+                foreach (var o in importPtRhObj.Union(ptRhinoObjs))
                     doc.Objects.Delete(o, true, true);
 
                 csLogger.log("Placing leaders");
