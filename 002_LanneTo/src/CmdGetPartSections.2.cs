@@ -341,7 +341,7 @@ namespace LanneTo
                     var linetype = doc.Linetypes.FindName("Hidden 1/25");
                     // If the linetype found does not carry the exact name "Hidden 1/25", the
                     // "Dashed" linetype is used instead.
-                    if (linetype.Name != "Hidden 1/25") linetype = doc.Linetypes.FindName("Dashed");
+                    if (linetype == null || linetype.Name != "Hidden 1/25") linetype = doc.Linetypes.FindName("Dashed");
                     stfObj.Attributes.LinetypeIndex = linetype.LinetypeIndex;
 
                     stfObj.CommitChanges();
