@@ -438,8 +438,10 @@ namespace LanneTo
                     foreach (var key in stiffenerObj.Attributes.GetUserStrings().AllKeys)
                         keyVals.Add((key,stiffenerObj.Attributes.GetUserString(key)));
 
-                    // The key is the display number and not the database ID. recoverUserAttrs
-                    // matches it through NDStiffenerID, which is set to the same value below.
+                    // Stored under the object's own ID, and also under the display number, which
+                    // recoverUserAttrs can match through NDStiffenerID, set to the same value below.
+                    if (!preKeyVals.ContainsKey("Stiffener" + stiffenerObj.Id))
+                        preKeyVals.Add("Stiffener" + stiffenerObj.Id, keyVals);
                     if (!preKeyVals.ContainsKey(stifID))
                         preKeyVals.Add(stifID, keyVals);
 
@@ -493,8 +495,10 @@ namespace LanneTo
 
                 // A stiffener whose NDPartName came from an earlier run or a custom name will not
                 // match a key, so it is found by its stiffener ID instead. A profile is found by
-                // its "Profile"-prefixed ID.
-                if(!preKeyVals.ContainsKey(objKey))
+                // its "Profile"-prefixed ID. A stiffener stored under its object ID uses that key.
+                if (preKeyVals.ContainsKey("Stiffener" + objRhino.Id))
+                    objKey = "Stiffener" + objRhino.Id;
+                else if(!preKeyVals.ContainsKey(objKey))
                 {
                     string sID = objRhino.Attributes.GetUserString("NDStiffenerID");
                     string pID = objRhino.Attributes.GetUserString("NDProfileID");
