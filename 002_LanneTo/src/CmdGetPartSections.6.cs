@@ -91,11 +91,12 @@ namespace LanneTo {
                 Point3d frTextPt = Point3d.Unset;
 
                 // Front and back views draw model Y mirrored, so the line runs from -Max.Y to
-                // -Min.Y. These views leave frTextPt unset.
+                // -Min.Y.
                 if (sceneName.StartsWith("FRO") || sceneName.StartsWith("BAC")
                     || sceneName.StartsWith("FR")) {
                     refLineStartX = -sceneBbox.Max.Y;
                     refLineEndX = -sceneBbox.Min.Y;
+                    frTextPt = new Point3d(-sceneBbox.Max.Y + ((sceneBbox.Max.Y - sceneBbox.Min.Y) / 2), refLineYVal, 0);
                 }
                 else if (sceneName.StartsWith("POR")) {
                     refLineStartX = sceneBbox.Min.X;
@@ -332,9 +333,6 @@ namespace LanneTo {
                     frSText.CommitChanges();
                 }
 
-                frLineObj.Dispose();
-
-
                 // Both tolerances are 0.1 model units. A line that merely ends near the reference
                 // line may still count as a miss.
                 CurveIntersections intersections = Intersection.CurveCurve(autoRefLine, frLine, 0.1, 0.1);
@@ -361,6 +359,10 @@ namespace LanneTo {
 
             foreach (RhinoObject removeObj in removeObjs) {
                 var deleted = doc.Objects.Delete(new ObjRef(removeObj.Id), true, true);
+            }
+
+            foreach (RhinoObject frLineObj in frLines) {
+                frLineObj.Dispose();
             }
         }
 
