@@ -364,6 +364,11 @@ namespace LanneTo
                     saveSectionFile(projectedPoints, projectPlaneLine, ref drawingData);
                 }
             }
+
+            // Each plane took its own projected copy of the additional curves, so the curves
+            // themselves are deleted here.
+            foreach (Guid additionalCrvGuid in axisCurves)
+                doc.Objects.Delete(additionalCrvGuid, true);
         }
 
 

@@ -161,10 +161,9 @@ namespace LanneTo
             //project additional curves
             foreach (var additionalPartCrvGuid in additionalPartCrvGuids)
             {
-                var additionalPartCrv = new ObjRef(additionalPartCrvGuid).Curve();
-                var projectedCrv = Curve.ProjectToPlane(additionalPartCrv, pair.CutPlane);
-                doc.Objects.Replace(additionalPartCrvGuid, projectedCrv);
-                projectedGuids.Add(additionalPartCrvGuid);
+                var additionalPartCrvRef = new ObjRef(additionalPartCrvGuid);
+                var projectedCrv = Curve.ProjectToPlane(additionalPartCrvRef.Curve(), pair.CutPlane);
+                projectedGuids.Add(doc.Objects.AddCurve(projectedCrv, additionalPartCrvRef.Object().Attributes));
             }
             #endregion
 

@@ -307,13 +307,12 @@ namespace LanneTo
                 brepGuids.AddRange(stiffenerAndBrepOriginCutGuids);
                 foreach (var additionalPartGuid in additionalPartCrvGuids)
                 {
-                    var addtionalCurve = new ObjRef(additionalPartGuid).Curve();
+                    var addtionalObjRef = new ObjRef(additionalPartGuid);
+                    var addtionalCurve = addtionalObjRef.Curve();
                     var crv = Curve.ProjectToPlane(addtionalCurve, plane.Item1);
-                    // The additional curve is replaced in place by its projection onto this plane.
-                    // With several planes, each later plane projects the curve left by the
-                    // previous one, and the same guids appear in every plane's list.
-                    doc.Objects.Replace(additionalPartGuid, crv, true);
-                    brepGuids.Add(additionalPartGuid);
+                    // Each plane gets its own copy of the additional curve, projected onto that
+                    // plane, and the copy's guid is added to that plane's list.
+                    brepGuids.Add(doc.Objects.AddCurve(crv, addtionalObjRef.Object().Attributes));
                 }
                 // Only the first character of the plane name is kept in the result tuple.
                 planesCrvAndBrepGuids.Add((plane.Item1, plane.Item2.First<char>().ToString(), brepGuids, plane.Item3));
