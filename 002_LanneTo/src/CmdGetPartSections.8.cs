@@ -619,10 +619,9 @@ namespace LanneTo
             if (plane.ClosestPoint(refPlane.Origin).DistanceTo(refPlane.Origin) < 0.1)
             {
                 Line intLine;
-                Intersection.PlanePlane(refPlane, plane, out intLine);
-                if (!intLine.IsValid)
+                if (!Intersection.PlanePlane(refPlane, plane, out intLine))
                 {
-                    return false;
+                    return true;
                 }
                 else if (refPlane.Normal.IsParallelTo(plane.Normal) == 0)
                     return false;
