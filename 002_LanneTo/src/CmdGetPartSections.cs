@@ -188,6 +188,8 @@ namespace LanneTo
 
 
                 var (axis, bboxCorners, Axis1End, Axis2End) = getAxis(doc);
+                if (bboxCorners == null)
+                    return;
 
                 var sceneName = buildSceneName(axis, Axis1End, Axis2End);
 
@@ -230,6 +232,8 @@ namespace LanneTo
                     try
                     {
                         var (axis, bboxCorners, Axis1End, Axis2End) = getAxis(doc);
+                        if (bboxCorners == null)
+                            return;
 
                         var sceneName = buildSceneName(axis, Axis1End, Axis2End);
 
@@ -300,12 +304,11 @@ namespace LanneTo
             if (getClippingPlanes.Count() == 0)
             {
                 csLogger.msgBox("PLEASE ENABLE CLIPPING PLANES FROM VALVIVEL CLIPPER!");
+                return ('T', null, 0, 0);
             }
 
             // Each bound is read from the clipping plane tagged x11, x22, y11, y22, z11 or z22.
-            // First() throws if any tag is missing, and that includes the case where the message
-            // above has just been shown because no clipping planes were found, since execution
-            // carries on after it.
+            // First() throws if any tag is missing.
             long x1 = Convert.ToInt64(getClippingPlanes.Where(r => r.Attributes.GetUserString("CP") == "x11").First().Geometry.GetBoundingBox(true).GetCorners()[0].X);
             long x2 = Convert.ToInt64(getClippingPlanes.Where(r => r.Attributes.GetUserString("CP") == "x22").First().Geometry.GetBoundingBox(true).GetCorners()[2].X);
             long y1 = Convert.ToInt64(getClippingPlanes.Where(r => r.Attributes.GetUserString("CP") == "y11").First().Geometry.GetBoundingBox(true).GetCorners()[0].Y);
