@@ -569,12 +569,13 @@ namespace LanneTo
             lst = lst.Union(SortFor(checkedVals, "BTM")).ToList();
             lst = lst.Union(SortFor(checkedVals, "FR")).ToList();
             lst = lst.Union(SortFor(checkedVals, "CL")).ToList();
+            lst = lst.Union(SortFor(checkedVals, "PS")).ToList();
             lst = lst.Union(SortFor(checkedVals, "Z")).ToList();
             return lst;
         }
 
         /// <summary>
-        /// FR, CL and Z files keep their incoming order. Other prefixes are sorted by the number in
+        /// FR, CL, PS and Z files keep their incoming order. Other prefixes are sorted by the number in
         /// the name.
         /// </summary>
         private IEnumerable<string> SortFor(List<string> checkedVals, string secType)
@@ -582,7 +583,7 @@ namespace LanneTo
             var lst = new List<string>();
             var items = checkedVals.Where(r => r.StartsWith(secType)).ToList();
 
-            if (secType == "FR" || secType == "CL" || secType == "Z")
+            if (secType == "FR" || secType == "CL" || secType == "PS" || secType == "Z")
             {
                 return items;
             }
