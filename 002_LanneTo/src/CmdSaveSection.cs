@@ -355,7 +355,7 @@ namespace LanneTo
                     case "y11":
                         if (filename.StartsWith("X"))
                             tE.Text = "Starboard";
-                        else if (filename.StartsWith("Y"))
+                        else if (filename.StartsWith("Y") || filename.StartsWith("CL"))
                             tE.Text = "Aft";
                         else if (filename.StartsWith("FR"))
                             tE.Text = "Starboard";
@@ -363,7 +363,7 @@ namespace LanneTo
                     case "y22":
                         if (filename.StartsWith("X"))
                             tE.Text = "Portside";
-                        else if (filename.StartsWith("Y"))
+                        else if (filename.StartsWith("Y") || filename.StartsWith("CL"))
                             tE.Text = "Fwd";
                         else if (filename.StartsWith("FR"))
                             tE.Text = "Portside";
@@ -443,7 +443,7 @@ namespace LanneTo
                 }
 
                 var curve = rObj.Geometry as Curve;
-                var brep = rObj.Geometry as Brep;
+                var brep = Brep.TryConvertBrep(rObj.Geometry);
                 var mesh = rObj.Geometry as Mesh;
                 var _point = rObj.Geometry as Rhino.Geometry.Point;
 
@@ -643,10 +643,10 @@ namespace LanneTo
                 }
             }
             
-            // If nothing matches, the code falls back to world XY while labelling the section as
-            // X, so the name and the plane do not agree.
+            // If nothing matches, the code falls back to world XY and labels the section as Z,
+            // so the name and the plane agree.
             csLogger.msgBox("Failed to get cutting plane!");
-            FilenameAxis = "X";
+            FilenameAxis = "Z";
             
             return Plane.WorldXY;
         }
