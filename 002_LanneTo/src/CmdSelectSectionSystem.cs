@@ -37,10 +37,11 @@ namespace LanneTo
                 FormCombobox cbxForm = new FormCombobox(sectionSystems);
                 cbxForm.TopMost = true;
                 cbxForm.Text = "Section System";
-                cbxForm.ShowDialog();
+                if (cbxForm.ShowDialog() != DialogResult.OK)
+                    return;
 
-                // selectedText is a static value on the form, so closing the picker without
-                // choosing may store the value left from an earlier pick.
+                // selectedText is a static value on the form and may hold the value left from
+                // an earlier pick, so it is only stored when the picker returns OK.
                 LanneTo.Properties.Settings.Default.sectionSystem = FormCombobox.selectedText;
                 LanneTo.Properties.Settings.Default.Save();
                 csLogger.log(FormCombobox.selectedText + " selected as Section system.");

@@ -22,6 +22,7 @@ namespace LanneTo
         private void button_Click(object sender, System.EventArgs e)
         {
             selectedText = comboBox.Text;
+            DialogResult = DialogResult.OK;
             this.Close();
         }
 
