@@ -50,6 +50,8 @@ namespace LanneTo
         {
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             var layer = doc.Layers.Where(l => l.Name != null).Where(l => l.Name.Contains("NTL_TEXTS")).FirstOrDefault();
+            if (layer == null)
+                return 0;
             var infoTxtLayer = doc.Objects.FindByLayer(layer);
             long sceneRecID = 0;
             foreach (var item in infoTxtLayer)
