@@ -156,7 +156,7 @@ namespace LanneTo
         {
             double parsed;
             if (csDbConfig.CompanyID == 0)
-                if (cbShipyard.Text == "")
+                if (cbShipyard.Text == "" || cbShipyard.SelectedValue == null)
                 {
                     csLogger.msgBox("Please select shipyard!");
                     return false;
@@ -289,6 +289,13 @@ namespace LanneTo
             // and the caller adds nothing.
             csFrameSequence fS = new csFrameSequence();
 
+            double firstPos;
+            if (!double.TryParse(tbFirstFRPosition.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firstPos))
+            {
+                csLogger.msgBox("Please enter valid first frame position!");
+                return fS;
+            }
+
             double frStart;
             try
             {
@@ -325,7 +332,7 @@ namespace LanneTo
             try
             {
                 frStep = tbFrameNumberStep.Text.ToNum();
-                if (double.IsNaN(frStep))
+                if (double.IsNaN(frStep) || frStep == 0)
                 {
                     csLogger.msgBox("Please enter valid frame number step for the sequence!");
                     return fS;
@@ -402,10 +409,10 @@ namespace LanneTo
             {
                 csLogger.msgBox("Please clean sequences first!");
                 rbFrNumIncPos.CheckedChanged -= rbFrNumIncPos_CheckedChanged;
-                // Both buttons are toggled by hand to undo the user's choice while the handler is
+                // Both buttons are set by hand to undo the user's choice while the handler is
                 // detached. This stops the reversal from running the check again.
                 rbFrNumIncPos.Checked = !rbFrNumIncPos.Checked;
-                rbFrNumIncNeg.Checked = !rbFrNumIncNeg.Checked;
+                rbFrNumIncNeg.Checked = !rbFrNumIncPos.Checked;
                 rbFrNumIncPos.CheckedChanged += rbFrNumIncPos_CheckedChanged;
             }
         }
@@ -417,7 +424,7 @@ namespace LanneTo
                 csLogger.msgBox("Please clean sequences first!");
                 rbFrPositionIncPos.CheckedChanged -= rbFrPositionIncPos_CheckedChanged;
                 rbFrPositionIncPos.Checked = !rbFrPositionIncPos.Checked;
-                rbFrPositionIncNeg.Checked = !rbFrPositionIncNeg.Checked;
+                rbFrPositionIncNeg.Checked = !rbFrPositionIncPos.Checked;
                 rbFrPositionIncPos.CheckedChanged += rbFrPositionIncPos_CheckedChanged;
             }
         }
