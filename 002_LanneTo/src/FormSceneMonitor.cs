@@ -382,11 +382,11 @@ namespace LanneTo
                     break;
                 case "TOP":
                     RhinoApp.RunScript("_setview w top z e ", false);
-                    RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(front);
+                    RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(top);
                     break;
                 case "BTM":
                     RhinoApp.RunScript("_setview w bottom z e ", false);
-                    RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(back);
+                    RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(bottom);
                     break;
                 default:
                     csLogger.log("VIEW " + selectedView + " IS NOT DEFINED!");
