@@ -30,7 +30,7 @@ namespace LanneTo
         {
             // checkFields stops the handler by throwing once an empty field has been reported. No
             // sheet is modified unless all five fields contain text.
-            checkFields();
+            try { checkFields(); } catch (Exception) { return; }
             //update texts
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             RhinoPageView[] pageViews = RhinoDoc.ActiveDoc.Views.GetPageViews();
@@ -138,7 +138,7 @@ namespace LanneTo
         {
             // The validation must come before any page is touched. Otherwise an empty field could
             // leave some sheets with a new row and others without one.
-            checkFields();
+            try { checkFields(); } catch (Exception) { return; }
             //add texts
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             RhinoPageView[] pageViews = RhinoDoc.ActiveDoc.Views.GetPageViews();
@@ -198,15 +198,15 @@ namespace LanneTo
                 foreach (Curve nCurve in nCurves)
                 {
                     nCurve.Translate(new Vector3d(0, shiftY, 0));
-                    doc.Objects.AddCurve(nCurve, new ObjectAttributes() { Name = "revBcrv" + a });
+                    doc.Objects.AddCurve(nCurve, new ObjectAttributes() { Name = "revBcrv" + a, ViewportId = pageView.ActiveViewportID, Space = ActiveSpace.PageSpace });
                 }
 
                 //revNo
                 TextEntity textEntity_revno = (doc.Objects.FindByObjectType(ObjectType.AnyObject).Where(r => r.Attributes.Name == "revNo" + a & r.Attributes.ViewportId == pageView.ActiveViewportID).OrderByDescending(r => (r as TextObject).TextGeometry.Plane.Origin.Y).FirstOrDefault() as TextObject).TextGeometry;
-                Guid objid_revno = doc.Objects.AddText(tbRevNo.Text, new Plane(textEntity_revno.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revno.Plane.XAxis, textEntity_revno.Plane.YAxis), textEntity_revno.TextHeight, textEntity_revno.Font.Description, textEntity_revno.IsAllBold(), textEntity_revno.IsAllItalic(), textEntity_revno.Justification);
+                Guid objid_revno = doc.Objects.AddText(tbRevNo.Text, new Plane(textEntity_revno.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revno.Plane.XAxis, textEntity_revno.Plane.YAxis), textEntity_revno.TextHeight, textEntity_revno.Font.Description, textEntity_revno.IsAllBold(), textEntity_revno.IsAllItalic(), textEntity_revno.Justification, new ObjectAttributes() { Name = "revNo" + a, ViewportId = pageView.ActiveViewportID, Space = ActiveSpace.PageSpace });
                 // Setting the name again after AddText makes sure the new text carries the row
                 // name, because the next "Add New" looks rows up by that name. The call for
-                // "revNo" passes no attributes, so this step is the only place its name is set.
+                // "revNo" also passes the name in its attributes.
                 RhinoObject rtext_revno = new ObjRef(objid_revno).Object();
                 TextObject tobj_revno = rtext_revno as TextObject;
                 tobj_revno.Attributes.Name = "revNo" + a;
@@ -214,7 +214,7 @@ namespace LanneTo
 
                 //revModification
                 TextEntity textEntity_revmod = (doc.Objects.FindByObjectType(ObjectType.AnyObject).Where(r => r.Attributes.Name == "revModification" + a & r.Attributes.ViewportId == pageView.ActiveViewportID).OrderByDescending(r => (r as TextObject).TextGeometry.Plane.Origin.Y).FirstOrDefault() as TextObject).TextGeometry;
-                Guid objid_revmod = doc.Objects.AddText(tbModification.Text, new Plane(textEntity_revmod.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revmod.Plane.XAxis, textEntity_revmod.Plane.YAxis), textEntity_revmod.TextHeight, textEntity_revmod.Font.Description, textEntity_revmod.IsAllBold(), textEntity_revmod.IsAllItalic(), textEntity_revmod.Justification, new ObjectAttributes() { Name = "revModification" + a });
+                Guid objid_revmod = doc.Objects.AddText(tbModification.Text, new Plane(textEntity_revmod.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revmod.Plane.XAxis, textEntity_revmod.Plane.YAxis), textEntity_revmod.TextHeight, textEntity_revmod.Font.Description, textEntity_revmod.IsAllBold(), textEntity_revmod.IsAllItalic(), textEntity_revmod.Justification, new ObjectAttributes() { Name = "revModification" + a, ViewportId = pageView.ActiveViewportID, Space = ActiveSpace.PageSpace });
                 RhinoObject rtext_revmod = new ObjRef(objid_revmod).Object();
                 TextObject tobj_revmod = rtext_revmod as TextObject;
                 tobj_revmod.Attributes.Name = "revModification" + a;
@@ -222,7 +222,7 @@ namespace LanneTo
 
                 //revDate
                 TextEntity textEntity_revdate = (doc.Objects.FindByObjectType(ObjectType.AnyObject).Where(r => r.Attributes.Name == "revDate" + a & r.Attributes.ViewportId == pageView.ActiveViewportID).OrderByDescending(r => (r as TextObject).TextGeometry.Plane.Origin.Y).FirstOrDefault() as TextObject).TextGeometry;
-                Guid objid_revdate = doc.Objects.AddText(tbDate.Text, new Plane(textEntity_revdate.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revdate.Plane.XAxis, textEntity_revdate.Plane.YAxis), textEntity_revdate.TextHeight, textEntity_revdate.Font.Description, textEntity_revdate.IsAllBold(), textEntity_revdate.IsAllItalic(), textEntity_revdate.Justification, new ObjectAttributes() { Name = "revDate" + a });
+                Guid objid_revdate = doc.Objects.AddText(tbDate.Text, new Plane(textEntity_revdate.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revdate.Plane.XAxis, textEntity_revdate.Plane.YAxis), textEntity_revdate.TextHeight, textEntity_revdate.Font.Description, textEntity_revdate.IsAllBold(), textEntity_revdate.IsAllItalic(), textEntity_revdate.Justification, new ObjectAttributes() { Name = "revDate" + a, ViewportId = pageView.ActiveViewportID, Space = ActiveSpace.PageSpace });
                 RhinoObject rtext_revdate = new ObjRef(objid_revdate).Object();
                 TextObject tobj_revdate = rtext_revdate as TextObject;
                 tobj_revdate.Attributes.Name = "revDate" + a;
@@ -230,7 +230,7 @@ namespace LanneTo
 
                //revModBy
                 TextEntity textEntity_revmodby = (doc.Objects.FindByObjectType(ObjectType.AnyObject).Where(r => r.Attributes.Name == "revModBy" + a & r.Attributes.ViewportId == pageView.ActiveViewportID).OrderByDescending(r => (r as TextObject).TextGeometry.Plane.Origin.Y).FirstOrDefault() as TextObject).TextGeometry;
-                Guid objid_revmodby = doc.Objects.AddText(tbModBy.Text, new Plane(textEntity_revmodby.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revmodby.Plane.XAxis, textEntity_revmodby.Plane.YAxis), textEntity_revmodby.TextHeight, textEntity_revmodby.Font.Description, textEntity_revmodby.IsAllBold(), textEntity_revmodby.IsAllItalic(), textEntity_revmodby.Justification, new ObjectAttributes() { Name = "revModBy" + a });
+                Guid objid_revmodby = doc.Objects.AddText(tbModBy.Text, new Plane(textEntity_revmodby.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revmodby.Plane.XAxis, textEntity_revmodby.Plane.YAxis), textEntity_revmodby.TextHeight, textEntity_revmodby.Font.Description, textEntity_revmodby.IsAllBold(), textEntity_revmodby.IsAllItalic(), textEntity_revmodby.Justification, new ObjectAttributes() { Name = "revModBy" + a, ViewportId = pageView.ActiveViewportID, Space = ActiveSpace.PageSpace });
                 RhinoObject rtext_revmodby = new ObjRef(objid_revmodby).Object();
                 TextObject tobj_revmodby = rtext_revmodby as TextObject;
                 tobj_revmodby.Attributes.Name = "revModBy" + a;
@@ -238,7 +238,7 @@ namespace LanneTo
 
                 //revChkBy
                 TextEntity textEntity_revchkby = (doc.Objects.FindByObjectType(ObjectType.AnyObject).Where(r => r.Attributes.Name == "revChkBy" + a & r.Attributes.ViewportId == pageView.ActiveViewportID).OrderByDescending(r => (r as TextObject).TextGeometry.Plane.Origin.Y).FirstOrDefault() as TextObject).TextGeometry;
-                Guid objid_revchkby = doc.Objects.AddText(tbChkBy.Text, new Plane(textEntity_revchkby.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revchkby.Plane.XAxis, textEntity_revchkby.Plane.YAxis), textEntity_revchkby.TextHeight, textEntity_revchkby.Font.Description, textEntity_revchkby.IsAllBold(), textEntity_revchkby.IsAllItalic(), textEntity_revchkby.Justification, new ObjectAttributes() { Name = "revChkBy" + a });
+                Guid objid_revchkby = doc.Objects.AddText(tbChkBy.Text, new Plane(textEntity_revchkby.Plane.Origin + new Point3d(0, shiftY, 0), textEntity_revchkby.Plane.XAxis, textEntity_revchkby.Plane.YAxis), textEntity_revchkby.TextHeight, textEntity_revchkby.Font.Description, textEntity_revchkby.IsAllBold(), textEntity_revchkby.IsAllItalic(), textEntity_revchkby.Justification, new ObjectAttributes() { Name = "revChkBy" + a, ViewportId = pageView.ActiveViewportID, Space = ActiveSpace.PageSpace });
                 RhinoObject rtext_revchkby = new ObjRef(objid_revchkby).Object();
                 TextObject tobj_revchkby = rtext_revchkby as TextObject;
                 tobj_revchkby.Attributes.Name = "revChkBy" + a;

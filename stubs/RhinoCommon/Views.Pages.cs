@@ -171,7 +171,10 @@ namespace Rhino.DocObjects
     {
         /// <summary>The page view's viewport for objects on a page; empty for model space.</summary>
         public Guid ViewportId { get; set; }
+        public ActiveSpace Space { get; set; }
     }
+
+    public enum ActiveSpace { None, ModelSpace, PageSpace }
 
     public partial class DetailViewObject : RhinoObject
     {

@@ -237,7 +237,7 @@ namespace LanneTo.Tests
             var form = OpenRevisionForm("C", " ");
             var captions = new List<string>();
             Ui.CloseMessageBox(captions);
-            Assert.ThrowsAny<System.Exception>(() => Ui.Click(form, "btnAddNew"));
+            Ui.Click(form, "btnAddNew");
             form.Close();
 
             Assert.Single(captions);
