@@ -39,9 +39,9 @@ namespace LanneTo
 
         private void btnSelect_Click(object sender, EventArgs e)
         {
-            // Throws when nothing is selected, because SelectedValue is then null;
+            // Leaves the value empty when nothing is selected, because SelectedValue is then null;
             // selectedSystemText is never set here.
-            selectedSystemValue = lbSystem.SelectedValue.ToString();
+            selectedSystemValue = Convert.ToString(lbSystem.SelectedValue);
             Close();
         }
 
@@ -55,7 +55,7 @@ namespace LanneTo
         {
             // Reads the current selection, so a double click on empty space uses whatever item was
             // selected before.
-            selectedSystemValue = lbSystem.SelectedValue.ToString();
+            selectedSystemValue = Convert.ToString(lbSystem.SelectedValue);
             Close();
         }
     }
