@@ -621,6 +621,8 @@ namespace LanneTo.Tests
                 // The 2D views of the parts are labelled with the parts' names.
                 Assert.Equal(new[] { "Floor1", "Floor1", "P2", "P2" }, doc.Objects.OfType<Rhino.DocObjects.LeaderObject>().Select(o => ((Rhino.Geometry.Leader)o.Geometry).PlainText).OrderBy(t => t).ToArray());
                 Assert.False(string.IsNullOrEmpty(doc.Strings.GetValue("NDAssemblyBottomY")));
+                // The stiffener, hidden while the assembly's parts were drawn, is shown again.
+                Assert.DoesNotContain(doc.Objects, o => o.IsHidden);
                 Assert.True(Ui.Find<Button>(form, "btnCreateLayouts").Enabled);
             }
             finally { CloseAll(); }

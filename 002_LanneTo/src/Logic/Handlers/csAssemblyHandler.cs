@@ -128,7 +128,7 @@ namespace LanneTo.Logic.Handlers
 
                 dimGuids.AddRange(CmdRescaleLeaders.rescaleLeaders(assemblyObjs.Select(id => new ObjRef(id)).ToArray(), scale_str, r));
 
-                var layoutGuids = AddLegendToLayout(r, rhinoPageView);
+                var layoutGuids = AddLegendToLayout(r, rhinoPageView) ?? new List<Guid>();
 
                 var infoTableGuids = AddPartInfoTable(r, item, weightInfos);
 
@@ -505,7 +505,7 @@ namespace LanneTo.Logic.Handlers
 
         /// <summary>
         /// Loads the title block for the sheet size and company standard from the database. It
-        /// returns null when there is none, and the caller then fails on the null list.
+        /// returns null when there is none, and the caller then uses an empty list.
         /// </summary>
         private static List<Guid> AddLegendToLayout(RhinoDoc doc, RhinoPageView pageview)
         {
@@ -711,7 +711,10 @@ namespace LanneTo.Logic.Handlers
 
         private static void ShowHiddenObjs(RhinoDoc doc)
         {
-            var objs = RhinoDoc.ActiveDoc.Objects.FindByObjectType(ObjectType.AnyObject);
+            var objs = RhinoDoc.ActiveDoc.Objects.GetObjectList(new ObjectEnumeratorSettings
+            {
+                HiddenObjects = true
+            }).ToList();
 
             foreach (var item in objs)
             {
