@@ -93,7 +93,7 @@ namespace LanneTo.Logic.Handlers
             RhinoObject planarRefPart = doc.Objects.FindByObjectType(ObjectType.Brep)
                 .Where(r => r.Attributes.GetUserString("PartID") == data.PlanarRefPartID).FirstOrDefault();
             ObjRef[] rhinoObjRefs = rhinoObjs.Select(r => new ObjRef(r.Id)).ToArray();
-            ObjRef[] planarRef = string.IsNullOrWhiteSpace(data.PlanarRefPartID) ? null : new ObjRef[] { new ObjRef(planarRefPart.Id) };
+            ObjRef[] planarRef = string.IsNullOrWhiteSpace(data.PlanarRefPartID) || planarRefPart == null ? null : new ObjRef[] { new ObjRef(planarRefPart.Id) };
 
             // Save Images
             CmdGetPartSections.setStiffenerNames(ref rhinoObjRefs, doc, ref data);
