@@ -126,7 +126,7 @@ namespace LanneTo.Logic.Handlers
                         double crossSecArea = getCrossSectionArea(profileType);
                         double volume = refCurve.GetLength() * crossSecArea;
                         // Densities are looked up by material name; a name missing from the table
-                        // throws, the catch below swallows it and the profile gets no entry.
+                        // throws, the catch below logs it and the profile gets no entry.
                         // Lengths are in mm and areas in mm², so with a density in kg/m³ the two
                         // 1/1000 factors turn mm³ into m³, e.g. 7850 × (1000 mm × 1000 mm²) × 1e-6
                         // = 7.85 kg.
@@ -144,7 +144,7 @@ namespace LanneTo.Logic.Handlers
                     }
                     catch(Exception ex)
                     {
-
+                        csLogger.log("Failed to calculate weight of profile {" + prof.Id + "}: " + ex.Message);
                     }
                 }
             // The selection is replaced by the profiles whose records are missing, so the user
@@ -233,7 +233,7 @@ namespace LanneTo.Logic.Handlers
                     }
                     catch(Exception ex)
                     {
-
+                        csLogger.log("Failed to calculate weight of stiffener {" + stiff.Id + "}: " + ex.Message);
                     }
                 }
             // The stiffener pass runs before the profile pass, and the profile pass clears this
@@ -503,7 +503,7 @@ namespace LanneTo.Logic.Handlers
 
             Curve curve = Curve.JoinCurves(new Curve[] { bottom, bottmR, arc.ToNurbsCurve(), topRR, circRes, topLeft, left }, 0.1)[0];
             // If the pieces did not join into a closed loop, null is returned. The caller's area
-            // call then fails and is swallowed, so the item has no entry.
+            // call then fails and is logged, so the item has no entry.
             if(!curve.IsClosed)
             {
                 csLogger.msgBox("Failed to generate cross section of '" + $"HP-{bf2}x{tf2}" + "', Please check the parameters of this profile type from Library Manager!");
