@@ -192,7 +192,7 @@ namespace LanneTo.View.Commands
             var label2 = structureObjRef.Object().Attributes.GetUserString("NDLabel2");
 
             // Keeps only the part after the last dash of the block-qualified label.
-            if (Settings.Default.setPartInfoAddBlockInfo == "No")
+            if (Settings.Default.setPartInfoAddBlockInfo == "No" && label1 != null)
                 label1 = label1.Split('-').Last();
 
             if (Settings.Default.setPartInfoLabelInfo == "Material")
