@@ -42,6 +42,7 @@ namespace LanneTo.View.Commands
 
 
             res = RhinoGet.GetPoint("Select start point for movement", true, out Point3d startPoint);
+            if (res != Result.Success) return res;
             List<Point3d> movementPoints = new List<Point3d>();
             List<Guid> movementTextIds = new List<Guid>();
 
