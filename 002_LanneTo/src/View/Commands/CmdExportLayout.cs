@@ -359,7 +359,7 @@ namespace LanneTo.View.Commands
                             var texthscale = (item as TextObject).TextGeometry.DimensionScale;
                         }
                         // we multiply text - it should take into account page text dimscale
-                        var guid = doc.Objects.Transform(item.Id, detailViewObjects[0].PageToWorldTransform, false);
+                        var guid = doc.Objects.Transform(item.Id, detailViewObjects.Count > 0 ? detailViewObjects[0].PageToWorldTransform : Rhino.Geometry.Transform.Identity, false);
 
                         // An empty id means no copy was made, so the item is left out of the
                         // export and of the later deletion.
