@@ -73,12 +73,15 @@ namespace LanneTo.View.Commands
                 }
 
                 RhinoObject viewTextObj2 = doc.Objects.FindByUserString("NDLetterViewName", leftViewText, true).FirstOrDefault();
-                // Unlike the lookup above, this one is not null-checked, so each section letter in
-                // use needs a matching lettered view text.
-                var title2 = LanneTo.Properties.Settings.Default.HoldPositionWithLetterViewName ? rightViewText + " [" + viewTextObj2.Attributes.GetUserString("NDViewName").Replace("VIEW", "") + "]" : rightViewText;
-                ((viewTextObj2 as TextObject).Geometry as TextEntity).Text = title2;
-                viewTextObj2.Attributes.SetUserString("NDLetterViewName", rightViewText);
-                viewTextObj2.CommitChanges();
+                // Like the lookup above, a section letter in use may have no matching lettered
+                // view text; then only the section line is relettered.
+                if (viewTextObj2 != null)
+                {
+                    var title2 = LanneTo.Properties.Settings.Default.HoldPositionWithLetterViewName ? rightViewText + " [" + viewTextObj2.Attributes.GetUserString("NDViewName").Replace("VIEW", "") + "]" : rightViewText;
+                    ((viewTextObj2 as TextObject).Geometry as TextEntity).Text = title2;
+                    viewTextObj2.Attributes.SetUserString("NDLetterViewName", rightViewText);
+                    viewTextObj2.CommitChanges();
+                }
 
                 // Section line groups (Left -> Right)
                 Rhino.DocObjects.RhinoObject[] sectionGroupObjs1 = doc.Objects.FindByUserString("NDSectionLineLetter", leftLetter, true);
