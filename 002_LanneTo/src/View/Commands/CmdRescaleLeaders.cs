@@ -43,7 +43,7 @@ namespace LanneTo.View.Commands
             {
                 GetObject go = new GetObject();
                 go.SetCommandPrompt("Select objects and new scale.. Press enter to rescale leaders");
-                go.AcceptNothing(false);
+                go.AcceptNothing(true);
                 // The stored index is used both as the list default and to read the scale after
                 // the loop, so it must stay within the range of the scales list.
                 go.AddOptionList("NewScale", scales, Settings.Default.rescaleIndex);
