@@ -25,6 +25,7 @@ namespace LanneTo
             // Returns at once when Rhino asks to stop drawing, so an interrupted redraw does no
             // clipping-plane lookups.
             if (e.Display.InterruptDrawing()) return;
+            if (!ClipPlanesPresent()) return;
 
             (Rectangle3d viewRectangle, Vector3d viewDirection) = GetViewRectangleAndDirection();
 
@@ -38,6 +39,17 @@ namespace LanneTo
             // from, so it points at the drawn face.
             localisatorPt1.Transform(Transform.Translation(-viewDirection * 50));
             e.Display.DrawDirectionArrow(localisatorPt1, viewDirection, System.Drawing.Color.Red);
+        }
+
+        private static bool ClipPlanesPresent()
+        {
+            RhinoDoc rhinoDocument = RhinoDoc.ActiveDoc;
+            foreach (string tag in new[] { "x11", "x22", "y11", "y22", "z11", "z22" })
+            {
+                RhinoObject[] found = rhinoDocument.Objects.FindByUserString("CP", tag, true);
+                if (found.Length == 0 || !(found[0] is ClippingPlaneObject)) return false;
+            }
+            return true;
         }
 
         private (Rectangle3d viewRectangle, Vector3d viewDirection) GetViewRectangleAndDirection()
@@ -104,8 +116,7 @@ namespace LanneTo
         {
 
             RhinoDoc rhinoDocument = RhinoDoc.ActiveDoc;
-            // With no x11 plane, the user is told and the exception ends this overlay draw, so
-            // nothing is drawn.
+            // With no x11 plane, the user is told and an exception is thrown.
             if (rhinoDocument.Objects.FindByUserString("CP", "x11", true).Count() == 0)
             {
                 csLogger.msgBox("Please enable clipping planes!");
