@@ -86,6 +86,8 @@ namespace LanneTo
                     break;
             }
 
+            if (getScaleDiagram == null)
+                return new RhinoObject[0];
             getScaleDiagram.BringToFront();
             getScaleDiagram.ShowDialog();
 
@@ -288,7 +290,7 @@ namespace LanneTo
             entity.SetOverrideDimStyle(layoutDim);
             if (objectAttributes.Name == "Project" || objectAttributes.Name == "Drawing")
                 entity.TextHeight = 3;
-            if (objectAttributes.Name == "DrawnByKey")
+            else if (objectAttributes.Name == "DrawnByKey")
                 entity.TextHeight = 1.5;
             else
                 entity.TextHeight = layoutDim.TextHeight;
@@ -433,6 +435,7 @@ namespace LanneTo
         {
             RhinoObject[] leaders = doc.Objects.FindByObjectType(ObjectType.Brep);
             List<RhinoObject> removables = new List<RhinoObject>();
+            List<Guid> helperBoxes = new List<Guid>();
 
             int cur = 0, max = labelPtObjs.Count;
             foreach (var item in labelPtObjs)
@@ -489,7 +492,7 @@ namespace LanneTo
 
                 var (checkedForTexts, resultPts, newBbox) = CheckIntersections(planeSurface, leaders, pts, label, textGuid, doc, textBbox);
                 Brep brep = newBbox.ToBrep();
-                doc.Objects.Add(brep, new ObjectAttributes { ColorSource = ObjectColorSource.ColorFromObject, ObjectColor = System.Drawing.Color.Orange });
+                helperBoxes.Add(doc.Objects.Add(brep, new ObjectAttributes { ColorSource = ObjectColorSource.ColorFromObject, ObjectColor = System.Drawing.Color.Orange }));
 
                 Guid addedLeaderObj = doc.Objects.AddLeader(label, Plane.WorldXY, resultPts);
                 RhinoObject rhinoObject = new ObjRef(addedLeaderObj).Object();
@@ -506,8 +509,8 @@ namespace LanneTo
             }
             csLogger.log("");
 
-            foreach (var item in doc.Objects.FindByObjectType(ObjectType.Brep))
-                doc.Objects.Delete(item, true, true);
+            foreach (var item in helperBoxes)
+                doc.Objects.Delete(item, true);
             foreach (var item in removables)
                 doc.Objects.Delete(item, true, true);
         }
@@ -932,6 +935,11 @@ namespace LanneTo
                     curScene = context.SaveScene
                     .Where(r => r.ID == recID).FirstOrDefault();
                 }
+                if (curScene == null)
+                {
+                    csLogger.msgBox("Scene is deleted from the database!");
+                    return;
+                }
                 curScene.PointList = serialize(ptDict);
                 curScene.ModelPoints = serialize(onModelDict);
                 context.SaveChanges();
@@ -975,7 +983,7 @@ namespace LanneTo
                     csLogger.msgBox("PLEASE CONTROL SECTION TEXT SCALE! THERE IS NO DIMENSION STYLE 'NTL-DIM-1/" + scale + "'");
                 }
 
-                if (doc.DimStyles.SetCurrent(curDimStyle.Index, true))
+                if (curDimStyle != null && doc.DimStyles.SetCurrent(curDimStyle.Index, true))
                     csLogger.log("Current DimStyle set to NTL-DIM-1/" + scale);
                 else
                     csLogger.log("Setting DimStyle Failed");
@@ -1598,6 +1606,8 @@ namespace LanneTo
                 if (CheckCache("Top")) return csScaleDiagGenerator.genObjects;
                 getScaleDiagram = new FormGetScaleDiagram("Top", "1/25", filename);
             }
+            if (getScaleDiagram == null)
+                return new RhinoObject[0];
             getScaleDiagram.BringToFront();
             getScaleDiagram.ShowDialog();
             return csScaleDiagGenerator.genObjects;

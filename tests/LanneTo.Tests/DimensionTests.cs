@@ -188,6 +188,7 @@ namespace LanneTo.Tests
         {
             var doc = Make2dDrawing("FRO_100_2300", "Steeler");
             var drawn = Points(doc);
+            var solid = doc.Objects.AddBrep(new BoundingBox(new Point3d(0, 0, 0), new Point3d(10, 10, 10)).ToBrep());
 
             RhinoApp.RunScript("ndDimAuto", false);
 
@@ -200,8 +201,9 @@ namespace LanneTo.Tests
             // reference layer of the diagram ndMake2dAuto placed (the baseline for the web, for the deck
             // the draught line at 2170, the form's default draught).
             Assert.Equal(new[] { 330.0, 500, 900, 1000 }, DimensionValues(doc));
-            // The scene's points it placed are gone; the drawing's own projected points stay.
+            // The scene's points it placed are gone; the drawing's own projected points and a solid stay.
             Assert.Equal(drawn, Points(doc));
+            Assert.NotNull(doc.Objects.Find(solid));
         }
 
         // Side and top views are dimensioned to the diagram's frame lines, which the diagrams
