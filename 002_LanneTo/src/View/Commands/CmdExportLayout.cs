@@ -200,7 +200,7 @@ namespace LanneTo.View.Commands
         }
 
         /// <summary>
-        /// Returns (height, width) in inches chosen from the ISO A-size prefix of the page name;
+        /// Returns (width, height) in inches chosen from the ISO A-size prefix of the page name;
         /// names without A0 to A4 are treated as A0.
         /// </summary>
         private (double,double) GetLayoutDimensions(string pageName)
@@ -209,76 +209,76 @@ namespace LanneTo.View.Commands
             double pageWidth;
 
             // A name containing "Vertical" gets the same sheet with the two sides swapped, for
-            // example A3 is 16.54 high in portrait and 11.7 high when vertical.
+            // example A3 is 16.54 wide when horizontal and 11.7 wide when vertical.
             if (pageName.Contains("Vertical"))
             {
                 // vertical is rotated horizontal, switch width and height
                 if (pageName.StartsWith("A0"))
                 {
-                    pageHeight = 33.1;
-                    pageWidth = 46.8;
+                    pageWidth = 33.1;
+                    pageHeight = 46.8;
                 }
                 else if (pageName.StartsWith("A1"))
                 {
-                    pageHeight = 23.4;
-                    pageWidth = 33.1;
+                    pageWidth = 23.4;
+                    pageHeight = 33.1;
                 }
                 else if (pageName.StartsWith("A2"))
                 {
-                    pageHeight = 16.54;
-                    pageWidth = 23.38;
+                    pageWidth = 16.54;
+                    pageHeight = 23.38;
                 }
                 else if (pageName.StartsWith("A3"))
                 {
-                    pageHeight = 11.7;
-                    pageWidth = 16.54;
+                    pageWidth = 11.7;
+                    pageHeight = 16.54;
                 }
                 else if (pageName.StartsWith("A4"))
                 {
-                    pageHeight = 8.3;
-                    pageWidth = 11.7;
+                    pageWidth = 8.3;
+                    pageHeight = 11.7;
                 }
                 else
                 {
-                    pageHeight = 33.1;
-                    pageWidth = 46.8;
+                    pageWidth = 33.1;
+                    pageHeight = 46.8;
                 }
             }
             else
             {
                 if (pageName.StartsWith("A0"))
                 {
-                    pageHeight = 46.8;
-                    pageWidth = 33.1;
+                    pageWidth = 46.8;
+                    pageHeight = 33.1;
                 }
                 else if (pageName.StartsWith("A1"))
                 {
-                    pageHeight = 33.1;
-                    pageWidth = 23.4;
+                    pageWidth = 33.1;
+                    pageHeight = 23.4;
                 }
                 else if (pageName.StartsWith("A2"))
                 {
-                    pageHeight = 23.38;
-                    pageWidth = 16.54;
+                    pageWidth = 23.38;
+                    pageHeight = 16.54;
                 }
                 else if (pageName.StartsWith("A3"))
                 {
-                    pageHeight = 16.54;
-                    pageWidth = 11.7;
+                    pageWidth = 16.54;
+                    pageHeight = 11.7;
                 }
                 else if (pageName.StartsWith("A4"))
                 {
-                    pageHeight = 11.7;
-                    pageWidth = 8.3;
+                    pageWidth = 11.7;
+                    pageHeight = 8.3;
                 }
                 else
                 {
-                    pageHeight = 46.8;
-                    pageWidth = 33.1;
+                    pageWidth = 46.8;
+                    pageHeight = 33.1;
                 }
             }
             // The caller passes Item1 as the capture width and Item2 as the height.
-            return (pageHeight, pageWidth);
+            return (pageWidth, pageHeight);
         }
 
         // change dims scales - untick masterscale first!
