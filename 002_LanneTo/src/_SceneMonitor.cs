@@ -109,19 +109,13 @@ namespace LanneTo
 
         /// <summary>
         /// Reads the section box from clipping planes tagged with the user string key "CP" and
-        /// values x11/x22, y11/y22, z11/z22, taking the X, Y or Z of each plane's origin. Only the
-        /// x11 tag is checked before the lookups.
+        /// values x11/x22, y11/y22, z11/z22, taking the X, Y or Z of each plane's origin. The draw
+        /// calls it only after ClipPlanesPresent has found all six.
         /// </summary>
         private (long x1, long x2, long y1, long y2, long z1, long z2) GetClipPlaneCoordinates()
         {
 
             RhinoDoc rhinoDocument = RhinoDoc.ActiveDoc;
-            // With no x11 plane, the user is told and an exception is thrown.
-            if (rhinoDocument.Objects.FindByUserString("CP", "x11", true).Count() == 0)
-            {
-                csLogger.msgBox("Please enable clipping planes!");
-                throw new Exception();
-            }
             // Convert.ToInt64 rounds half to even, so an origin X of 12.5 becomes 12 and 13.5
             // becomes 14.
             long x1 = Convert.ToInt64((rhinoDocument.Objects.FindByUserString("CP", "x11", true)[0] as ClippingPlaneObject).ClippingPlaneGeometry.Plane.Origin.X);
