@@ -444,6 +444,7 @@ namespace LanneTo
             this.tbFirstFRPosition.Size = new System.Drawing.Size(143, 20);
             this.tbFirstFRPosition.TabIndex = 7;
             this.tbFirstFRPosition.Text = "0";
+            this.tbFirstFRPosition.TextChanged += new System.EventHandler(this.tbFirstFRPosition_TextChanged);
             // 
             // label10
             // 
@@ -461,6 +462,7 @@ namespace LanneTo
             this.tbFirstFRNum.Size = new System.Drawing.Size(143, 20);
             this.tbFirstFRNum.TabIndex = 5;
             this.tbFirstFRNum.Text = "0";
+            this.tbFirstFRNum.TextChanged += new System.EventHandler(this.tbFirstFRNum_TextChanged);
             // 
             // label7
             // 
@@ -502,6 +504,7 @@ namespace LanneTo
             this.rbFrPositionIncPos.TabStop = true;
             this.rbFrPositionIncPos.Text = "Positive";
             this.rbFrPositionIncPos.UseVisualStyleBackColor = true;
+            this.rbFrPositionIncPos.CheckedChanged += new System.EventHandler(this.rbFrPositionIncPos_CheckedChanged);
             // 
             // label15
             // 
@@ -543,6 +546,7 @@ namespace LanneTo
             this.rbFrNumIncPos.TabStop = true;
             this.rbFrNumIncPos.Text = "Positive";
             this.rbFrNumIncPos.UseVisualStyleBackColor = true;
+            this.rbFrNumIncPos.CheckedChanged += new System.EventHandler(this.rbFrNumIncPos_CheckedChanged);
             // 
             // label17
             // 

@@ -231,6 +231,37 @@ namespace LanneTo.Tests
         }
 
         [Fact]
+        public void CreateProject_starts_at_the_first_frame_number_and_refuses_a_change_once_sequences_are_listed()
+        {
+            Host.Open();
+            var messages = new List<string>();
+            string[] frames = null, after = null;
+            Ui.WhenShown<FormCreateProject>(form =>
+            {
+                Ui.Type(form, "tbFirstFRNum", "-2");
+                Ui.Type(form, "tbFRSeqEnd", "4");
+                Ui.Type(form, "tbFRSeqSpacing", "500");
+                Ui.Click(form, "btnAddFRSeq");
+                frames = Ui.Find<ListView>(form, "lvFrame").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                var changes = new System.Action[] { () => Ui.Type(form, "tbFirstFRNum", "3"), () => Ui.Type(form, "tbFirstFRPosition", "100"),
+                    () => Ui.Find<RadioButton>(form, "rbFrNumIncNeg").Checked = true, () => Ui.Find<RadioButton>(form, "rbFrPositionIncNeg").Checked = true };
+                foreach (var change in changes)
+                {
+                    Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, box => { messages.Add(Ui.MessageText(box)); box.Close(); });
+                    change();
+                }
+                after = new[] { "tbFirstFRNum", "tbFirstFRPosition", "rbFrNumIncPos", "rbFrPositionIncPos" }.Select(n => Ui.Find<Control>(form, n) is RadioButton rb ? rb.Checked.ToString() : Ui.Find<Control>(form, n).Text).ToArray();
+                form.Close();
+            });
+
+            RhinoApp.RunScript("ndCreateProject", false);
+
+            Assert.Equal(new[] { "FR-2", "FR-1", "FR0", "FR1", "FR2", "FR3", "FR4" }, frames);
+            Assert.Equal(Enumerable.Repeat("Please clean sequences first!", 4), messages);
+            Assert.Equal(new[] { "-2", "0", "True", "True" }, after);
+        }
+
+        [Fact]
         public void CreateProject_refuses_a_project_without_frames()
         {
             Host.Open();
