@@ -69,6 +69,7 @@ namespace LanneTo
                     moveVec = new Vector3d(new Point3d(xMin, double.Parse(lines[1], System.Globalization.CultureInfo.InvariantCulture) + movez + MVZ, 0));
                     break;
 
+                case "PS":
                 case "POR":
                     objs = csScaleDiagGenerator.drawViewPsBlock("1/50", "Q", targetSceneObj);
                     moveVec = new Vector3d(new Point3d(xMin, double.Parse(lines[1], System.Globalization.CultureInfo.InvariantCulture) + movez + MVZ, 0));

@@ -191,15 +191,39 @@ namespace LanneTo.Tests
             Assert.Equal(("NTL-DIM-1/25", 25.0), StyleAndScale(RhinoDoc.ActiveDoc, "SECTION"));
         }
 
-        /// <summary>ndInsertSections of the first section file its form lists; gives the files listed.</summary>
-        internal static string[] InsertSections()
+        [Fact]
+        public void InsertSections_letters_a_PS_file_in_the_port_column_and_saves_the_letter_index()
+        {
+            var doc = Host.Open();
+            AddStructureProject();
+            TestData.AddStandards();
+            Properties.Settings.Default.Length = 10000;
+            var sections = Path.Combine(folder, "Hull_7", "Structure");
+            Directory.CreateDirectory(sections);
+            foreach (var name in new[] { "FR_5", "CL_0", "PS_100_2300", "Z_3000" })
+                File.WriteAllText(Path.Combine(sections, name + ".3dm"), "polyline 0,0,0 100,0,0 100,100,0 name=" + name + "\n" +
+                    "text 0,150,0 \"" + name + " VIEW\" 4 name=SECTION\n");
+
+            Assert.Equal(4, InsertSections(all: true).Length);
+
+            Assert.All(new[] { "FR_5", "CL_0", "PS_100_2300", "Z_3000" }, name => Assert.Contains(doc.Objects, o => o.Attributes.Name == name));
+            // CL_0 takes the port column's first place, and the PS file the next one down.
+            var ps = doc.Objects.Single(o => o.Attributes.Name == "PS_100_2300");
+            Assert.Equal(("side1", new Point3d(40000, -60000, 0)), (ps.Attributes.GetUserString("insertGroup"), ps.Geometry.GetBoundingBox(true).Min));
+            Assert.Contains(doc.Objects, o => o.Attributes.GetUserString("NDSectionLineLetter") == "A" && o is Rhino.DocObjects.TextObject t && t.TextGeometry.Text == "A");
+            Assert.Equal("1", doc.Strings.GetValue("kesitno"));
+        }
+
+        /// <summary>ndInsertSections of the first section file its form lists, or of all; gives the files listed.</summary>
+        internal static string[] InsertSections(bool all = false)
         {
             string[] listed = null;
             Ui.WhenShown<FormInsertSections>(form =>
             {
                 var files = Ui.Find<CheckedListBox>(form, "clb");
                 listed = files.Items.Cast<string>().ToArray();
-                files.SetItemChecked(0, true);
+                for (int i = 0; i < (all ? listed.Length : 1); i++)
+                    files.SetItemChecked(i, true);
                 Ui.Click(form, "btnDone");
             });
             RhinoApp.RunScript("ndInsertSections", false);
