@@ -163,12 +163,8 @@ namespace LanneTo.Tests
         public void InsertSections_places_the_ticked_section_file_in_the_frame_row_with_its_letter()
         {
             var doc = Host.Open();
-            AddStructureProject();
-            TestData.AddStandards();
-            Properties.Settings.Default.Length = 10000;
+            var sections = AddSectionsFolder();
             Properties.Settings.Default.Beam = 9250;
-            var sections = Path.Combine(folder, "Hull_7", "Structure");
-            Directory.CreateDirectory(sections);
             File.WriteAllText(Path.Combine(sections, "FRO_100_2300.3dm"), "dimstyle NTL-DIM-1/25 2.5 25\n" +
                 "polyline 500,0,0 -500,0,0 -500,1000,0 layer=Make2D::Visible::Curves::STRUCTURE::Plates name=web user:VIEW=FRO_100_2300\n" +
                 "text 0,1450,0 \"FRO_100_2300 VIEW\" 4 style=NTL-DIM-1/25 scale=25 name=SECTION\n");
@@ -195,23 +191,29 @@ namespace LanneTo.Tests
         public void InsertSections_letters_a_PS_file_in_the_port_column_and_saves_the_letter_index()
         {
             var doc = Host.Open();
-            AddStructureProject();
-            TestData.AddStandards();
-            Properties.Settings.Default.Length = 10000;
-            var sections = Path.Combine(folder, "Hull_7", "Structure");
-            Directory.CreateDirectory(sections);
-            foreach (var name in new[] { "FR_5", "CL_0", "PS_100_2300", "Z_3000" })
+            var sections = AddSectionsFolder();
+            var names = new[] { "FR_5", "CL_0", "PS_100_2300", "Z_3000" };
+            foreach (var name in names)
                 File.WriteAllText(Path.Combine(sections, name + ".3dm"), "polyline 0,0,0 100,0,0 100,100,0 name=" + name + "\n" +
                     "text 0,150,0 \"" + name + " VIEW\" 4 name=SECTION\n");
 
             Assert.Equal(4, InsertSections(all: true).Length);
 
-            Assert.All(new[] { "FR_5", "CL_0", "PS_100_2300", "Z_3000" }, name => Assert.Contains(doc.Objects, o => o.Attributes.Name == name));
+            Assert.All(names, name => Assert.Contains(doc.Objects, o => o.Attributes.Name == name));
             // CL_0 takes the port column's first place, and the PS file the next one down.
             var ps = doc.Objects.Single(o => o.Attributes.Name == "PS_100_2300");
             Assert.Equal(("side1", new Point3d(40000, -60000, 0)), (ps.Attributes.GetUserString("insertGroup"), ps.Geometry.GetBoundingBox(true).Min));
             Assert.Contains(doc.Objects, o => o.Attributes.GetUserString("NDSectionLineLetter") == "A" && o is Rhino.DocObjects.TextObject t && t.TextGeometry.Text == "A");
             Assert.Equal("1", doc.Strings.GetValue("kesitno"));
+        }
+
+        /// <summary>The structure project's section folder, with the standards and a 10000 long ship; gives its path.</summary>
+        private string AddSectionsFolder()
+        {
+            AddStructureProject();
+            TestData.AddStandards();
+            Properties.Settings.Default.Length = 10000;
+            return Directory.CreateDirectory(Path.Combine(folder, "Hull_7", "Structure")).FullName;
         }
 
         /// <summary>ndInsertSections of the first section file its form lists, or of all; gives the files listed.</summary>

@@ -250,7 +250,7 @@ namespace LanneTo.Tests
                     Ui.WhenShown(f => f.GetType().Assembly == typeof(Form).Assembly, box => { messages.Add(Ui.MessageText(box)); box.Close(); });
                     change();
                 }
-                after = new[] { "tbFirstFRNum", "tbFirstFRPosition", "rbFrNumIncPos", "rbFrPositionIncPos" }.Select(n => Ui.Find<Control>(form, n) is RadioButton rb ? rb.Checked.ToString() : Ui.Find<Control>(form, n).Text).ToArray();
+                after = new[] { "tbFirstFRNum", "tbFirstFRPosition", "rbFrNumIncPos", "rbFrPositionIncPos" }.Select(n => Ui.Find<Control>(form, n)).Select(c => c is RadioButton rb ? rb.Checked.ToString() : c.Text).ToArray();
                 form.Close();
             });
 
