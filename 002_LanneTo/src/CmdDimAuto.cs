@@ -197,6 +197,8 @@ namespace LanneTo
                 // Failure here ends the whole command, not only this group.
                 if (ptRhinoObjs.Count == 0)
                 {
+                    foreach (var guid in importPts)
+                        doc.Objects.Delete(guid, true);
                     csLogger.log("Couldn't find any point reference");
                     return Result.Failure;
                 }

@@ -237,19 +237,26 @@ namespace LanneTo.Tests
             Assert.Equal(new[] { 250.0, 250, 500, 900 }, DimensionValues(doc));
         }
 
-        [Fact]
-        public void DimAuto_WithoutCentreCircle_FailsWithMessageAndDrawsNothing()
+        /// <summary>A placed scale diagram whose section text names a scene with the points given.</summary>
+        private static RhinoDoc ScaleDiagramSection(params (Point3d at, string key, string value)[] points)
         {
             var doc = OpenWithStandards("layer Hull\n");
             DiagramSettings();
             Settings.Default.highlightDim = false;
             RhinoApp.RunScript("ndGetScaleDiagram", false);
             Ui.Click(ModelessForm("FormGetScaleDiagram"), "btnPlace");
-            var id = AddScene("FRO_5000");
+            var id = AddScene("FRO_5000", points);
             var section = doc.Objects.OfType<TextObject>().Single(o => o.Name == "SECTION");
             section.TextGeometry.Text = "FRO_5000 VIEW";
             section.Attributes.SetUserString("sceneRecID", id.ToString());
             section.CommitChanges();
+            return doc;
+        }
+
+        [Fact]
+        public void DimAuto_WithoutCentreCircle_FailsWithMessageAndDrawsNothing()
+        {
+            var doc = ScaleDiagramSection();
             var circle = doc.Objects.Single(o => Layer(doc, o) == "NTL_DRAFTING_::NTL_TEXTS" && o.Geometry is Curve c && c.IsClosed);
             doc.Objects.Delete(circle, true);
             var captions = new List<string>();
@@ -259,6 +266,17 @@ namespace LanneTo.Tests
 
             Assert.Single(captions);
             Assert.Empty(doc.Objects.OfType<LinearDimensionObject>());
+        }
+
+        [Fact]
+        public void DimAuto_OnlyLabelPoints_FailsAndTakesTheImportedPointsAway()
+        {
+            var doc = ScaleDiagramSection((new Point3d(-3000, 2500, 0), "Label", "PL10"));
+            var drawn = Points(doc);
+
+            RhinoApp.RunScript("ndDimAuto", false);
+
+            Assert.Equal(drawn, Points(doc));
         }
 
         private const string SectionModel = "layer NTL_DRAFTING_\nlayer NTL_DRAFTING_::NTL_TEXTS\n";
